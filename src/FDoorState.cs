@@ -1,0 +1,7 @@
+/// <summary>
+/// Implicit numbering makes Opened the default value, not Closed.
+/// </summary>
+public enum FDoorState
+{
+	Opened, Opening, Closing, Closed
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Lerp is 0 and therefore the default.
+/// </summary>
+public enum GoSmoothingType
+{
+    Lerp,
+    Slerp
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// left is 0 and therefore the default alignment.
+/// </summary>
+public enum PseudoHtmlTextAlign
+{
+    left,
+    center,
+    right
+}
