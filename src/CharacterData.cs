@@ -226,13 +226,13 @@ public class CharacterData
         {
             if (_remainingLife == 6 && UiGame.Instances.player.SilverSum >= 60 && UiGame.Instances.player.PropAddBloodDefenseNum <= 0 && UiGame.Instances.player.PropAddAttackNum <= 0 && UiGame.Instances.player.PropInNightAttackNum <= 0 && UiGame.Instances.player.RumorNumber <= 0 && UiGame.Instances.player.PayTributeNum <= 0)
             {
-                TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.Shop, this.character._tile._grid._page.ShopLable);
+                TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.Shop, this.character._tile._grid._page.ShopLable, Vector2.zero, null);
             }else if (_remainingLife == 8 && UiGame.Instances.player.PropAddBloodDefenseNum >= 0)
             {
-                TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.BloodDefense, this.character._tile._grid._page.BloodDefenseLable);
+                TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.BloodDefense, this.character._tile._grid._page.BloodDefenseLable, Vector2.zero, null);
             }else if (_remainingLife == 4 && UiGame.Instances.player.PropAddBloodDefenseNum <= 0 && UiGame.Instances.player.PropAddAttackNum <= 0 && UiGame.Instances.player.PropInNightAttackNum <= 0 && UiGame.Instances.player.RumorNumber <= 0 && UiGame.Instances.player.PayTributeNum <= 0)
             {
-                TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.silkbag, this.character._tile._grid._page.silkbagLable);
+                TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.silkbag, this.character._tile._grid._page.silkbagLable, Vector2.zero, null);
             }
         }
         #endregion

@@ -1575,7 +1575,7 @@ public class PageGame : Page, FSingleTouchableInterface
 
         _infoStack = new FInfoStack();
 
-        _grid = new Grid(this, 4, 4, Config.tileSize);
+        _grid = new Grid(this, 4, 4, Config.tileSize, Config.tilePadding);
 		
         _gridBg = new GridBg(_grid);
         _gridBg.scaleX = 1;

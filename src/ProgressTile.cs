@@ -25,7 +25,7 @@ public class ProgressTile : GridTile
 
         CreateViewHierarchy();
 
-        TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.Combine, this, Vector2.zero);
+        TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.Combine, this, Vector2.zero, null);
     }
 
     protected int MergeValue()
