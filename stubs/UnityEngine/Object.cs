@@ -158,7 +158,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return _activeSelf && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
+            get { return _activeSelf && (_transform == null || _transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
         }
 
         public void SetActive(bool value)
