@@ -325,11 +325,6 @@ namespace UnityEngine
             get { return _enabled; }
             set { _enabled = value; }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && _gameObject != null && _gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour

@@ -26,15 +26,13 @@ namespace UnityEngine
     {
     }
 
+    // There is no graphics device: pixels are not kept.
     public class Texture2D : Object
     {
-        Color32[] _pixels;
-
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
-            _pixels = new Color32[width * height];
         }
 
         public int width { get; private set; }
@@ -42,10 +40,8 @@ namespace UnityEngine
 
         public void SetPixels32(Color32[] colors)
         {
-            _pixels = (Color32[])colors.Clone();
         }
 
-        // There is no graphics device to upload to.
         public void Apply()
         {
         }
@@ -63,10 +59,7 @@ namespace UnityEngine
     {
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
-
-        public Shader shader { get; set; }
     }
 
     // Immediate-mode GUI: nothing is drawn and no button is ever pressed.

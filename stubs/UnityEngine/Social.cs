@@ -28,11 +28,6 @@ namespace UnityEngine
 
         class LocalUser : ILocalUser
         {
-            public bool authenticated
-            {
-                get { return false; }
-            }
-
             public void Authenticate(Action<bool> callback)
             {
                 callback(false);
@@ -45,8 +40,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
-
         void Authenticate(Action<bool> callback);
     }
 

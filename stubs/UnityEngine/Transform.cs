@@ -18,16 +18,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public Vector3 lossyScale
         {
             get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
@@ -102,11 +92,6 @@ namespace UnityEngine
             }
             siblings.Remove(this);
             siblings.Insert(System.Math.Max(0, System.Math.Min(index, siblings.Count)), this);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return _parent != null ? _parent.children.IndexOf(this) : 0;
         }
 
         public void DetachChildren()
