@@ -3,8 +3,8 @@ using UnityEngine;
 public class CommonConstants
 {
     /// <summary>
-    /// Android and other platforms read separate root constants. Send and SendInBackground prefix
-    /// this root to every request path.
+    /// Android and other platforms read separate root constants; other platforms take env
+    /// GAME_SERVER_ROOT first. Send and SendInBackground prefix this root to every request path.
     /// </summary>
     public static string HTTPServerRoot
     {
@@ -14,7 +14,7 @@ public class CommonConstants
             {
                 return ENV_SETTING_PROD_ANDRIUD_HTTP_SERVER_ROOT;
             }
-            return ENV_SETTING_PROD_HTTP_SERVER_ROOT;
+            return System.Environment.GetEnvironmentVariable("GAME_SERVER_ROOT") ?? ENV_SETTING_PROD_HTTP_SERVER_ROOT;
         }
 
     }

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Settings panel (on UiGame.set). PageGame sets True when it shows the panel; the game then
+/// stops sliding until CloseBtn hides the panel and redraws the silver and contribution labels
+/// (Main.Sil). MusicBtn turns the sound on or off (Main.CloseOpenMusic).
+/// </summary>
+public class SetPanel : MonoBehaviour
+{
+    public bool True;
+
+    private void Update()
+    {
+        if (True)
+        {
+            True = false;
+            Main.instance.NotCanSlide();
+            Main.instance.Notslide();
+        }
+    }
+
+    public void OnClick(Button button)
+    {
+        if (button.name == "MusicBtn")
+        {
+            Main.instance.CloseOpenMusic();
+        }
+        else if (button.name == "CloseBtn")
+        {
+            gameObject.SetActive(false);
+            Main.instance.CanSlide();
+            Main.instance.slide();
+            Main.instance.Sil();
+        }
+    }
+}
