@@ -9,7 +9,8 @@ public static class FRenderer
     /// <summary>
     /// One line per node that would be drawn, in drawing order (top-most last): nodes inside a
     /// visible chain with an alpha above 0, containers left out. A line is the node's kind, its
-    /// element name, label text or particle count in quotes, and its stage position, e.g.
+    /// element name, label text (line breaks as \n) or particle count in quotes, and its stage
+    /// position (points, (0,0) at the stage origin, y up), e.g.
     /// FSprite "Futile_White" at (0.0, -12.5).
     /// </summary>
     public static string DescribeFrame()
@@ -37,7 +38,7 @@ public static class FRenderer
         string name;
         if (node is FLabel)
         {
-            name = ((FLabel)node).text;
+            name = ((FLabel)node).text.Replace("\n", "\\n");
         }
         else if (node is FFacetElementNode)
         {
@@ -53,7 +54,14 @@ public static class FRenderer
         }
         Vector2 position = node.LocalToGlobal(Vector2.zero);
         builder.Append(node.GetType().Name).Append(" \"").Append(name).Append("\" at (")
-            .Append(position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
-            .Append(position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(")\n");
+            .Append(Format(position.x)).Append(", ").Append(Format(position.y)).Append(")\n");
+    }
+
+    /// <summary>
+    /// One decimal, never "-0.0".
+    /// </summary>
+    private static string Format(float value)
+    {
+        return (System.Math.Round(value, 1) + 0.0).ToString("0.0", CultureInfo.InvariantCulture);
     }
 }
