@@ -8,7 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public class FContainer : FNode
 {
-    protected List<FNode> _childNodes = new List<FNode>();
+    // Public: the game reads a page's children from outside (Main.Shop).
+    public List<FNode> _childNodes = new List<FNode>();
 
     public FContainer()
     {

@@ -59,14 +59,19 @@ public class FSliceButton : FContainer, FSingleTouchableInterface
         get { return _labelA; }
     }
 
+    /// <summary>
+    /// Setting a side resizes the button as SetSizeOrScale does.
+    /// </summary>
     public float width
     {
         get { return _width; }
+        set { SetSizeOrScale(value, _height); }
     }
 
     public float height
     {
         get { return _height; }
+        set { SetSizeOrScale(_width, value); }
     }
 
     public virtual bool isEnabled
