@@ -79,6 +79,10 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             {
                 Console.WriteLine("Text " + text.gameObject.name + ": " + text.text);
             }
+            foreach (Button shown in UnityEngine.Object.FindObjectsOfType<Button>())
+            {
+                Console.WriteLine("Button " + shown.gameObject.name);
+            }
             break;
         case "quit":
             Application.Quit();
