@@ -242,4 +242,34 @@ public class PlayPathTests : IDisposable
         Assert.Equal("2", status.attackLabel.text);
         Assert.NotNull(Find<FSprite>(status, sprite => sprite.isVisible && sprite.element.name == "weapon0_eq"));
     }
+
+    [Fact]
+    public void BlockedSwipeShakeLeavesTheBoardWhereItWas()
+    {
+        PageGame page = StartGame();
+        GridBg gridBg = Find<GridBg>(page);
+        Vector2 position = gridBg.GetPosition();
+
+        page.ShakePeaceTimeBlocked();
+        EngineLoop.Run(0.5f);
+        Assert.NotEqual(position, gridBg.GetPosition());
+        EngineLoop.Run(1.1f);
+        Assert.Equal(position, gridBg.GetPosition());
+    }
+
+    [Fact]
+    public void DamageFlashFollowsTheIconAndGoesAway()
+    {
+        PageGame page = StartGame();
+        CharacterStatus status = page._grid.getCurrentHeroTile().character.status;
+
+        status.ShowAttackDamage(1);
+        FSprite flash = (FSprite)page.additiveShaderContainer.GetChildAt(0);
+        Assert.Equal(FShader.AdditiveColor, flash.shader);
+        status.x += 10f;
+        EngineLoop.Step();
+        Assert.Equal(Find<FSprite>(status).LocalToGlobal(Vector2.zero), flash.LocalToGlobal(Vector2.zero));
+        EngineLoop.Run(0.6f);
+        Assert.Equal(0, page.additiveShaderContainer.GetChildCount());
+    }
 }
