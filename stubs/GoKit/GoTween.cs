@@ -38,7 +38,8 @@ public class GoTween : AbstractGoTween
             }
             else
             {
-                Debug.LogWarning("GoKit: " + target + " has no property for " + property);
+                IGenericProperty named = property as IGenericProperty;
+                Debug.LogWarning("GoKit: " + target + " has no " + (named != null ? named.propertyName : property.GetType().Name) + " to tween");
             }
         }
     }
