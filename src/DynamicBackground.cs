@@ -420,7 +420,7 @@ public class DynamicBackground : FContainer {
 			if (_spriteSun == null) {
 				FSunRaysBouquet bouquet = new FSunRaysBouquet(7, 10f, 12f, 4f, 0f, 0f, new Color(1f, 1f, 0.5f, 0.25f), new Color(0.2f, 0.2f, 0.2f, 0.1f));
 				FSunRaysBouquet bouquet2 = new FSunRaysBouquet(5, 10f, 12f, 4f, 0f, 0f, new Color(1f, 1f, 0.5f, 0.25f), new Color(0.2f, 0.2f, 0.2f, 0.1f));
-				_spriteSun = new FSpriteWithAura("soleil", "soleil_aura", twoLook: true, bouquet, bouquet2);
+				_spriteSun = new FSpriteWithAura("soleil", "soleil_aura", true, bouquet, bouquet2);
 				_overSky.AddChild(_spriteSun);
 				animated = false;
 			}
@@ -461,7 +461,7 @@ public class DynamicBackground : FContainer {
 			MoonType moonType = MoonType.FirstQuarter;
 			if (_spriteMoon == null) {
 				animated = false;
-				_spriteMoon = ((moonType != MoonType.Full) ? new FSpriteWithAura("demi_lune", "demi_lune_aura") : new FSpriteWithAura("pleinne_lune", "pleinne_lune_aura"));
+				_spriteMoon = ((moonType != MoonType.Full) ? new FSpriteWithAura("demi_lune", "demi_lune_aura", false, null, null) : new FSpriteWithAura("pleinne_lune", "pleinne_lune_aura", false, null, null));
 				if (moonType == MoonType.FirstQuarter) {
 					_spriteMoon.rotation = 180f;
 				}

@@ -254,13 +254,13 @@ public class PageTest : Page, FMultiTouchableInterface {
     protected void TestDizzyStars() {
         DizzyStars dizzyStars = new DizzyStars(6);
         AddChild(dizzyStars);
-        dizzyStars.Start(100, 1f, 0.25f);
+        dizzyStars.Start(100, 1f, 0.25f, true);
     }
 
     public void TestFContainerTag() {
         // The tag 0 pairs this counter with the fcontainer tag='0' placeholder inside the popup
         // text.
-        FLabelCounter timer = new FLabelCounter("helvetica48", Config.textParams);
+        FLabelCounter timer = new FLabelCounter("helvetica48", Config.textParams, 40);
         // GoTo(0, 0) snaps the counter to zero before the 3-second animation to 1000 starts.
         timer.tag = 0;
         timer.GoTo(0, 0);
@@ -332,12 +332,12 @@ public class PageTest : Page, FMultiTouchableInterface {
         FLivesBar livesBar = new FLivesBar(10);
         livesBar.tag = 0;
         livesBar.remainingLives = 0;
-        livesBar.GoToAnimated(5, 1);
+        livesBar.GoToAnimated(5, 1, 0);
 
         // The fcontainer tag='0' in the markup is replaced by the container in the list whose tag
         // is 0, which is why livesBar.tag is set to 0.
         FPseudoHtmlText text = new FPseudoHtmlText("helvetica48", "<style text-scale='0.75'>Full lives!</style><br/><fcontainer tag='0' width='100'/>", Config.textParams, new List<FSizedContainer>() { livesBar }, Mathf.Min(Futile.screen.width, Futile.screen.height), PseudoHtmlTextAlign.center, 1, null);
-        FInfo info = new FInfo(FInfoPosition.Top, text.height * 1.2f, text);
+        FInfo info = new FInfo(FInfoPosition.Top, text.height * 1.2f, text, new Color(0, 0, 0), 0.5f);
         FInfo.ShowInfo(info, 5);
     }
 
@@ -398,7 +398,7 @@ public class PageTest : Page, FMultiTouchableInterface {
     }
 
     public void TestFLabelCounter() {
-        FLabelCounter timer = new FLabelCounter("helvetica48", Config.textParams);
+        FLabelCounter timer = new FLabelCounter("helvetica48", Config.textParams, 40);
         timer.tag = 0;
         timer.GoTo(0, 0);
         timer.GoTo(1000, 3f);
@@ -423,7 +423,7 @@ public class PageTest : Page, FMultiTouchableInterface {
     }
 
     public void TestFPseudoHtmlText() {
-        FLabelCounter timer = new FLabelCounter("helvetica48", Config.textParams);
+        FLabelCounter timer = new FLabelCounter("helvetica48", Config.textParams, 40);
         timer.tag = 0;
         timer.GoTo(0, 0);
         timer.GoTo(100000, 3f);

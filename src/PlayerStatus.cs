@@ -19,7 +19,7 @@ public class PlayerStatus : FLayoutContainer {
       // _day already starts true, so this call does not switch the sprite. It only applies the
       // full split without a tween.
       this.SetDayNight(true, 1f, false);
-      this._kills = new FIconAndLabel((FNode) new FSprite("grave"), 2f, (FNode) new FLabel("helvetica48", "0", Config.textParams), 2f, 0.75f, 100f);
+      this._kills = new FIconAndLabel(new FSprite("grave"), 2f, new FLabel("helvetica48", "0", Config.textParams), 2f, 0.75f, 100f);
       this.AddChild((FNode) this._kills);
       this._width = 90f;
       this._height = 90f;
