@@ -9,6 +9,11 @@ public class FAtlas
 {
     public string name;
 
+    /// <summary>
+    /// The image of an atlas made from a texture at run time (the renderer's to draw).
+    /// </summary>
+    public Texture2D texture;
+
     public FAtlas(string name)
     {
         this.name = name;

@@ -47,6 +47,16 @@ public class FAtlasManager
         }
     }
 
+    /// <summary>
+    /// An atlas of one element, named name, that is the whole texture (a point a pixel).
+    /// </summary>
+    public void LoadAtlasFromTexture(string name, Texture2D texture)
+    {
+        FAtlas atlas = new FAtlas(name);
+        atlas.texture = texture;
+        _elementsByName[name] = new FAtlasElement(name, atlas, texture.width, texture.height);
+    }
+
     public FAtlasElement GetElementWithName(string elementName)
     {
         FAtlasElement element;
