@@ -74,7 +74,10 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             }
             break;
         case "screen":
-            Console.WriteLine(FRenderer.DescribeFrame());
+            if (Futile.stage != null)
+            {
+                Console.Write(FRenderer.DescribeFrame());
+            }
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             {
                 Console.WriteLine("Text " + text.gameObject.name + ": " + text.text);

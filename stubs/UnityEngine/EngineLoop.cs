@@ -443,8 +443,24 @@ namespace UnityEngine
             if (value is UnityEvent)
             {
                 UnityEvent e = (UnityEvent)Activator.CreateInstance(value.GetType());
-                e.CopyListeners((UnityEvent)value);
+                e.CopyListeners((UnityEvent)value, call => (UnityAction)CopyValue(call, map));
                 return e;
+            }
+            // A delegate bound inside the copied hierarchy, directly or through the values a
+            // lambda captured, is bound to the copies, as Unity's persistent calls are.
+            Delegate d = value as Delegate;
+            if (d != null && d.Target != null && !(d.Target is Object && !map.ContainsKey((Object)d.Target)))
+            {
+                object target = d.Target;
+                if (target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute)))
+                {
+                    target = target.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(d.Target, null);
+                    foreach (FieldInfo f in target.GetType().GetFields())
+                    {
+                        f.SetValue(target, CopyValue(f.GetValue(target), map));
+                    }
+                }
+                return Delegate.CreateDelegate(d.GetType(), CopyValue(target, map), d.Method);
             }
             IList list = value as IList;
             if (list != null && !(value is string))

@@ -29,9 +29,9 @@ namespace UnityEngine.Events
             }
         }
 
-        internal void CopyListeners(UnityEvent other)
+        internal void CopyListeners(UnityEvent other, System.Func<UnityAction, UnityAction> copy)
         {
-            _listeners.AddRange(other._listeners);
+            _listeners.AddRange(other._listeners.ConvertAll(call => copy(call)));
         }
     }
 }
