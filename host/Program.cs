@@ -60,6 +60,17 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             target.SendMessage(words[2], words.Length > 3 ? Rest(words, 3) : null);
             EngineLoop.Step();
             break;
+        case "add":
+            // A component of a game class on a new object of that name, as a scene would hold it.
+            Type added = typeof(Main).Assembly.GetType(words[1]);
+            if (added == null || !added.IsSubclassOf(typeof(MonoBehaviour)))
+            {
+                Console.WriteLine("no component class " + words[1]);
+                break;
+            }
+            new GameObject(words[1]).AddComponent(added);
+            EngineLoop.Step();
+            break;
         case "wait":
             // Frames run as fast as they can; the last quarter second runs in real time, so that
             // the reply of a request sent during the wait (HTTP stand-in) comes in before it ends.
