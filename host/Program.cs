@@ -2,7 +2,9 @@
 // starts the game server stand-in on loopback, builds the scene through GameStart, then runs
 // frames only as far as the commands read from standard input say (one command a line; README).
 using System;
+using System.Collections;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -51,6 +53,12 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             }
             break;
         case "send":
+            if (words[1].Contains('.'))
+            {
+                Call(words);
+                EngineLoop.Step();
+                break;
+            }
             GameObject target = GameObject.Find(words[1]);
             if (target == null)
             {
@@ -121,6 +129,67 @@ static void Press(TouchPhase phase, string x, string y)
     Vector2 pixel = new Vector2(Screen.width / 2f + float.Parse(x, CultureInfo.InvariantCulture) * scale, Screen.height / 2f + float.Parse(y, CultureInfo.InvariantCulture) * scale);
     Input.SimulateTouch(0, pixel, phase);
     EngineLoop.Step();
+}
+
+// send CLASS.member...: what a scene object or a panel would call that no Unity message reaches (a
+// method of a Futile page or node, of a singleton, or of several parameters). The path starts at a
+// static member of the game's class, then goes through fields, properties and list indexes. The
+// words after METHOD fill its parameters in order (enum names, numbers, true/false, text; the last
+// takes the rest of the line); a parameter left over takes its default, else null or 0 (a
+// handler's button). What the method returns is printed.
+static void Call(string[] words)
+{
+    const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+    try
+    {
+        string[] path = words[1].Split('.');
+        object target = null;
+        Type type = typeof(Main).Assembly.GetType(path[0], true);
+        for (int i = 1; i < path.Length; i++)
+        {
+            int index;
+            if (int.TryParse(path[i], out index))
+            {
+                target = ((IList)target)[index];
+            }
+            else
+            {
+                MemberInfo member = type.GetMember(path[i], all)[0];
+                target = member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target);
+            }
+            type = target.GetType();
+        }
+        MethodInfo[] methods = Array.FindAll(type.GetMethods(all), m => m.Name == words[2]);
+        MethodInfo method = Array.Find(methods, m => m.GetParameters().Length == words.Length - 3) ?? methods[0];
+        ParameterInfo[] parameters = method.GetParameters();
+        object[] values = new object[parameters.Length];
+        for (int i = 0; i < parameters.Length; i++)
+        {
+            Type p = parameters[i].ParameterType;
+            string word = i + 3 >= words.Length ? null : i == parameters.Length - 1 ? Rest(words, i + 3) : words[i + 3];
+            if (word == null)
+            {
+                values[i] = parameters[i].HasDefaultValue ? parameters[i].DefaultValue : p.IsValueType ? Activator.CreateInstance(p) : null;
+            }
+            else
+            {
+                values[i] = p.IsEnum ? Enum.Parse(p, word) : p.IsAssignableFrom(typeof(string)) ? word : p.IsPrimitive ? Convert.ChangeType(word, p, CultureInfo.InvariantCulture) : null;
+            }
+        }
+        object result = method.Invoke(method.IsStatic ? null : target, values);
+        if (method.ReturnType != typeof(void))
+        {
+            Console.WriteLine(words[2] + ": " + result);
+        }
+    }
+    catch (TargetInvocationException e)
+    {
+        Debug.LogException(e.InnerException);
+    }
+    catch (Exception e)
+    {
+        Console.WriteLine("cannot send " + words[2] + " to " + words[1] + ": " + e.Message);
+    }
 }
 
 static string Rest(string[] words, int start)
