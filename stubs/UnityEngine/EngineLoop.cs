@@ -97,6 +97,7 @@ namespace UnityEngine
             _coroutines.RemoveAll(co => co.done);
 
             SendToRunning("LateUpdate");
+            SendToRunning("OnGUI");
 
             List<KeyValuePair<double, Object>> dueDestroys = _destroys.FindAll(d => d.Key <= _time + Epsilon);
             _destroys.RemoveAll(d => d.Key <= _time + Epsilon);

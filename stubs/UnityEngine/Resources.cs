@@ -62,11 +62,19 @@ namespace UnityEngine
         }
     }
 
-    // Immediate-mode GUI: nothing is drawn and no button is ever pressed.
+    // Immediate-mode GUI (OnGUI runs once a frame, after LateUpdate): nothing is drawn; a button is
+    // pressed on the frame a touch ends inside it (GUI space: pixels from the top left, y down).
     public static class GUI
     {
         public static bool Button(Rect position, string text)
         {
+            foreach (Touch touch in Input.touches)
+            {
+                if (touch.phase == TouchPhase.Ended && position.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
+                {
+                    return true;
+                }
+            }
             return false;
         }
 
