@@ -136,7 +136,8 @@ static void Press(TouchPhase phase, string x, string y)
 // static member of the game's class, then goes through fields, properties and list indexes. The
 // words after METHOD fill its parameters in order (enum names, numbers, true/false, text; the last
 // takes the rest of the line); a parameter left over takes its default, else null or 0 (a
-// handler's button). What the method returns is printed.
+// handler's button). What the method returns is printed; so is the value of a field or property
+// named instead of a method.
 static void Call(string[] words)
 {
     const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -160,6 +161,12 @@ static void Call(string[] words)
             type = target.GetType();
         }
         MethodInfo[] methods = Array.FindAll(type.GetMethods(all), m => m.Name == words[2]);
+        if (methods.Length == 0)
+        {
+            MemberInfo member = type.GetMember(words[2], all)[0];
+            Console.WriteLine(words[2] + ": " + (member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target)));
+            return;
+        }
         MethodInfo method = Array.Find(methods, m => m.GetParameters().Length == words.Length - 3) ?? methods[0];
         ParameterInfo[] parameters = method.GetParameters();
         object[] values = new object[parameters.Length];
