@@ -53,19 +53,15 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             }
             break;
         case "send":
-            if (words[1].Contains('.'))
-            {
-                Call(words);
-                EngineLoop.Step();
-                break;
-            }
             GameObject target = GameObject.Find(words[1]);
             if (target == null)
             {
-                Console.WriteLine("no active object " + words[1]);
-                break;
+                Call(words);
             }
-            target.SendMessage(words[2], words.Length > 3 ? Rest(words, 3) : null);
+            else
+            {
+                target.SendMessage(words[2], words.Length > 3 ? Rest(words, 3) : null);
+            }
             EngineLoop.Step();
             break;
         case "add":
@@ -131,7 +127,7 @@ static void Press(TouchPhase phase, string x, string y)
     EngineLoop.Step();
 }
 
-// send CLASS.member...: what a scene object or a panel would call that no Unity message reaches (a
+// send CLASS[.member...] (no active object of that name): what a scene object or a panel would call that no Unity message reaches (a
 // method of a Futile page or node, of a singleton, or of several parameters). The path starts at a
 // static member of the game's class, then goes through fields, properties and list indexes. The
 // words after METHOD fill its parameters in order (enum names, numbers, true/false, text; the last
