@@ -31,6 +31,9 @@ public class PlayPathTests : IDisposable
         {
             Resources.rootPath = null;
             Directory.Delete(_resourcesRoot, true);
+            // The tables read from them are cached: read again from the project's.
+            Setting.Instance.ClearCache();
+            Level.Instance.ClearCache();
         }
         if (Directory.Exists(_dataDir))
         {
@@ -57,7 +60,7 @@ public class PlayPathTests : IDisposable
         return (PageGame)Main.instance.currentPage;
     }
 
-    private static T Find<T>(FContainer container, Func<T, bool> match = null) where T : FNode
+    internal static T Find<T>(FContainer container, Func<T, bool> match = null) where T : FNode
     {
         for (int i = 0; i < container.GetChildCount(); i++)
         {
@@ -78,7 +81,7 @@ public class PlayPathTests : IDisposable
     }
 
     // A touch that begins and ends on a stage point, a frame each.
-    private static void Tap(Vector2 point)
+    internal static void Tap(Vector2 point)
     {
         Vector2 pixel = new Vector2((point.x + Futile.screen.halfWidth) * Futile.displayScale, (point.y + Futile.screen.halfHeight) * Futile.displayScale);
         Input.SimulateTouch(0, pixel, TouchPhase.Began);
