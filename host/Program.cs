@@ -35,7 +35,7 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             break;
         case "click":
             string name = Rest(words, 1);
-            Button button = Array.FindLast(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.gameObject.name == name);
+            Button button = Array.FindLast(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.gameObject.name == name && OnCanvas(b));
             if (button == null)
             {
                 Console.WriteLine("no active button " + name);
@@ -78,11 +78,11 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             {
                 Console.Write(FRenderer.DescribeFrame());
             }
-            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+            foreach (Text text in Array.FindAll(UnityEngine.Object.FindObjectsOfType<Text>(), OnCanvas))
             {
                 Console.WriteLine("Text " + text.gameObject.name + ": " + text.text);
             }
-            foreach (Button shown in UnityEngine.Object.FindObjectsOfType<Button>())
+            foreach (Button shown in Array.FindAll(UnityEngine.Object.FindObjectsOfType<Button>(), OnCanvas))
             {
                 Console.WriteLine("Button " + shown.gameObject.name);
             }
@@ -110,6 +110,18 @@ static void Press(TouchPhase phase, string x, string y)
     Vector2 pixel = new Vector2(Screen.width / 2f + float.Parse(x, CultureInfo.InvariantCulture) * scale, Screen.height / 2f + float.Parse(y, CultureInfo.InvariantCulture) * scale);
     Input.SimulateTouch(0, pixel, phase);
     EngineLoop.Step();
+}
+
+// As in Unity, UI objects show and take clicks only under the canvas (here the object with the
+// CanvasScaler); a button taken out of it (Transform.DetachChildren) stays active but unseen.
+static bool OnCanvas(Component ui)
+{
+    Transform t = ui.transform;
+    while (t != null && t.GetComponent<CanvasScaler>() == null)
+    {
+        t = t.parent;
+    }
+    return t != null;
 }
 
 static string Rest(string[] words, int start)

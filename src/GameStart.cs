@@ -112,7 +112,9 @@ public static class GameStart
         Click(button, button.GetComponent<Btn>().OnClickBtn);
         Resources.RegisterPrefab("prefads/Button", button);
         Resources.RegisterPrefab("prefads/Image", Child(prefabs, "Image", typeof(Image)));
-        Resources.RegisterPrefab("prefads/PanelAdloading", Child(prefabs, "PanelAdloading", typeof(Image)));
+        GameObject adLoading = Child(prefabs, "PanelAdloading", typeof(Image));
+        Child(adLoading, "Text", typeof(Text)).GetComponent<Text>().text = "广告加载中…";
+        Resources.RegisterPrefab("prefads/PanelAdloading", adLoading);
 
         GameObject row = Child(prefabs, "ListItem", typeof(ListItems));
         ListItems item = row.GetComponent<ListItems>();
