@@ -679,13 +679,13 @@ public class Grid : FSizedContainer, IBye
                 }
                 this.ContributionSum = UiGame.Instances.player.ContributionSum;
                 this.SilverSum = UiGame.Instances.player.SilverSum;
-                // Contribution for a kill is looked up by the enemy's type1. The multiplier is
-                // fuhuoTermProgress + 1, which is 1 on both branches.
-                this.ContributionSum += Main.instance.Contribution[tile.type1] * (fuhuoTermProgress + 1);
-                this.SilverSum += Main.instance.Silver[tile.type1];
-                // Reads the entry after the dead enemy's type1, so Contribution must have at least
-                // type1 + 2 entries.
-                this.NextContribution = Main.instance.Contribution[tile.type1 + 1];
+                // Contribution for a kill is looked up in the table row whose ID is the enemy's
+                // type1. The multiplier is fuhuoTermProgress + 1, which is 1 on both branches.
+                int row = Main.instance.ID.IndexOf(tile.type1);
+                this.ContributionSum += Main.instance.Contribution[row] * (fuhuoTermProgress + 1);
+                this.SilverSum += Main.instance.Silver[row];
+                // The row after it, or the last row for the table's last enemy.
+                this.NextContribution = Main.instance.Contribution[Math.Min(row + 1, Main.instance.Contribution.Count - 1)];
                 _page.ContributionText = this.ContributionSum.ToString();
                 this.page.SilverText = this.SilverSum.ToString();
                 UiGame.Instances.player.SilverSum = int.Parse(page.SilverText);
