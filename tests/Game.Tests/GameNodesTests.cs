@@ -1,0 +1,203 @@
+// The game's own Futile nodes (gaps.md §7a) through the game's classes that use them: popups whose
+// pseudo-HTML buttons call their target, tutorial speech bubbles placed at and following their
+// node, layout redone at the update after a resize, and Main's pool of match sprites.
+namespace Game.Tests;
+
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+using Assert = Xunit.Assert;
+
+public class GameNodesTests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "gamenodes-" + Guid.NewGuid().ToString("N"));
+    private readonly TextWriter _console = Console.Out;
+    private readonly StringWriter _log = new StringWriter();
+
+    public GameNodesTests()
+    {
+        EngineLoop.Reset();
+        Directory.CreateDirectory(Path.Combine(_root, "Atlases"));
+        File.WriteAllText(Path.Combine(_root, "Atlases", "menus0.txt"),
+            "grid_bg_day 64 64\ngrid_bg_night 64 64\ngenbutton_night 128 64\ngenbutton_day 128 64\nholecircle 64 64\nAtlases/menus0_White 16 16\n");
+        Resources.rootPath = _root;
+        Application.persistentDataPath = Path.Combine(_root, "data");
+        Console.SetOut(_log);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(_console);
+        EngineLoop.Reset();
+        Resources.rootPath = null;
+        Directory.Delete(_root, true);
+    }
+
+    // Futile on a 720x1280 screen (360x640 points, origin at the centre), and the game's Main with
+    // its popups container on the stage and the menus atlas and fonts, as Main.Start leaves them;
+    // Main itself stays disabled, so no page starts.
+    private static Main StartMain()
+    {
+        Screen.SetResolution(720, 1280, false);
+        GameObject obj = new GameObject("obj");
+        Futile futile = obj.AddComponent<Futile>();
+        Main main = obj.AddComponent<Main>();
+        main.enabled = false;
+        FutileParams fparams = new FutileParams(true, true, true, true);
+        fparams.AddResolutionLevel(4096f, 2f, 1f, string.Empty);
+        fparams.origin = new Vector2(0.5f, 0.5f);
+        futile.Init(fparams);
+        Go.duplicatePropertyRule = GoDuplicatePropertyRuleType.RemoveRunningProperty;
+        Futile.atlasManager.LoadAtlas("Atlases/menus0");
+        Futile.atlasManager.LoadFont("Atlases/menus0_helvetica48", "Atlases/menus0_helvetica48", "Atlases/helvetica48", 0f, 0f);
+        Futile.atlasManager.LoadFont("Newfonts", "Newfonts", "Atlases/Newfonts", 0f, 0f);
+        Main.instance = main;
+        main.popupsContainer = new FContainer();
+        Futile.stage.AddChild(main.popupsContainer);
+        return main;
+    }
+
+    // A tap at a stage point, sent in pixels as the host does.
+    private static void Tap(Vector2 point)
+    {
+        Vector2 pixel = new Vector2(Screen.width / 2f + point.x * Futile.displayScale, Screen.height / 2f + point.y * Futile.displayScale);
+        Input.SimulateTouch(0, pixel, TouchPhase.Began);
+        EngineLoop.Step();
+        Input.SimulateTouch(0, pixel, TouchPhase.Ended);
+        EngineLoop.Step();
+    }
+
+    private static FButton TextButton(FContainer text, string label)
+    {
+        for (int i = 0; i < text.GetChildCount(); i++)
+        {
+            FButton button = text.GetChildAt(i) as FButton;
+            if (button != null && ((FLabel)button.GetChildAt(1)).text == label)
+            {
+                return button;
+            }
+        }
+        return null;
+    }
+
+    private static FSpeechBubble FindBubble(FContainer container)
+    {
+        for (int i = 0; i < container.GetChildCount(); i++)
+        {
+            FNode child = container.GetChildAt(i);
+            FSpeechBubble bubble = child as FSpeechBubble ?? (child is FContainer ? FindBubble((FContainer)child) : null);
+            if (bubble != null)
+            {
+                return bubble;
+            }
+        }
+        return null;
+    }
+
+    [Fact]
+    public void PopupTextButtonsCallTheirActionOnTheTargetWithinTheWrappedText()
+    {
+        Main main = StartMain();
+        main.TestsWarning();
+        EngineLoop.Run(0.6f);
+
+        Popup popup = PopupManager.Instance.TopPopup();
+        FPseudoHtmlText text = popup.pseudoHtmlText;
+        Assert.InRange(text.width, 100f, popup.width - 2 * Popup.contentMargin);
+        Assert.Equal(text.charCount, text.endVisibleCharIdx);
+
+        Tap(TextButton(text, "Email").LocalToGlobal(Vector2.zero));
+        Assert.Contains("OpenURL: mailto:feedback@mail.example?subject=Mini%20Dongeons", _log.ToString());
+        Assert.DoesNotContain("OpenURL: \n", _log.ToString().Replace("\r", string.Empty));
+
+        Tap(TextButton(text, "Form").LocalToGlobal(Vector2.zero));
+        Assert.Contains("OpenURL: \n", _log.ToString().Replace("\r", string.Empty));
+    }
+
+    [Fact]
+    public void PopupIsLaidOutWhenShownAndAgainAtTheUpdateAfterAResize()
+    {
+        Main main = StartMain();
+        Popup popup = new Popup("Retreat?", "Exiting when there are still monsters will cost you half of your life.", "no", "yes", null, null, null);
+        Assert.Equal(0, popup.pseudoHtmlText.charCount);
+
+        PopupManager.Instance.Show(popup, true);
+        // Portrait: the width is the screen's less the margin.
+        Assert.Equal(350f, popup.width, 3);
+        Assert.InRange(popup.pseudoHtmlText.width, 1f, 350f - 2 * Popup.contentMargin);
+
+        // The resize is seen at the next update, which lays the popup out again.
+        Screen.SetResolution(1280, 720, false);
+        Assert.Equal(350f, popup.width, 3);
+        EngineLoop.Step();
+        // Landscape: the height is the screen's less the margin, the width follows the ratio.
+        float ratio = 0.75f + (640f / 360f - 0.75f) * 0.2f;
+        Assert.Equal(350f * ratio, popup.width, 3);
+        Assert.InRange(popup.pseudoHtmlText.width, 1f, 350f * ratio - 2 * Popup.contentMargin);
+    }
+
+    [Fact]
+    public void TutorialBubbleIsSizedToItsTextAndPointsAtItsNodeAsItMoves()
+    {
+        Main main = StartMain();
+        FSprite node = new FSprite("holecircle") { x = -50f, y = -100f };
+        Futile.stage.AddChild(node);
+        TutoManager.instance.TutoHasBeenShown(TutoType.GridShow);
+
+        Assert.True(TutoManager.instance.RequestShowTutoNow(TutoType.PickWeapon, 0.1f, node, Vector2.zero, null));
+        EngineLoop.Run(0.5f);
+
+        FSpeechBubble bubble = FindBubble(main.popupsContainer);
+        FPseudoHtmlText text = (FPseudoHtmlText)bubble.GetChildAt(bubble.GetChildCount() - 1);
+        // The Chinese line has one space only: it is cut to the bubble's width (70% of the screen).
+        Assert.InRange(text.width, 1f, 360f * 0.7f);
+        Assert.Equal(text.width + 20f, bubble.width, 3);
+        Assert.Equal(text.height + 20f, bubble.height, 3);
+        Assert.Equal(1f, bubble.scale, 3);
+        // Above the node: pointer (10) and pointer margin (30) between them.
+        Vector2 center = bubble.LocalToGlobal(Vector2.zero);
+        Assert.Equal(-50f, center.x, 3);
+        Assert.Equal(-100f + 40f + bubble.height * 0.5f, center.y, 3);
+
+        node.x += 20f;
+        node.y += 10f;
+        EngineLoop.Step();
+        Vector2 moved = bubble.LocalToGlobal(Vector2.zero);
+        Assert.Equal(center.x + 20f, moved.x, 3);
+        Assert.Equal(center.y + 10f, moved.y, 3);
+
+        // Hidden with the veil: the bubble leaves at once and stops following.
+        Assert.True(ContextualPopupManager.Instance.Hide());
+        Assert.False(bubble.isOnStage);
+    }
+
+    [Fact]
+    public void BubbleGoesBelowANodeNearTheTopAndStaysOnTheScreen()
+    {
+        Main main = StartMain();
+        FSprite node = new FSprite("holecircle") { x = 170f, y = 300f };
+        Futile.stage.AddChild(node);
+
+        ContextualPopupManager.Instance.Show("<style text-scale='1.25'>Top</style><br/>Near the corner", 300, node.LocalToGlobal(Vector2.zero), null);
+        EngineLoop.Run(0.5f);
+
+        FSpeechBubble bubble = FindBubble(main.popupsContainer);
+        Vector2 center = bubble.LocalToGlobal(Vector2.zero);
+        Assert.Equal(300f - 40f - bubble.height * 0.5f, center.y, 3);
+        Assert.Equal(180f - bubble.width * 0.5f, center.x, 3);
+    }
+
+    [Fact]
+    public void MatchSpritesComeFromMainsPoolAndGoBackToIt()
+    {
+        Main main = StartMain();
+        FMatchSprite sprite = main.matchSpritePool.Acquire();
+        sprite.SetElementByName("grid_bg_day");
+        sprite.Release();
+
+        Assert.Same(sprite, main.matchSpritePool.Acquire());
+        Assert.NotSame(sprite, main.matchSpritePool.Acquire());
+    }
+}
