@@ -12,12 +12,9 @@ public class FSplitSprite : FBicolorSprite
     {
     }
 
-    /// <summary>
-    /// Kept within 0 and 1.
-    /// </summary>
     public float splitRatio
     {
         get { return _splitRatio; }
-        set { _splitRatio = Mathf.Max(0f, Mathf.Min(1f, value)); }
+        set { _splitRatio = value; }
     }
 }

@@ -36,7 +36,7 @@ public class HealthBar : FContainer
         get { return _percentage; }
         set
         {
-            _percentage = Mathf.Max(0f, Mathf.Min(1f, value));
+            _percentage = value;
             _bar.scaleX = _width * _percentage / _bar.textureRect.width;
             _bar.x = -_width * 0.5f + _width * _percentage * 0.5f;
         }
