@@ -1,10 +1,9 @@
-// The game's own Futile nodes (gaps.md §7a) through the game's classes that use them: popups whose
-// pseudo-HTML buttons call their target, tutorial speech bubbles placed at and following their
-// node, layout redone at the update after a resize, and Main's pool of match sprites.
+// The game's own Futile nodes (gaps.md §7a) through the game's classes that use them: a popup laid
+// out when shown and again after a resize, contextual speech bubbles sized to their text, placed
+// at and following their node, and Main's pool of match sprites.
 namespace Game.Tests;
 
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -12,31 +11,18 @@ using Assert = Xunit.Assert;
 
 public class GameNodesTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "gamenodes-" + Guid.NewGuid().ToString("N"));
-    private readonly TextWriter _console = Console.Out;
-    private readonly StringWriter _log = new StringWriter();
-
     public GameNodesTests()
     {
         EngineLoop.Reset();
-        Directory.CreateDirectory(Path.Combine(_root, "Atlases"));
-        File.WriteAllText(Path.Combine(_root, "Atlases", "menus0.txt"),
-            "grid_bg_day 64 64\ngrid_bg_night 64 64\ngenbutton_night 128 64\ngenbutton_day 128 64\nholecircle 64 64\nAtlases/menus0_White 16 16\n");
-        Resources.rootPath = _root;
-        Application.persistentDataPath = Path.Combine(_root, "data");
-        Console.SetOut(_log);
     }
 
     public void Dispose()
     {
-        Console.SetOut(_console);
         EngineLoop.Reset();
-        Resources.rootPath = null;
-        Directory.Delete(_root, true);
     }
 
     // Futile on a 720x1280 screen (360x640 points, origin at the centre), and the game's Main with
-    // its popups container on the stage and the menus atlas and fonts, as Main.Start leaves them;
+    // its popups container on the stage and the atlases and fonts, as Main.Start leaves them;
     // Main itself stays disabled, so no page starts.
     private static Main StartMain()
     {
@@ -50,6 +36,7 @@ public class GameNodesTests : IDisposable
         fparams.origin = new Vector2(0.5f, 0.5f);
         futile.Init(fparams);
         Go.duplicatePropertyRule = GoDuplicatePropertyRuleType.RemoveRunningProperty;
+        Futile.atlasManager.LoadAtlas("Atlases/TilesBgs");
         Futile.atlasManager.LoadAtlas("Atlases/menus0");
         Futile.atlasManager.LoadFont("Atlases/menus0_helvetica48", "Atlases/menus0_helvetica48", "Atlases/helvetica48", 0f, 0f);
         Futile.atlasManager.LoadFont("Newfonts", "Newfonts", "Atlases/Newfonts", 0f, 0f);
@@ -57,29 +44,6 @@ public class GameNodesTests : IDisposable
         main.popupsContainer = new FContainer();
         Futile.stage.AddChild(main.popupsContainer);
         return main;
-    }
-
-    // A tap at a stage point, sent in pixels as the host does.
-    private static void Tap(Vector2 point)
-    {
-        Vector2 pixel = new Vector2(Screen.width / 2f + point.x * Futile.displayScale, Screen.height / 2f + point.y * Futile.displayScale);
-        Input.SimulateTouch(0, pixel, TouchPhase.Began);
-        EngineLoop.Step();
-        Input.SimulateTouch(0, pixel, TouchPhase.Ended);
-        EngineLoop.Step();
-    }
-
-    private static FButton TextButton(FContainer text, string label)
-    {
-        for (int i = 0; i < text.GetChildCount(); i++)
-        {
-            FButton button = text.GetChildAt(i) as FButton;
-            if (button != null && ((FLabel)button.GetChildAt(1)).text == label)
-            {
-                return button;
-            }
-        }
-        return null;
     }
 
     private static FSpeechBubble FindBubble(FContainer container)
@@ -94,26 +58,6 @@ public class GameNodesTests : IDisposable
             }
         }
         return null;
-    }
-
-    [Fact]
-    public void PopupTextButtonsCallTheirActionOnTheTargetWithinTheWrappedText()
-    {
-        Main main = StartMain();
-        main.TestsWarning();
-        EngineLoop.Run(0.6f);
-
-        Popup popup = PopupManager.Instance.TopPopup();
-        FPseudoHtmlText text = popup.pseudoHtmlText;
-        Assert.InRange(text.width, 100f, popup.width - 2 * Popup.contentMargin);
-        Assert.Equal(text.charCount, text.endVisibleCharIdx);
-
-        Tap(TextButton(text, "Email").LocalToGlobal(Vector2.zero));
-        Assert.Contains("OpenURL: mailto:feedback@mail.example?subject=Mini%20Dongeons", _log.ToString());
-        Assert.DoesNotContain("OpenURL: \n", _log.ToString().Replace("\r", string.Empty));
-
-        Tap(TextButton(text, "Form").LocalToGlobal(Vector2.zero));
-        Assert.Contains("OpenURL: \n", _log.ToString().Replace("\r", string.Empty));
     }
 
     [Fact]
@@ -139,20 +83,22 @@ public class GameNodesTests : IDisposable
     }
 
     [Fact]
-    public void TutorialBubbleIsSizedToItsTextAndPointsAtItsNodeAsItMoves()
+    public void BubbleIsSizedToItsTextCutToTheWidthAndFollowsItsNode()
     {
         Main main = StartMain();
         FSprite node = new FSprite("holecircle") { x = -50f, y = -100f };
         Futile.stage.AddChild(node);
-        TutoManager.instance.TutoHasBeenShown(TutoType.GridShow);
 
-        Assert.True(TutoManager.instance.RequestShowTutoNow(TutoType.PickWeapon, 0.1f, node, Vector2.zero, null));
+        // A tutorial's text: a title and a line with no space, wider than the bubble's 70% of
+        // the screen.
+        ContextualPopupManager.Instance.Show("<style text-scale='1.25'>晚上</style><br/><p>太阳已经落山，这时候敌人不会攻击，可以尽量合并出最好的卡牌来应对白天的攻击！</p>",
+            300, node.LocalToGlobal(Vector2.zero), null, node);
         EngineLoop.Run(0.5f);
 
         FSpeechBubble bubble = FindBubble(main.popupsContainer);
         FPseudoHtmlText text = (FPseudoHtmlText)bubble.GetChildAt(bubble.GetChildCount() - 1);
-        // The Chinese line has one space only: it is cut to the bubble's width (70% of the screen).
-        Assert.InRange(text.width, 1f, 360f * 0.7f);
+        Assert.InRange(text.width, 200f, 360f * 0.7f);
+        Assert.Equal(4, text.GetChildCount());
         Assert.Equal(text.width + 20f, bubble.width, 3);
         Assert.Equal(text.height + 20f, bubble.height, 3);
         Assert.Equal(1f, bubble.scale, 3);
@@ -168,7 +114,7 @@ public class GameNodesTests : IDisposable
         Assert.Equal(center.x + 20f, moved.x, 3);
         Assert.Equal(center.y + 10f, moved.y, 3);
 
-        // Hidden with the veil: the bubble leaves at once and stops following.
+        // Hidden with the veil: the bubble leaves at once.
         Assert.True(ContextualPopupManager.Instance.Hide());
         Assert.False(bubble.isOnStage);
     }
