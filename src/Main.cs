@@ -883,7 +883,7 @@ public class Main : MonoBehaviour
         PlayfabManager.shouldSave = true;
         if (num == 1)
         {
-            game.PropAddBloodDefenseNum++;
+            game.PropAddBloodDefenseNum = UiGame.Instances.player.PropAddBloodDefenseNum + 1;
             game.BloodDefenseText = game.PropAddBloodDefenseNum.ToString();
             UiGame.Instances.player.PropAddBloodDefenseNum = game.PropAddBloodDefenseNum;
             game.RemoveBloodDefense();
@@ -891,7 +891,7 @@ public class Main : MonoBehaviour
         }
         else if (num == 2)
         {
-            game.PropAddAttackNum++;
+            game.PropAddAttackNum = UiGame.Instances.player.PropAddAttackNum + 1;
             game.AttackText = game.PropAddAttackNum.ToString();
             UiGame.Instances.player.PropAddAttackNum = game.PropAddAttackNum;
             game.RemoveAttack();
@@ -899,7 +899,7 @@ public class Main : MonoBehaviour
         }
         else if (num == 3)
         {
-            game.PropInNightAttackNum++;
+            game.PropInNightAttackNum = UiGame.Instances.player.PropInNightAttackNum + 1;
             game.NightAttackLableText = game.PropInNightAttackNum.ToString();
             UiGame.Instances.player.PropInNightAttackNum = game.PropInNightAttackNum;
             game.RemoveNightAttack();
@@ -907,7 +907,7 @@ public class Main : MonoBehaviour
         }
         else if (num == 4)
         {
-            game.RumorNumber++;
+            game.RumorNumber = UiGame.Instances.player.RumorNumber + 1;
             game.RumorText = game.RumorNumber.ToString();
             UiGame.Instances.player.RumorNumber = game.RumorNumber;
             game.RemoveRumor();
@@ -915,7 +915,7 @@ public class Main : MonoBehaviour
         }
         else if (num == 5)
         {
-            game.PayTributeNum++;
+            game.PayTributeNum = UiGame.Instances.player.PayTributeNum + 1;
             game.PayTributeText = game.PayTributeNum.ToString();
             UiGame.Instances.player.PayTributeNum = game.PayTributeNum;
             game.RemoveChild(game.PayTributeLable);
