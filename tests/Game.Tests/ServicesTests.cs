@@ -8,6 +8,7 @@ using System.IO;
 using System.Threading;
 using LitJson;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -195,6 +196,45 @@ public class ServicesTests : IDisposable
         List<PlayfabManager.RankingEntry> rows = PlayfabManager.GetLeaderboard(0, 10);
         Assert.Single(rows);
         Assert.Equal((1, 2, "Lu"), (rows[0].position, rows[0].maxKills, rows[0].player.NameText));
+    }
+
+    private static Text NewText(string name)
+    {
+        return new GameObject(name).AddComponent<Text>();
+    }
+
+    [Fact]
+    public void ShopSellsPropsForTheirPriceTimesTheCountWhileTheSilverLasts()
+    {
+        // The game started as the scene would (the UI not woken), on the game page.
+        Screen.SetResolution(960, 640, false);
+        GameObject ui = new GameObject("UI");
+        ui.SetActive(false);
+        UiGame.Instance = ui.AddComponent<UiGame>();
+        Player player = UiGame.Instance.player = new Player();
+        new GameObject("TapDaq").AddComponent<TapDaqManager>();
+        new GameObject("Main", typeof(Futile), typeof(Main));
+        EngineLoop.Step();
+        Main.instance.hasObtainSessionData = true;
+        EngineLoop.Run(3f);
+        ShopPanel shop = new GameObject("shop").AddComponent<ShopPanel>();
+        shop.glodtext = NewText("glod");
+        shop.CouText = NewText("cou");
+        shop.NumText = NewText("num");
+        shop.tipsText = NewText("tips").gameObject;
+        PlayfabManager.shouldSave = false;
+
+        // 100 silver: one blood defense (60) is bought, two reinforcements (2 x 50) are not.
+        shop.OnClick(new GameObject("BloodDefenseBtn").AddComponent<Button>());
+        Assert.Equal((40, 2, "成功购买1个辎重道具"), (player.SilverSum, player.PropAddBloodDefenseNum, shop.tipsText.GetComponent<Text>().text));
+        Assert.True(PlayfabManager.shouldSave);
+        shop.OnClick(new GameObject("AddBtn").AddComponent<Button>());
+        shop.OnClick(new GameObject("AttackBtn").AddComponent<Button>());
+        Assert.Equal((40, 0, "您的银两不够"), (player.SilverSum, player.PropAddAttackNum, shop.tipsText.GetComponent<Text>().text));
+        EngineLoop.Step();
+        Assert.Equal(("40", "2"), (shop.glodtext.text, shop.NumText.text));
+        EngineLoop.Run(2f);
+        Assert.False(shop.tipsText.activeSelf);
     }
 
     [Fact]
