@@ -193,14 +193,31 @@ public class ServicesTests : IDisposable
 
         PlayfabManager.SendUserStatistics(new Dictionary<string, int> { { "maxKills", 1 } });
         PlayfabManager.SendUserStatistics(new Dictionary<string, int> { { "maxKills", 1 } });
-        List<PlayfabManager.RankingEntry> rows = PlayfabManager.GetLeaderboard(0, 10);
-        Assert.Single(rows);
-        Assert.Equal((1, 2, "Lu"), (rows[0].position, rows[0].maxKills, rows[0].player.NameText));
+        Ui.panelRanking ranking = new GameObject("rangking").AddComponent<Ui.panelRanking>();
+        ranking.scrollRect = new GameObject("list").AddComponent<ScrollRect>();
+        ranking.scrollRect.content = new GameObject("content", typeof(RectTransform)).GetComponent<RectTransform>();
+        ListItems item = new GameObject("row").AddComponent<ListItems>();
+        item.PlayFabIdText = NewText("name", item);
+        item.GradeNameText = NewText("grade", item);
+        item.SilverSumText = NewText("silver", item);
+        item.PositionText = NewText("position", item);
+        item.MaxKillsText = NewText("kills", item);
+        item.Sprite = new GameObject("icon", typeof(Image));
+        item.Sprite.transform.SetParent(item.transform, false);
+        ranking.itemPrefab = item.gameObject;
+        ranking.TopTenRefresh();
+        ListItems row = Assert.Single(ranking.scrollRect.content.GetComponentsInChildren<ListItems>());
+        Assert.Equal(("Lu", "340", "2", true), (row.PlayFabIdText.text, row.SilverSumText.text, row.MaxKillsText.text, row.Sprite.activeSelf));
     }
 
-    private static Text NewText(string name)
+    private static Text NewText(string name, Component parent = null)
     {
-        return new GameObject(name).AddComponent<Text>();
+        Text text = new GameObject(name).AddComponent<Text>();
+        if (parent != null)
+        {
+            text.transform.SetParent(parent.transform, false);
+        }
+        return text;
     }
 
     [Fact]
