@@ -1,5 +1,5 @@
 // Tests of the game's services: HttpManager against the server stand-in, FileUtils and the
-// player's saves through PlayfabManager and the cloud stand-in, the ranking panel.
+// player's saves through PlayfabManager and the cloud stand-in, the ranking and shop panels, the QR demo.
 namespace Game.Tests;
 
 using System;
