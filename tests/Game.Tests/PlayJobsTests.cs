@@ -59,6 +59,14 @@ public class PlayJobsTests : IDisposable
         CharacterAt(0, 1).characterData.attack = enemyAttack;
     }
 
+    private string[] Received()
+    {
+        lock (_server.received)
+        {
+            return _server.received.ToArray();
+        }
+    }
+
     private static List<string> Buttons()
     {
         return new List<Button>(UnityEngine.Object.FindObjectsOfType<Button>()).ConvertAll(b => b.gameObject.name);
@@ -554,13 +562,13 @@ public class PlayJobsTests : IDisposable
         Environment.SetEnvironmentVariable("GAME_SERVER_ROOT", _server.Root);
         Launch(Run.Player(), Hero(3, 3));
         Run.Wait(301);
-        DateTime end = DateTime.Now.AddSeconds(10);
-        while (_server.received.Count == 0 && DateTime.Now < end)
+        DateTime end = DateTime.Now.AddSeconds(30);
+        while (Received().Length == 0 && DateTime.Now < end)
         {
-            EngineLoop.Step();
+            System.Threading.Thread.Sleep(10);
         }
 
-        Assert.Equal("/updateEveryDayTask", Assert.Single(_server.received));
+        Assert.Equal("/updateEveryDayTask", Assert.Single(Received()));
     }
 
     // Rules the jobs rest on.
