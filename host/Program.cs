@@ -37,7 +37,7 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             break;
         case "click":
             string name = Rest(words, 1);
-            Button button = Array.FindLast(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.gameObject.name == name);
+            Button button = Array.FindLast(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.gameObject.name == name && OnCanvas(b));
             if (button == null)
             {
                 Console.WriteLine("no active button " + name);
@@ -93,11 +93,11 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             {
                 Console.Write(FRenderer.DescribeFrame());
             }
-            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+            foreach (Text text in Array.FindAll(UnityEngine.Object.FindObjectsOfType<Text>(), OnCanvas))
             {
                 Console.WriteLine("Text " + text.gameObject.name + ": " + text.text);
             }
-            foreach (Button shown in UnityEngine.Object.FindObjectsOfType<Button>())
+            foreach (Button shown in Array.FindAll(UnityEngine.Object.FindObjectsOfType<Button>(), OnCanvas))
             {
                 Console.WriteLine("Button " + shown.gameObject.name);
             }
@@ -127,13 +127,13 @@ static void Press(TouchPhase phase, string x, string y)
     EngineLoop.Step();
 }
 
-// send CLASS[.member...] (no active object of that name): what a scene object or a panel would call that no Unity message reaches (a
-// method of a Futile page or node, of a singleton, or of several parameters). The path starts at a
-// static member of the game's class, then goes through fields, properties and list indexes. The
-// words after METHOD fill its parameters in order (enum names, numbers, true/false, text; the last
-// takes the rest of the line); a parameter left over takes its default, else null or 0 (a
-// handler's button). What the method returns is printed; so is the value of a field or property
-// named instead of a method.
+// send CLASS[.member...] METHOD, when no active object has that name: what a scene object or a
+// panel would call that no Unity message reaches (a method of a Futile page or node, of a
+// singleton, or of several parameters). The path starts at a static member of the game's class,
+// then goes through fields, properties and list indexes. The words after METHOD fill its
+// parameters in order (enum names, numbers, true/false, text; the last takes the rest of the
+// line); a parameter left over takes its default, else null or 0 (a handler's button). What the
+// method returns is printed; so is the value of a field or property named instead of a method.
 static void Call(string[] words)
 {
     const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -193,6 +193,18 @@ static void Call(string[] words)
     {
         Console.WriteLine("cannot send " + words[2] + " to " + words[1] + ": " + e.Message);
     }
+}
+
+// As in Unity, UI objects show and take clicks only under the canvas (here the object with the
+// CanvasScaler); a button taken out of it (Transform.DetachChildren) stays active but unseen.
+static bool OnCanvas(Component ui)
+{
+    Transform t = ui.transform;
+    while (t != null && t.GetComponent<CanvasScaler>() == null)
+    {
+        t = t.parent;
+    }
+    return t != null;
 }
 
 static string Rest(string[] words, int start)
