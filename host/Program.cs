@@ -151,16 +151,14 @@ static void Call(string[] words)
             }
             else
             {
-                MemberInfo member = type.GetMember(path[i], all)[0];
-                target = member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target);
+                target = Value(type, target, path[i]);
             }
             type = target.GetType();
         }
         MethodInfo[] methods = Array.FindAll(type.GetMethods(all), m => m.Name == words[2]);
         if (methods.Length == 0)
         {
-            MemberInfo member = type.GetMember(words[2], all)[0];
-            Console.WriteLine(words[2] + ": " + (member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target)));
+            Console.WriteLine(words[2] + ": " + Value(type, target, words[2]));
             return;
         }
         MethodInfo method = Array.Find(methods, m => m.GetParameters().Length == words.Length - 3) ?? methods[0];
@@ -193,6 +191,16 @@ static void Call(string[] words)
     {
         Console.WriteLine("cannot send " + words[2] + " to " + words[1] + ": " + e.Message);
     }
+}
+
+static object Value(Type type, object target, string name)
+{
+    MemberInfo[] members = type.GetMember(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+    if (members.Length == 0)
+    {
+        throw new MissingMemberException(type.Name, name);
+    }
+    return members[0] is FieldInfo ? ((FieldInfo)members[0]).GetValue(target) : ((PropertyInfo)members[0]).GetValue(target);
 }
 
 // As in Unity, UI objects show and take clicks only under the canvas (here the object with the
