@@ -250,8 +250,7 @@ public class FPseudoHtmlText : FLayoutContainer
             {
                 if (line.runs.Count == 0)
                 {
-                    _measureLabel.text = "A";
-                    line.height = _measureLabel.textRect.height * piece.style.scale;
+                    line.height = Measure("A", piece.style).y;
                 }
                 line = EndLine(line);
                 pendingSpace = 0f;

@@ -86,7 +86,7 @@ public class FSpeechBubbleManager
         }
         else
         {
-            Go.to(bubble, duration, new GoTweenConfig().floatProp("alpha", 0f).onComplete((AbstractGoTween tween) => bubble.RemoveFromContainer()));
+            FxUtils.FadeOut(bubble, duration, true);
         }
     }
 

@@ -47,7 +47,7 @@ public class FSpriteTrail<T> : FContainer where T : BaseCursor2D, new()
     public void FadeIn(float duration)
     {
         alpha = 0f;
-        Go.to(this, duration, new GoTweenConfig().floatProp("alpha", 1f));
+        FxUtils.FadeIn(this, duration);
     }
 
     /// <summary>
@@ -55,7 +55,7 @@ public class FSpriteTrail<T> : FContainer where T : BaseCursor2D, new()
     /// </summary>
     public void FadeOut(float duration)
     {
-        Go.to(this, duration, new GoTweenConfig().floatProp("alpha", 0f).onComplete((AbstractGoTween tween) => RemoveFromContainer()));
+        FxUtils.FadeOut(this, duration, true);
     }
 
     public override void HandleAddedToStage()

@@ -15,7 +15,7 @@ public class FSunRaysBouquet : FContainer
         _rays = new FSunRay[rayCount];
         for (int i = 0; i < rayCount; i++)
         {
-            _rays[i] = new FSunRay(baseRadius, Vary(baseWidth, baseWidthVariation), Vary(length, lengthVariation), Vary(color, colorVariation));
+            _rays[i] = new FSunRay(baseRadius, Vary(baseWidth, baseWidthVariation), Vary(length, lengthVariation), RandomUtils.RandomColor(color, colorVariation));
             _rays[i].rotation = 360f * i / rayCount;
             AddChild(_rays[i]);
         }
@@ -25,7 +25,7 @@ public class FSunRaysBouquet : FContainer
     {
         foreach (FSunRay ray in _rays)
         {
-            ray.SetColor(Vary(color, colorVariation), minTime + RXRandom.Float(timeVariation));
+            ray.SetColor(RandomUtils.RandomColor(color, colorVariation), minTime + RXRandom.Float(timeVariation));
         }
     }
 
@@ -40,10 +40,5 @@ public class FSunRaysBouquet : FContainer
     protected static float Vary(float value, float variation)
     {
         return value + RXRandom.Range(-variation, variation);
-    }
-
-    protected static Color Vary(Color color, Color variation)
-    {
-        return new Color(Vary(color.r, variation.r), Vary(color.g, variation.g), Vary(color.b, variation.b), Vary(color.a, variation.a));
     }
 }

@@ -8,14 +8,7 @@ public static class FlashUtil
     /// </summary>
     public static void FlashOverFollow(FSprite sprite, Color color, FContainer additiveContainer, float delay, float duration)
     {
-        FSprite overSprite = new FSprite(sprite.element)
-        {
-            scaleX = sprite.scaleX,
-            scaleY = sprite.scaleY,
-            rotation = sprite.rotation
-        };
-        overSprite.shader = FShader.AdditiveColor;
-        overSprite.color = color;
+        FSprite overSprite = FxUtils.NewOverSprite(sprite, color);
         additiveContainer.AddChild(overSprite);
         new FollowUtil().Follow(overSprite, sprite);
         GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("alpha", 0f, false).onComplete(HandleFlashDone);

@@ -51,19 +51,28 @@ public class FxUtils
     /// </summary>
     public static void Flash(FSprite sprite, Color color)
     {
+        FSprite overSprite = NewOverSprite(sprite, color);
+        overSprite.SetPosition(sprite.GetPosition());
+        sprite.container.AddChild(overSprite);
+        GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("alpha", 0f, false).onComplete(FxHelper.Instance.RemoveFromContainer);
+        goTweenConfig.setEaseType(GoEaseType.ExpoOut);
+        Go.to(overSprite, 0.5f, goTweenConfig);
+    }
+
+    /// <summary>
+    /// An additive copy of the sprite (its element, scale and rotation), tinted with color.
+    /// </summary>
+    internal static FSprite NewOverSprite(FSprite sprite, Color color)
+    {
         FSprite overSprite = new FSprite(sprite.element)
         {
             scaleX = sprite.scaleX,
             scaleY = sprite.scaleY,
             rotation = sprite.rotation
         };
-        overSprite.SetPosition(sprite.GetPosition());
         overSprite.shader = FShader.AdditiveColor;
         overSprite.color = color;
-        sprite.container.AddChild(overSprite);
-        GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("alpha", 0f, false).onComplete(FxHelper.Instance.RemoveFromContainer);
-        goTweenConfig.setEaseType(GoEaseType.ExpoOut);
-        Go.to(overSprite, 0.5f, goTweenConfig);
+        return overSprite;
     }
 
     /// <summary>

@@ -21,7 +21,6 @@ public static class RandomUtils
     /// </summary>
     public static Vector2 RandomDirection()
     {
-        float angle = RXRandom.Range(0f, Mathf.PI * 2f);
-        return new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
+        return RXRandom.Vector2Normalized();
     }
 }

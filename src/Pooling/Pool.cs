@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Pooling
 {
@@ -7,33 +6,25 @@ namespace Pooling
     /// Hands out released items first, the last released first, else a new one from the factory,
     /// which gets the pool so that an item can release itself. At most size items are kept.
     /// </summary>
-    public class Pool<T>
+    public class Pool<T> where T : class
     {
-        private int _size;
         private Func<Pool<T>, T> _factory;
-        private Stack<T> _items = new Stack<T>();
+        private ObjectPool<T> _items;
 
         public Pool(int size, Func<Pool<T>, T> factory, LoadingMode loadingMode, AccessMode accessMode)
         {
-            _size = size;
+            _items = new ObjectPool<T>(size);
             _factory = factory;
         }
 
         public T Acquire()
         {
-            if (_items.Count > 0)
-            {
-                return _items.Pop();
-            }
-            return _factory(this);
+            return _items.New() ?? _factory(this);
         }
 
         public void Release(T item)
         {
-            if (_items.Count < _size)
-            {
-                _items.Push(item);
-            }
+            _items.StoreAvailable(item);
         }
     }
 }

@@ -115,7 +115,6 @@ namespace UnityEngine
     {
         static string _rootPath;
         static readonly Dictionary<string, Object> _prefabs = new Dictionary<string, Object>();
-        static GameObject _prefabHolder;
 
         // Default: the first Resources folder beside a Game.csproj, walking up from the current
         // directory, then from the program's directory.
@@ -137,27 +136,16 @@ namespace UnityEngine
             return null;
         }
 
-        // Not Unity's: Load(path) returns the prefab. A prefab object is kept under an inactive
-        // holder so that it never runs itself; its copies do.
+        // Not Unity's: Load(path) returns the prefab. The start keeps its prefab objects under an
+        // inactive holder, so that they never run themselves; their copies do.
         public static void RegisterPrefab(string path, Object prefab)
         {
-            GameObject go = prefab as GameObject;
-            if (go != null && go.transform.parent == null)
-            {
-                if (_prefabHolder == null)
-                {
-                    _prefabHolder = new GameObject("Prefabs");
-                    _prefabHolder.SetActive(false);
-                }
-                go.transform.SetParent(_prefabHolder.transform, false);
-            }
             _prefabs[path] = prefab;
         }
 
         internal static void ClearPrefabs()
         {
             _prefabs.Clear();
-            _prefabHolder = null;
         }
 
         public static Object Load(string path)
