@@ -1,7 +1,6 @@
 // Stands in for Futile's FLabel (outside code), written from its callers in src/. The font art and
 // its config are missing, so every character has the same advance and every line the same height;
 // only the drawing is not rebuilt.
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,12 +11,10 @@ public class FLabel : FFacetElementNode
     protected const float CharacterAdvance = 16f;
     protected const float LineHeight = 32f;
 
-    protected string _fontName;
     protected string _text;
     protected FTextParams _textParams;
     protected Color _color = Color.white;
     protected bool _doesTextNeedUpdate = true;
-    protected FLetterQuadLine[] _letterQuadLines;
     protected Rect _textRect;
 
     public FLabel(string fontName, string text) : this(fontName, text, new FTextParams())
@@ -26,7 +23,6 @@ public class FLabel : FFacetElementNode
 
     public FLabel(string fontName, string text, FTextParams textParams)
     {
-        _fontName = fontName;
         _text = text;
         _textParams = textParams;
         Init(FFacetType.Quad, Futile.atlasManager.GetFontElement(fontName), 0);
@@ -67,33 +63,18 @@ public class FLabel : FFacetElementNode
     }
 
     /// <summary>
-    /// Lays the letters out: each advances CharacterAdvance + kerningOffset, each line is
-    /// LineHeight + lineHeightOffset high, lines centred on the node.
+    /// Measures the text (the letters are the renderer's): each letter advances CharacterAdvance +
+    /// kerningOffset, each line is LineHeight + lineHeightOffset high, lines centred on the node.
     /// </summary>
     public void CreateTextQuads()
     {
         _doesTextNeedUpdate = false;
         string[] lines = (_text ?? string.Empty).Split('\n');
-        float advance = CharacterAdvance + _textParams.kerningOffset;
-        float lineHeight = LineHeight + _textParams.lineHeightOffset;
-        float height = lines.Length * lineHeight;
+        float height = lines.Length * (LineHeight + _textParams.lineHeightOffset);
         float maxWidth = 0f;
-        _letterQuadLines = new FLetterQuadLine[lines.Length];
-        for (int i = 0; i < lines.Length; i++)
+        foreach (string line in lines)
         {
-            float width = lines[i].Length * advance;
-            maxWidth = Mathf.Max(maxWidth, width);
-            float top = height * 0.5f - i * lineHeight;
-            FLetterQuadLine line = new FLetterQuadLine();
-            line.bounds = new Rect(-width * 0.5f, top - lineHeight, width, lineHeight);
-            line.letterCount = lines[i].Length;
-            line.quads = new FLetterQuad[lines[i].Length];
-            for (int j = 0; j < lines[i].Length; j++)
-            {
-                line.quads[j].character = lines[i][j];
-                line.quads[j].rect = new Rect(line.bounds.x + j * advance, line.bounds.y, advance, lineHeight);
-            }
-            _letterQuadLines[i] = line;
+            maxWidth = Mathf.Max(maxWidth, line.Length * (CharacterAdvance + _textParams.kerningOffset));
         }
         _textRect = new Rect(-maxWidth * 0.5f, -height * 0.5f, maxWidth, height);
     }

@@ -1,11 +1,5 @@
-// Stands in for Futile's FLetterQuad (outside code), the element of the in-tree FLetterQuadLine.
-using UnityEngine;
-
-/// <summary>
-/// One letter of a label, with its rectangle in the label's space.
-/// </summary>
+// Stands in for Futile's FLetterQuad (outside code), the element type of the in-tree
+// FLetterQuadLine, which nothing reads: the letters are the renderer's, which is not rebuilt.
 public struct FLetterQuad
 {
-    public char character;
-    public Rect rect;
 }

@@ -22,7 +22,6 @@ public class GameServer
         public double unusedCoupons;
         public double couponsToWin;
         public int minutesPlayed;
-        public int adsViewed;
     }
 
     // Coupons each itemId costs at /buyGameItem.
@@ -130,7 +129,6 @@ public class GameServer
                     account.minutesPlayed = int.Parse(form["time"]);
                     return Reply(0, null);
                 case "/ads/view":
-                    account.adsViewed++;
                     return Reply(0, null);
             }
             return null;

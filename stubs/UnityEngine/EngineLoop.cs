@@ -11,10 +11,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     // Not Unity's: the loop a host or a test steps by hand, one fixed frame at a time.
@@ -54,11 +52,9 @@ namespace UnityEngine
         {
             _frame++;
             _time = _frame * (double)FrameTime;
-            Time.frameCount = _frame;
             Time.deltaTime = FrameTime;
-            Time.time = (float)_time;
-            Time.fixedTime = Time.time;
-            Time.realtimeSinceStartup = Time.time;
+            Time.fixedTime = (float)_time;
+            Time.realtimeSinceStartup = Time.fixedTime;
             Input.BeginFrame();
 
             Action action;
@@ -144,9 +140,7 @@ namespace UnityEngine
             Resources.ClearPrefabs();
             _frame = 0;
             _time = 0;
-            Time.frameCount = 0;
             Time.deltaTime = 0f;
-            Time.time = 0f;
             Time.fixedTime = 0f;
             Time.realtimeSinceStartup = 0f;
             quitCalled = false;
@@ -359,13 +353,7 @@ namespace UnityEngine
         // hierarchy point at the copies. Awake runs once the copy is wired.
         internal static Object Clone(Object original)
         {
-            GameObject source = original as GameObject;
-            Component sourceComponent = original as Component;
-            if (source == null && sourceComponent == null)
-            {
-                return original.CloneMembers();
-            }
-            source = source ?? sourceComponent.gameObject;
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, null, map);
             copy.name = source.name + "(Clone)";

@@ -61,16 +61,6 @@ namespace UnityEngine
             get { return (Touch[])_touches.Clone(); }
         }
 
-        public static int touchCount
-        {
-            get { return _touches.Length; }
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return _touches[index];
-        }
-
         // Not Unity's: the key counts as pressed during the next frame only.
         public static void SimulateKeyDown(KeyCode key)
         {
@@ -110,20 +100,14 @@ namespace UnityEngine
 
     public enum ScreenOrientation
     {
-        Unknown = 0,
         Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        Landscape = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
+        Landscape = 3
     }
 
     public static class Screen
     {
         public static int width { get; private set; } = 720;
         public static int height { get; private set; } = 1280;
-        public static float dpi { get; set; } = 320f;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 
         public static void SetResolution(int width, int height, bool fullscreen)

@@ -96,11 +96,6 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-
-        internal Object CloneMembers()
-        {
-            return (Object)MemberwiseClone();
-        }
     }
 
     public sealed class GameObject : Object
@@ -108,10 +103,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool _activeSelf = true;
         Transform _transform;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, new Type[0])
         {
