@@ -91,7 +91,7 @@ public class FNode
     }
 
     /// <summary>
-    /// Nodes drawn later get a higher priority; refreshed by the stage each frame.
+    /// Nodes drawn later get a higher priority; refreshed by the stage when a touch begins.
     /// </summary>
     public int touchPriority
     {

@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The Futile singleton: Init sets up the screen, the stage, the atlases and the touches. Each frame
 /// (Update) it hands on the touches, runs the delayed callbacks that are due (game time) and sends
-/// SignalUpdate; LateUpdate gives the nodes their depths (touchPriority).
+/// SignalUpdate.
 /// </summary>
 public class Futile : MonoBehaviour
 {
@@ -99,10 +99,5 @@ public class Futile : MonoBehaviour
         {
             SignalUpdate();
         }
-    }
-
-    private void LateUpdate()
-    {
-        stage.UpdateDepths();
     }
 }
