@@ -9,6 +9,9 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
+// What send CLASS.member... reaches: every member, whatever its visibility.
+const BindingFlags AllMembers = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
 Screen.SetResolution(720, 1280, false);
 Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? "data";
 Environment.SetEnvironmentVariable("GAME_SERVER_ROOT", GameServer.Start().Root);
@@ -136,7 +139,6 @@ static void Press(TouchPhase phase, string x, string y)
 // method returns is printed; so is the value of a field or property named instead of a method.
 static void Call(string[] words)
 {
-    const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
     try
     {
         string[] path = words[1].Split('.');
@@ -155,7 +157,7 @@ static void Call(string[] words)
             }
             type = target.GetType();
         }
-        MethodInfo[] methods = Array.FindAll(type.GetMethods(all), m => m.Name == words[2]);
+        MethodInfo[] methods = Array.FindAll(type.GetMethods(AllMembers), m => m.Name == words[2]);
         if (methods.Length == 0)
         {
             Console.WriteLine(words[2] + ": " + Value(type, target, words[2]));
@@ -195,7 +197,7 @@ static void Call(string[] words)
 
 static object Value(Type type, object target, string name)
 {
-    MemberInfo[] members = type.GetMember(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+    MemberInfo[] members = type.GetMember(name, AllMembers);
     if (members.Length == 0)
     {
         throw new MissingMemberException(type.Name, name);

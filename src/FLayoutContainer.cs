@@ -47,11 +47,6 @@ public class FLayoutContainer : FSizedContainer
         base.HandleRemovedFromStage();
     }
 
-    protected void HandleLayoutUpdate()
-    {
-        DoLayout();
-    }
-
     /// <summary>
     /// Places the children for the current size; returns true when the size changed.
     /// </summary>
@@ -73,7 +68,7 @@ public class FLayoutContainer : FSizedContainer
         if (_isOnStage && !_layoutScheduled)
         {
             _layoutScheduled = true;
-            Futile.instance.SignalUpdate += HandleLayoutUpdate;
+            Futile.instance.SignalUpdate += DoLayout;
         }
     }
 
@@ -82,7 +77,7 @@ public class FLayoutContainer : FSizedContainer
         if (_layoutScheduled)
         {
             _layoutScheduled = false;
-            Futile.instance.SignalUpdate -= HandleLayoutUpdate;
+            Futile.instance.SignalUpdate -= DoLayout;
         }
     }
 }

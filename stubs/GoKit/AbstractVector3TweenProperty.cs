@@ -26,7 +26,7 @@ public abstract class AbstractVector3TweenProperty : AbstractTweenProperty
         }
         else
         {
-            _diffValue = new Vector3(_endValue.x - _startValue.x, _endValue.y - _startValue.y, _endValue.z - _startValue.z);
+            _diffValue = _endValue - _startValue;
         }
     }
 }

@@ -69,8 +69,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T copy = (T)EngineLoop.Clone(original, position, rotation);
-            return copy;
+            return (T)EngineLoop.Clone(original, position, rotation);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
