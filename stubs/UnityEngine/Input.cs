@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         None = 0,
         Escape = 27,
+        Space = 32,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
