@@ -15,8 +15,6 @@ public class FSpeechBubble : FContainer
     protected float _height;
     protected FNodeFollower _nodeFollower;
     protected float _pointerBase;
-    protected float _pointerLength;
-    protected Vector2 _pointTo;
     protected FSprite _shadow;
     protected Action<FDrawingSprite> _styleBorderAction;
     protected float _width;
@@ -80,8 +78,6 @@ public class FSpeechBubble : FContainer
     {
         _width = width;
         _height = height;
-        _pointTo = pointTo;
-        _pointerLength = pointerLength;
 
         Rect rect = _background.textureRect;
         _background.scaleX = width / rect.width;

@@ -8,13 +8,11 @@ public class HealthBar : FContainer
 {
     protected FSprite _bar;
     protected FSprite _bg;
-    protected float _height;
     protected float _percentage = 1f;
     protected float _width;
 
     public HealthBar(float height, float border, float width)
     {
-        _height = height;
         _width = width;
 
         _bg = new FSprite("Futile_White");
