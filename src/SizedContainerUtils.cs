@@ -8,9 +8,17 @@ public static class SizedContainerUtils
     /// </summary>
     public static void Fit(FSizedContainer container, Rect bounds, NodeAlign align)
     {
-        container.scale = Mathf.Min(bounds.width / container.width, bounds.height / container.height);
-        float halfWidth = container.width * container.scale * 0.5f;
-        float halfHeight = container.height * container.scale * 0.5f;
+        Fit(container, container.width, container.height, bounds, align);
+    }
+
+    /// <summary>
+    /// The same for a node of width by height before scaling.
+    /// </summary>
+    internal static void Fit(FNode node, float width, float height, Rect bounds, NodeAlign align)
+    {
+        node.scale = Mathf.Min(bounds.width / width, bounds.height / height);
+        float halfWidth = width * node.scale * 0.5f;
+        float halfHeight = height * node.scale * 0.5f;
         if (align == NodeAlign.NONE)
         {
             return;
@@ -33,7 +41,7 @@ public static class SizedContainerUtils
         {
             y = bounds.y + halfHeight;
         }
-        container.x = x;
-        container.y = y;
+        node.x = x;
+        node.y = y;
     }
 }

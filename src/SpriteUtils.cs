@@ -9,8 +9,6 @@ public static class SpriteUtils
     public static void Fit(FNode node, Rect bounds)
     {
         Rect textureRect = ((FSprite)node).textureRect;
-        node.scale = Mathf.Min(bounds.width / textureRect.width, bounds.height / textureRect.height);
-        node.x = bounds.x + bounds.width * 0.5f;
-        node.y = bounds.y + bounds.height * 0.5f;
+        SizedContainerUtils.Fit(node, textureRect.width, textureRect.height, bounds, NodeAlign.CENTER);
     }
 }
