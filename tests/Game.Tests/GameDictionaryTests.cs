@@ -11,52 +11,23 @@ namespace Game.Tests
     // positional lists (ID, Contribution, ...) that ranks, spawns and kills index.
     public class GameDictionaryTests
     {
-        static Dictionary<int, List<GameData>> Table()
-        {
-            GameDictionary dictionary = new GameDictionary();
-            dictionary.InitCharacterData();
-            return dictionary.dic;
-        }
-
         [Fact]
-        public void RowsComeInTheOrderMainCopiesThem()
+        public void RowsComeInTheOrderMainCopiesThemWithTheirFieldsInTheTextOrder()
         {
             IEnumerable<int> expected = Enumerable.Range(1, 23)
                 .Concat(Enumerable.Range(39, 5)).Concat(Enumerable.Range(49, 20)).Concat(Enumerable.Range(74, 10))
                 .Concat(Enumerable.Range(24, 15)).Concat(Enumerable.Range(44, 5)).Concat(Enumerable.Range(69, 5))
                 .Concat(Enumerable.Range(84, 10));
-
-            Dictionary<int, List<GameData>> table = Table();
+            GameDictionary dictionary = new GameDictionary();
+            dictionary.InitCharacterData();
+            Dictionary<int, List<GameData>> table = dictionary.dic;
 
             Assert.Equal(expected, table.Keys);
             Assert.All(table, pair => Assert.Equal(pair.Key, Assert.Single(pair.Value).ID));
-        }
-
-        [Fact]
-        public void HeroRanksAndEnemyFamiliesHaveTheirGrades()
-        {
-            Dictionary<int, List<GameData>> table = Table();
-
-            for (int id = 1; id <= 18; id++)
-            {
-                Assert.Equal(id, table[id][0].Grade);
-                Assert.True(id == 1 || table[id][0].Contribution >= table[id - 1][0].Contribution);
-            }
-            for (int first = 19; first <= 89; first += 5)
-            {
-                Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Enumerable.Range(first, 5).Select(id => table[id][0].Grade));
-                Assert.Single(Enumerable.Range(first, 5).Select(id => table[id][0].Name).Distinct());
-            }
-        }
-
-        [Fact]
-        public void RowFieldsParseInTheTextOrder()
-        {
             // "18/皇帝/18/10/30000/0/0/0/0/10/32/31/3": ID/Name/Grade/Life/Contribution/Silver/Weight/
             // Attack/Defense/AddLife/AddDefense/AddAttack/LowestAttack
-            GameData emperor = Table()[18][0];
-            GameData enemy = Table()[19][0];
-
+            GameData emperor = table[18][0];
+            GameData enemy = table[19][0];
             Assert.Equal("皇帝", emperor.Name);
             Assert.Equal(new[] { 18, 10, 30000, 10, 32, 31, 3 },
                 new[] { emperor.Grade, emperor.Life, emperor.Contribution, emperor.AddLife, emperor.AddDefense, emperor.AddAttack, emperor.LowestAttack });

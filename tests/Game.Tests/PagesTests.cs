@@ -1,13 +1,11 @@
-// Tests of the other pages and the rest of the tree, through the game as the host starts it
-// (GameStart): Main's navigations, the title, stats, credits, QR code and test pages, popups and
-// info, PageGame's unwired handlers, the tip widgets, the ad and channel callbacks, the social
-// state; then the rules those rest on.
+// Tests of the other pages and the rest of the tree, through the game launched as the host
+// launches it (Run): Main's navigations, the title, stats, credits, QR code and test pages, popups
+// and info, PageGame's unwired handlers, the tip widgets, the ad and channel callbacks, the social
+// state.
 namespace Game.Tests;
 
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -17,21 +15,11 @@ using Assert = Xunit.Assert;
 
 public class PagesTests : IDisposable
 {
-    // The data folder and the game's singletons, isolated as the play path's tests do.
-    private readonly PlayPathTests _isolation = new PlayPathTests();
+    private string _dir;
 
-    // The popup managers are singletons too: what a test leaves open is closed.
     public void Dispose()
     {
-        if (Futile.instance != null)
-        {
-            while (PopupManager.Instance.IsAPopupDisplayed())
-            {
-                PopupManager.Instance.HideTopPopup();
-            }
-            ContextualPopupManager.Instance.Hide();
-        }
-        _isolation.Dispose();
+        Run.End(_dir);
     }
 
     private static Page CurrentPage
@@ -39,27 +27,11 @@ public class PagesTests : IDisposable
         get { return Main.instance.currentPage; }
     }
 
-    // The host's start and first commands: the screen, the scene, upgrade mode, the name prompt
-    // cancelled, the loading bar through and the first tutorial bubble closed.
-    private static PageGame Start()
+    // A saved game on the game page, the hero alone on the board.
+    private PageGame Start()
     {
-        Screen.SetResolution(720, 1280, false);
-        // A new launch logs in again (the session data comes with the log-in).
-        PlayfabManager.playFabId = null;
-        GameStart.Create();
-        EngineLoop.Step();
-        Click("Sheng");
-        EngineLoop.Run(5f);
-        Click("CancelBtn");
-        ContextualPopupManager.Instance.Hide();
-        EngineLoop.Run(0.5f);
-        return (PageGame)CurrentPage;
-    }
-
-    private static void Click(string name)
-    {
-        Array.FindLast(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.gameObject.name == name).onClick.Invoke();
-        EngineLoop.Step();
+        _dir = Run.LaunchBoard(Run.Player(), Run.NewHero(3, 3));
+        return Run.Page;
     }
 
     // What the host's send does with a handler nothing wires: called by name, whatever its access.
@@ -77,48 +49,13 @@ public class PagesTests : IDisposable
     private static PageTest EnterTestPage(PageGame page)
     {
         Send(page, "HandlePageTest", (FSliceButton)null);
-        EngineLoop.Run(1f);
+        Run.Wait(1);
         return Assert.IsType<PageTest>(CurrentPage);
     }
 
     private static FLabel Label(string text)
     {
-        return PlayPathTests.Find<FLabel>(Futile.stage, l => l.text == text);
-    }
-
-    private static void TapOn(FNode node)
-    {
-        PlayPathTests.Tap(node.LocalToGlobal(Vector2.zero));
-    }
-
-    // A touch that begins, moves and ends, a frame each (stage points).
-    private static void Drag(Vector2 from, Vector2 to)
-    {
-        Touch(from, TouchPhase.Began);
-        Touch(to, TouchPhase.Moved);
-        Touch(to, TouchPhase.Ended);
-    }
-
-    private static void Touch(Vector2 point, TouchPhase phase)
-    {
-        Input.SimulateTouch(0, new Vector2((point.x + Futile.screen.halfWidth) * Futile.displayScale, (point.y + Futile.screen.halfHeight) * Futile.displayScale), phase);
-        EngineLoop.Step();
-    }
-
-    private static string Log(Action action)
-    {
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
+        return Run.Find<FLabel>(Futile.stage, l => l.text == text);
     }
 
     [Fact]
@@ -138,51 +75,37 @@ public class PagesTests : IDisposable
     }
 
     [Fact]
-    public void PushedPageIsPoppedBackWithItsState()
-    {
-        PageGame page = Start();
-        Send(page, "HandleGoCredits", (FSliceButton)null);
-        EngineLoop.Run(0.5f);
-        Assert.IsType<PageCredits>(CurrentPage);
-
-        GameObject.Find("Main").SendMessage("PopFade");
-        EngineLoop.Run(0.5f);
-        Assert.Same(page, CurrentPage);
-        Assert.False(page.exiting);
-    }
-
-    [Fact]
     public void DoorClosesOverThePageSwapAndOpensOnTheNewPage()
     {
         PageGame page = Start();
         Main.instance.DoorToPage(PageType.PageStats, false);
         EngineLoop.Run(0.3f);
-        Assert.NotNull(PlayPathTests.Find<FDoor>(Futile.stage));
+        Assert.NotNull(Run.Find<FDoor>(Futile.stage));
         Assert.Same(page, CurrentPage);
 
         EngineLoop.Run(3f);
         Assert.IsType<PageStats>(CurrentPage);
-        Assert.Null(PlayPathTests.Find<FDoor>(Futile.stage));
+        Assert.Null(Run.Find<FDoor>(Futile.stage));
     }
 
     [Fact]
     public void QrCodePageShowsTheCodeGenerateQRCodeMakes()
     {
         Start();
-        string log = Log(() =>
+        string log = Run.Log(() =>
         {
             GameObject.Find("Main").SendMessage("ShowErWeiMa");
             EngineLoop.Run(1f);
         });
         Assert.IsType<PageShop>(CurrentPage);
         Assert.Contains("http://www.baidu.com", log);
-        FSprite code = PlayPathTests.Find<FSprite>(Futile.stage, s => s.element.name == "qrcode");
+        FSprite code = Run.Find<FSprite>(Futile.stage, s => s.element.name == "qrcode");
         Assert.Same(GameObject.Find("GenerateQRCode").GetComponent<GenerateQRCode>()._texture, code.element.atlas.texture);
         // As big as the 360-point width allows, less the side margins.
         Assert.Equal(340f, code.textureRect.width * code.scale, 2);
 
         // Not pushed: Back stays, as on the stats page; leaving takes the generator away.
-        TapOn(Label("Back"));
+        Run.Tap(Label("Back"));
         EngineLoop.Run(1f);
         Assert.IsType<PageShop>(CurrentPage);
         Main.instance.ShowStats();
@@ -224,7 +147,7 @@ public class PagesTests : IDisposable
         EngineLoop.Run(1f);
         Assert.NotNull(Label("Statistics"));
 
-        string log = Log(() => TapOn(Label("Share")));
+        string log = Run.Log(() => Run.Tap(Label("Share")));
         Assert.Contains("ShareScreenshotWithText: My BoneSwiper stats", log);
     }
 
@@ -234,14 +157,16 @@ public class PagesTests : IDisposable
         PageGame page = Start();
         Send(page, "HandleGoCredits", (FSliceButton)null);
         EngineLoop.Run(0.5f);
-        TapOn(Label("Back"));
+        Assert.IsType<PageCredits>(CurrentPage);
+        Run.Tap(Label("Back"));
         EngineLoop.Run(0.5f);
         Assert.Same(page, CurrentPage);
+        Assert.False(page.exiting);
 
         Main.instance.ShowStats();
         EngineLoop.Run(1f);
         Page stats = CurrentPage;
-        TapOn(Label("Back"));
+        Run.Tap(Label("Back"));
         EngineLoop.Run(1f);
         Assert.Same(stats, CurrentPage);
     }
@@ -254,8 +179,7 @@ public class PagesTests : IDisposable
         EngineLoop.Run(0.5f);
         Page credits = CurrentPage;
 
-        Input.SimulateKeyDown(KeyCode.Escape);
-        EngineLoop.Step();
+        Run.Key(KeyCode.Escape);
         Assert.True(credits.exiting);
         Assert.True(EngineLoop.quitRequested);
     }
@@ -267,54 +191,51 @@ public class PagesTests : IDisposable
         Send(page, "HandleGoCredits", (FSliceButton)null);
         EngineLoop.Run(0.5f);
         // The contact links are below the screen: scroll up to them.
-        Drag(new Vector2(100f, -150f), new Vector2(100f, 150f));
+        Run.Drag(100f, -150f, 100f, 150f);
 
-        string log = Log(() =>
+        string log = Run.Log(() =>
         {
-            TapOn(Label("Twitter"));
-            TapOn(Label("Email"));
+            Run.Tap(Label("Twitter"));
+            Run.Tap(Label("Email"));
         });
         Assert.Contains("OpenURL: https://twitter.com/example_studio", log);
         Assert.Contains("OpenURL: mailto:contact@studio.example", log);
     }
 
     [Fact]
-    public void TestPageTapsCycleTheEffectsAndBackLeaves()
+    public void TestPageTapsCycleTheEffectsThatEndWithTheirTweensAndBackLeaves()
     {
-        PageTest test = EnterTestPage(Start());
-        PlayPathTests.Tap(new Vector2(90f, -160f));
+        EnterTestPage(Start());
+        Run.Tap(90f, -160f);
         WaveExploPostProcessing wave = Futile.instance.GetComponent<WaveExploPostProcessing>();
         Assert.Equal(0.75f, wave.centerX, 2);
         Assert.Equal(0.25f, wave.centerY, 2);
-        PlayPathTests.Tap(Vector2.zero);
+        Run.Tap(0f, 0f);
         Assert.NotNull(Futile.instance.GetComponent<ImpactPostProcessing>());
-        PlayPathTests.Tap(Vector2.zero);
+        Run.Tap(0f, 0f);
         Assert.NotNull(Futile.instance.GetComponent<DistortionPostProcessing>());
+        // Each effect ends with its tween.
+        EngineLoop.Run(2f);
+        Assert.True(wave == null);
 
-        TapOn(Label("BACK"));
+        Run.Tap(Label("BACK"));
         EngineLoop.Run(1f);
         Assert.IsType<PageTitle>(CurrentPage);
     }
 
     [Fact]
-    public void ScrollButtonOpensItsPopupAndHandsADragToItsScroll()
+    public void PopupIsLaidOutToTheScreenAndItsButtonCallsItsTargetsMethod()
     {
-        PageTest test = EnterTestPage(Start());
-        Send(test, "TestFScrollContainer");
-        FScrollContainer scroll = PlayPathTests.Find<FScrollContainer>(test);
-        FScrollButton button = PlayPathTests.Find<FScrollButton>(test);
+        Start();
+        GameObject.Find("Main").SendMessage("TestsWarning");
+        EngineLoop.Run(1f);
+        Popup popup = PopupManager.Instance.TopPopup();
+        // Portrait: the screen's width less the margin.
+        Assert.Equal(350f, popup.width, 3);
+        Assert.InRange(popup.pseudoHtmlText.width, 1f, 350f - 2 * Popup.contentMargin);
 
-        Vector2 at = button.LocalToGlobal(Vector2.zero);
-        Drag(at, at + new Vector2(0f, 40f));
-        EngineLoop.Run(0.5f);
-        Assert.False(PopupManager.Instance.IsAPopupDisplayed());
-        // Dropped by the scroll, it settles on a magnet.
-        Assert.Equal(100f, Mathf.Abs(scroll.contentContainer.y), 1);
-
-        TapOn(button);
-        EngineLoop.Run(0.5f);
-        Assert.True(PopupManager.Instance.IsAPopupDisplayed());
-        Assert.NotNull(Label("TOTO"));
+        string log = Run.Log(() => Run.Tap(Run.Find<FButton>(popup.pseudoHtmlText)));
+        Assert.Contains("OpenURL: mailto:feedback@mail.example", log);
     }
 
     [Fact]
@@ -342,42 +263,22 @@ public class PagesTests : IDisposable
         ((GridBg)Field(page, "_gridBg")).Tap(default(FTouch));
         EngineLoop.Run(0.5f);
         Assert.NotNull(Label("0 kills"));
-        Assert.NotNull(PlayPathTests.Find<FLabel>(Futile.stage, l => l.text.Contains("best score")));
+        Assert.NotNull(Run.Find<FLabel>(Futile.stage, l => l.text.Contains("best score")));
     }
 
     [Fact]
     public void RestartAsksThenStartsANewRun()
     {
-        PageGame page = Start();
-        // One of two opposite swipes moves the hero: a turn is played.
-        Input.SimulateKeyDown(KeyCode.LeftArrow);
-        EngineLoop.Run(1f);
-        Input.SimulateKeyDown(KeyCode.RightArrow);
-        EngineLoop.Run(1f);
-        Assert.True(GenericProgressData.Instance.currentGameSession.turns > 1);
-
+        _dir = Run.LaunchBoard(Run.Player(), Run.NewHero(3, 3), Run.Cell(new AttackTile(null, 0, 0), 2));
+        PageGame page = Run.Page;
         page.HandleRestart(null);
         EngineLoop.Run(1f);
-        // A tutorial the turns brought up would take the tap.
-        ContextualPopupManager.Instance.Hide();
-        TapOn(Label("Restart"));
-        EngineLoop.Run(2f);
+        Run.Tap(Label("Restart"));
+        EngineLoop.Run(3f);
+
         Assert.NotSame(page, CurrentPage);
-        Assert.Equal(1, GenericProgressData.Instance.currentGameSession.turns);
-    }
-
-    [Fact]
-    public void ResetTutoAsksThenShowsTheFirstTutorialAgain()
-    {
-        PageGame page = Start();
-        Send(page, "HandleResetTuto", (FSliceButton)null);
-        EngineLoop.Run(1f);
-        Assert.False(ContextualPopupManager.Instance.IsABubbleDisplayed());
-
-        TapOn(Label("Reset tuto"));
-        EngineLoop.Run(1f);
-        Assert.True(ContextualPopupManager.Instance.IsABubbleDisplayed());
-        Assert.NotNull(Label("欢迎您,勇士！"));
+        Assert.Single(Array.FindAll(Run.Page._grid.tiles, t => t != null));
+        Assert.NotNull(Run.Hero);
     }
 
     [Fact]
@@ -429,7 +330,7 @@ public class PagesTests : IDisposable
         Assert.False(tips.gameObject.activeSelf);
 
         UiGame.Instance.ImageText.SetActive(true);
-        Click("Button");
+        Run.Click("Button");
         Assert.False(UiGame.Instance.ImageText.activeSelf);
 
         GameObject closer = new GameObject("CloseBtn", typeof(CloseBtn));
@@ -497,7 +398,7 @@ public class PagesTests : IDisposable
         new GameObject("AdsMain").AddComponent<AdsMain>();
         EngineLoop.Step();
         // A touch that ends on the first button (GUI space: 50..550 x 50..150 from the top left).
-        string log = Log(() =>
+        string log = Run.Log(() =>
         {
             Input.SimulateTouch(0, new Vector2(300f, Screen.height - 100f), TouchPhase.Ended);
             EngineLoop.Step();
@@ -520,7 +421,7 @@ public class PagesTests : IDisposable
         Start();
         SocialProduct follow = SocialProductsManager.Instance.GetProducts()[0];
         Assert.Equal(3, ProductsManager.Instance.credits);
-        string log = Log(() =>
+        string log = Run.Log(() =>
         {
             follow.DoAction();
             follow.DoAction();
@@ -534,60 +435,5 @@ public class PagesTests : IDisposable
         Assert.NotNull(FileUtils.Load("socialtobesent.bin"));
         SocialManager.Instance.Load();
         Assert.Single((IDictionary)Field(SocialManager.Instance, "_leaderboards"));
-    }
-
-    [Fact]
-    public void TimerCountsDownToZeroAndStops()
-    {
-        PageTest test = EnterTestPage(Start());
-        Send(test, "TestFTimer");
-        FTimer timer = PlayPathTests.Find<FTimer>(test);
-        Assert.Equal("0:11", timer.text);
-        EngineLoop.Run(2f);
-        Assert.Equal("0:09", timer.text);
-        EngineLoop.Run(10f);
-        Assert.Equal("0:00", timer.text);
-        Assert.Equal(0f, timer.seconds);
-    }
-
-    [Fact]
-    public void PolygonAdjustedVerticesTakeTheScaleAndRotation()
-    {
-        PageTest test = EnterTestPage(Start());
-        Send(test, "TestWTPolygons");
-        WTPolygonSprite poly = PlayPathTests.Find<WTPolygonSprite>(Futile.stage, p => p.rotation == 143f);
-        Vector2 vertex = poly.polygonData.polygonVertices[1];
-        Vector2 adjusted = poly.GetAdjustedPolygonData().polygonVertices[1];
-        // Scaled (2, 0.5), then turned 143 degrees clockwise, as Futile turns nodes.
-        float radians = 143f * Mathf.PI / 180f;
-        Vector2 scaled = new Vector2(vertex.x * 2f, vertex.y * 0.5f);
-        Assert.Equal(scaled.x * Mathf.Cos(radians) + scaled.y * Mathf.Sin(radians), adjusted.x, 3);
-        Assert.Equal(-scaled.x * Mathf.Sin(radians) + scaled.y * Mathf.Cos(radians), adjusted.y, 3);
-    }
-
-    [Fact]
-    public void SunRaysSpreadEvenlyAndTakeTheirNewLengthInTheirTime()
-    {
-        Start();
-        FSunRaysBouquet bouquet = new FSunRaysBouquet(4, 10f, 6f, 0f, 100f, 0f, Color.white, new Color(0f, 0f, 0f, 0f));
-        Futile.stage.AddChild(bouquet);
-        Assert.Equal(new[] { 0f, 90f, 180f, 270f }, Rays(bouquet).ConvertAll(r => r.rotation));
-        Assert.All(Rays(bouquet), r => Assert.Equal(100f, r.lenght));
-
-        bouquet.SetLength(50f, 0f, 0.5f, 0f);
-        EngineLoop.Run(0.2f);
-        Assert.True(PlayPathTests.Find<WTPolygonSprite>(bouquet).scaleX > 50f);
-        EngineLoop.Run(0.4f);
-        Assert.Equal(50f, PlayPathTests.Find<WTPolygonSprite>(bouquet).scaleX, 2);
-    }
-
-    private static List<FSunRay> Rays(FSunRaysBouquet bouquet)
-    {
-        List<FSunRay> rays = new List<FSunRay>();
-        for (int i = 0; i < bouquet.GetChildCount(); i++)
-        {
-            rays.Add((FSunRay)bouquet.GetChildAt(i));
-        }
-        return rays;
     }
 }

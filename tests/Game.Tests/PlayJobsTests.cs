@@ -1,5 +1,7 @@
 // One test a play job (numbers of jobs.md), each through the game launched as the host launches
-// it (GameStart), then tests of the rules those jobs rest on. Row 0 of the board is the bottom.
+// it (Run), then tests of the rules those jobs rest on: swipes that play no turn, the prop limit,
+// the damage flash, the tutorial bubble's place, the character table. Row 0 of the board is the
+// bottom.
 namespace Game.Tests;
 
 using System;
@@ -24,16 +26,6 @@ public class PlayJobsTests : IDisposable
         }
     }
 
-    private static GridTile Hero(int r, int c, int type = 1)
-    {
-        return Run.Cell(new CharacterTile(null, r, c), type);
-    }
-
-    private static GridTile Enemy(int r, int c, int type = 69)
-    {
-        return Run.Cell(new CharacterTile(null, r, c), type);
-    }
-
     private void Launch(Player player, params GridTile[] tiles)
     {
         _dir = Run.LaunchBoard(player, tiles);
@@ -53,7 +45,7 @@ public class PlayJobsTests : IDisposable
     // Hero at (0,0) with this attack and life, a 黄巾军 (life 10) with this attack beside it.
     private void LaunchFight(Player player, int heroAttack, int heroLife, int enemyAttack)
     {
-        Launch(player, Hero(0, 0), Enemy(0, 1));
+        Launch(player, Run.NewHero(0, 0), Run.NewEnemy(0, 1));
         Run.Hero.characterData.attack = heroAttack;
         Run.Hero.characterData.remainingLife = heroLife;
         CharacterAt(0, 1).characterData.attack = enemyAttack;
@@ -75,10 +67,8 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job09_SwipeByDragAndByKeyMovesTheTiles()
     {
-        Launch(Run.Player(), Hero(3, 3));
-        Run.Touch(TouchPhase.Began, 0, -20);
-        Run.Touch(TouchPhase.Moved, -40, -20);
-        Run.Touch(TouchPhase.Ended, -40, -20);
+        Launch(Run.Player(), Run.NewHero(3, 3));
+        Run.Drag(0, -20, -40, -20);
         Run.Wait(2);
         Assert.Equal(0, Run.Hero.c);
 
@@ -89,7 +79,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job10_TwoEqualItemsMergeIntoTheNextLevel()
     {
-        Launch(Run.Player(), Hero(3, 3), Run.Cell(new AttackTile(null, 0, 2), 0), Run.Cell(new AttackTile(null, 0, 3), 0));
+        Launch(Run.Player(), Run.NewHero(3, 3), Run.Cell(new AttackTile(null, 0, 2), 0), Run.Cell(new AttackTile(null, 0, 3), 0));
         Swipe(KeyCode.LeftArrow);
 
         Assert.Equal(1, Assert.IsType<AttackTile>(Run.At(0, 0)).type1);
@@ -98,19 +88,20 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job11_HeroPicksUpAWeaponAShieldAndFood()
     {
-        Launch(Run.Player(), Hero(1, 1), Run.Cell(new AttackTile(null, 1, 0), 2), Run.Cell(new DefenseTile(null, 0, 0), 1));
+        Launch(Run.Player(), Run.NewHero(1, 1), Run.Cell(new AttackTile(null, 1, 0), 2), Run.Cell(new DefenseTile(null, 0, 0), 1));
         Swipe(KeyCode.LeftArrow);
         Swipe(KeyCode.DownArrow);
 
         Assert.Equal(8, Run.Hero.characterData.attack);
         Assert.Equal(4, Run.Hero.characterData.defense);
+        Assert.Equal("8", Run.Hero.character.status.attackLabel.text);
         Assert.Contains("FSprite \"weapon2_eq\"", FRenderer.DescribeFrame());
     }
 
     [Fact]
     public void Job12_TwoEqualEnemiesMergeIntoTheNextOne()
     {
-        Launch(Run.Player(), Hero(3, 3), Enemy(1, 2, 24), Enemy(1, 3, 24));
+        Launch(Run.Player(), Run.NewHero(3, 3), Run.NewEnemy(1, 2, 24), Run.NewEnemy(1, 3, 24));
         Swipe(KeyCode.LeftArrow);
 
         Assert.Equal(25, CharacterAt(1, 0).type1);
@@ -152,7 +143,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job16_EachSwipeBringsANewTile()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Swipe(KeyCode.LeftArrow);
 
         Assert.Equal(2, Array.FindAll(Run.Page._grid.tiles, t => t != null).Length);
@@ -161,7 +152,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job17_EndOfTurnCountsTheTurnAndTheDay()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Swipe(KeyCode.LeftArrow);
 
         Assert.False(Run.Page._grid.TurnPending());
@@ -172,7 +163,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job18_NightfallWallsTheCharactersIn()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         GenericProgressData.Instance.currentGameSession.dayCountdown = 0;
         Swipe(KeyCode.LeftArrow);
         Assert.Contains("FSprite \"newnight\"", FRenderer.DescribeFrame());
@@ -184,17 +175,30 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job19_21_EatingFood16ShowsTheAchievementLosangeUntilATap()
+    public void Job19_21_EatingFood16ShowsTheAchievementLosangeGrowingFromTheLightUntilATap()
     {
-        Launch(Run.Player(), Hero(0, 1), Run.Cell(new HealthTile(null, 0, 0), 3));
-        Swipe(KeyCode.LeftArrow);
-        Assert.Contains("FSprite \"losange_food4\"", FRenderer.DescribeFrame());
+        Launch(Run.Player(), Run.NewHero(0, 1), Run.Cell(new HealthTile(null, 0, 0), 3));
+        Run.Key(KeyCode.LeftArrow);
+        FSprite losange = null;
+        for (int frame = 0; frame < 120 && losange == null; frame++)
+        {
+            EngineLoop.Step();
+            losange = Run.Find<FSprite>(Run.Page, sprite => sprite.element.name == "losange_food4");
+        }
+        Assert.Equal(0f, losange.alpha);
+        Assert.False(Run.Page.CanSwipe());
+        Run.Wait(1);
+        Assert.Equal(1f, losange.alpha);
+        Assert.True(losange.scale > 1f);
+        Assert.True(Run.Page.IsLosangeShown());
         Assert.True(Run.Page._grid.TurnPending());
 
         Run.Tap(0, 0);
-        Run.Wait(1);
-        Assert.DoesNotContain("losange_food4", FRenderer.DescribeFrame());
+        Assert.False(Run.Page.IsLosangeShown());
+        Run.Wait(0.5f);
+        Assert.Null(losange.container);
         Assert.False(Run.Page._grid.TurnPending());
+        Assert.True(Run.Page.CanSwipe());
     }
 
     [Fact]
@@ -208,22 +212,28 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job23_24_ShopSellsAPropForSilver()
+    public void Job23_24_ShopSellsPropsForTheirPriceTimesTheCountWhileTheSilverLasts()
     {
-        Launch(Run.Player(true, 100), Hero(3, 3));
+        Launch(Run.Player(true, 100), Run.NewHero(3, 3));
         Run.Tap(Run.ShopX, Run.ButtonsY);
         Run.Wait(0.1f);
         Assert.True(Run.Shown("shop"));
         Assert.False(Run.Page.CanSlide);
 
-        Run.Click("BloodDefenseBtn");
-        Assert.Equal("成功购买1个辎重道具", GameObject.Find("tipsText").GetComponent<Text>().text);
+        // Two reinforcements at 50, then two blood defenses at 60 that the silver left can't buy.
+        Run.Click("AddBtn");
+        Run.Click("AttackBtn");
+        Assert.Equal("成功购买2个援兵道具", GameObject.Find("tipsText").GetComponent<Text>().text);
         Run.Click("BloodDefenseBtn");
         Assert.Equal("您的银两不够", GameObject.Find("tipsText").GetComponent<Text>().text);
+        Run.Wait(2);
+        Assert.False(Run.Shown("tipsText"));
         Run.Click("CloseBtn");
 
-        Assert.Equal(40, UiGame.Instance.player.SilverSum);
-        Assert.Equal(2, UiGame.Instance.player.PropAddBloodDefenseNum);
+        Assert.Equal(0, UiGame.Instance.player.SilverSum);
+        Assert.Equal(2, UiGame.Instance.player.PropAddAttackNum);
+        Assert.Equal(1, UiGame.Instance.player.PropAddBloodDefenseNum);
+        Assert.True(PlayfabManager.shouldSave);
         Assert.True(Run.Page.CanSlide);
     }
 
@@ -233,7 +243,7 @@ public class PlayJobsTests : IDisposable
         Player player = Run.Player();
         player.PropAddAttackNum = 1;
         player.PayTributeNum = 1;
-        Launch(player, Hero(3, 3));
+        Launch(player, Run.NewHero(3, 3));
         Run.Hero.characterData.remainingLife = 2;
         Run.Tap(Run.BaggageX, Run.ButtonsY);
         Run.Tap(Run.ReinforcementsX, Run.ButtonsY);
@@ -251,7 +261,7 @@ public class PlayJobsTests : IDisposable
     {
         Player player = Run.Player();
         player.PropInNightAttackNum = 1;
-        Launch(player, Hero(3, 3));
+        Launch(player, Run.NewHero(3, 3));
         GenericProgressData.Instance.currentGameSession.dayCountdown = 0;
         Swipe(KeyCode.LeftArrow);
         Run.Tap(0, 0);
@@ -282,7 +292,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job31_SilkBagWithoutAVideoShowsTheLoadingPanelFor7Seconds()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.SilkbagX, Run.ButtonsY);
         Assert.True(Run.Shown("PanelAdloading(Clone)"));
 
@@ -295,7 +305,7 @@ public class PlayJobsTests : IDisposable
     {
         Player stock = Run.Player();
         stock.PropAddAttackNum = stock.PropInNightAttackNum = stock.RumorNumber = 1;
-        Launch(stock, Hero(3, 3));
+        Launch(stock, Run.NewHero(3, 3));
         GameObject.Find("TapDaqManager").SendMessage("adsOnLoadSuccess");
         Run.Tap(Run.SilkbagX, Run.ButtonsY);
         GameObject.Find("TapDaqManager").SendMessage("adsOnClose", "2");
@@ -312,21 +322,9 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job23_ChallengeModeAllowsThreePropsAGame()
-    {
-        Player player = Run.Player(false);
-        player.PropNumber = 3;
-        Launch(player, Hero(3, 3));
-        Run.Tap(Run.BaggageX, Run.ButtonsY);
-
-        Assert.True(Run.Shown("PropNumberTips"));
-        Assert.Equal(1, UiGame.Instance.player.PropAddBloodDefenseNum);
-    }
-
-    [Fact]
     public void Job36_DragLeavingAHudButtonSwipesTheBoard()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Touch(TouchPhase.Began, Run.PropX, Run.ButtonsY);
         Run.Touch(TouchPhase.Moved, Run.PropX, Run.ButtonsY + 40);
         Run.Touch(TouchPhase.Moved, Run.PropX - 40, Run.ButtonsY + 40);
@@ -340,7 +338,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job37_PauseMenuListsItsButtonsAndClosesOnItsBackground()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.PauseX, Run.PauseY);
         Assert.False(Run.Page.CanSlide);
         Assert.Equal(new[] { "挑战模式", "重新开始", "退出游戏", "新手引导" }, Buttons().GetRange(Buttons().Count - 4, 4));
@@ -351,16 +349,24 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job38_39_MenuModeButtonStartsANewGameInThatMode()
+    public void Job38_39_60_RestartAndModeButtonsStartANewGameKeepingThePlayTime()
     {
-        Launch(Run.Player(), Hero(3, 3), Run.Cell(new AttackTile(null, 0, 0), 2));
+        LaunchFight(Run.Player(), 40, 10, 1);
+        Swipe(KeyCode.LeftArrow);
+        // 重新开始 stands for the current mode: a new upgrade game without the board and the kills.
+        Run.Tap(Run.PauseX, Run.PauseY);
+        Run.Click("重新开始");
+        Run.Wait(9);
+        Assert.True(UiGame.Instance.player.Mode);
+        Assert.Equal(0, GenericProgressData.Instance.currentGameSession.kills);
+        Assert.Single(Array.FindAll(Run.Page._grid.tiles, t => t != null));
+        Assert.True(GenericProgressData.Instance.playDuration > 2f);
+
         Run.Tap(Run.PauseX, Run.PauseY);
         Run.Click("挑战模式");
         Run.Wait(9);
-
         Assert.False(UiGame.Instance.player.Mode);
         Assert.True(UiGame.Instance.isUpgradeState);
-        Assert.Single(Array.FindAll(Run.Page._grid.tiles, t => t != null));
         Assert.False(Run.Shown("losange_menu"));
     }
 
@@ -380,7 +386,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job39_51_TutorialButtonResetsAndShowsTheTutorials()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.PauseX, Run.PauseY);
         Run.Click("新手引导");
         Run.Wait(1);
@@ -388,17 +394,6 @@ public class PlayJobsTests : IDisposable
         Assert.True(ContextualPopupManager.Instance.IsABubbleDisplayed());
         Assert.Contains("欢迎您,勇士！", FRenderer.DescribeFrame());
         Assert.False(TutoManager.instance.IsTutoAlreadyShown(TutoType.PickWeapon));
-    }
-
-    [Fact]
-    public void Job39_57_QuitButtonSavesAndQuits()
-    {
-        Launch(Run.Player(true, 77), Hero(3, 3));
-        Run.Tap(Run.PauseX, Run.PauseY);
-        Run.Click("退出游戏");
-
-        Assert.True(EngineLoop.quitRequested);
-        Assert.Contains("\"SilverSum\":77", PlayerPrefs.GetString("player"));
     }
 
     [Fact]
@@ -421,7 +416,7 @@ public class PlayJobsTests : IDisposable
         Player player = Run.Player(false);
         player.PropNumber = 3;
         player.PropInNightAttackNum = 1;
-        Launch(player, Hero(3, 3));
+        Launch(player, Run.NewHero(3, 3));
         GenericProgressData.Instance.currentGameSession.dayCountdown = 0;
         Swipe(KeyCode.LeftArrow);
         Run.Tap(0, 0);
@@ -435,7 +430,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job42_43_InstructionPanelsHoldTheGameUntilBack()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.WanfaX, Run.ButtonsY);
         Assert.True(Run.Shown("GameInstructions"));
         Assert.False(Run.Page.CanSlide);
@@ -454,7 +449,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job44_SettingsTurnTheSoundOff()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.SetX, Run.SetY);
         Assert.True(Run.Shown("set"));
         Run.Click("MusicBtn");
@@ -479,7 +474,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job48_50_PickUpTutorialShowsAfterTheTurnAndAKeyHidesIt()
     {
-        Launch(Run.Player(), Hero(0, 1), Run.Cell(new DefenseTile(null, 0, 0), 0));
+        Launch(Run.Player(), Run.NewHero(0, 1), Run.Cell(new DefenseTile(null, 0, 0), 0));
         TutoManager.instance.ResetTutos();
         TutoManager.instance.TutoHasBeenShown(TutoType.GridShow);
         Swipe(KeyCode.LeftArrow);
@@ -488,13 +483,14 @@ public class PlayJobsTests : IDisposable
 
         Run.Key(KeyCode.UpArrow);
         Assert.False(ContextualPopupManager.Instance.IsABubbleDisplayed());
+        TutoManager.instance.Load();
         Assert.True(TutoManager.instance.IsTutoAlreadyShown(TutoType.PickShield));
     }
 
     [Fact]
     public void Job49_NightfallTutorialShowsOnceTheLosangeCloses()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         TutoManager.instance.ResetTutos();
         TutoManager.instance.TutoHasBeenShown(TutoType.GridShow);
         GenericProgressData.Instance.currentGameSession.dayCountdown = 0;
@@ -509,7 +505,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void Job55_56_EveryTurnIsSavedInThePlayerPrefs()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Swipe(KeyCode.LeftArrow);
 
         byte[] session = Convert.FromBase64String(PlayerPrefs.GetString("gamesession0.data"));
@@ -519,40 +515,26 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job57_58_59_61_RestartAfterEscapeRestoresBoardPlayerAndTutorials()
+    public void Job39_57_58_59_61_QuitButtonSavesAndARestartRestoresBoardPlayerAndTutorials()
     {
         Player player = Run.Player(true, 55);
         player.NameText = "小明";
-        Launch(player, Hero(3, 3), Run.Cell(new DefenseTile(null, 0, 0), 2));
+        Launch(player, Run.NewHero(0, 0), Run.NewEnemy(0, 1), Run.Cell(new DefenseTile(null, 3, 0), 2));
+        Run.Hero.characterData.attack = 40;
+        // The kill's silver is saved by the quit alone.
         Swipe(KeyCode.LeftArrow);
-        string board = FRenderer.DescribeFrame();
-        Run.Key(KeyCode.Escape);
+        Run.Tap(Run.PauseX, Run.PauseY);
+        Run.Click("退出游戏");
         Assert.True(EngineLoop.quitRequested);
 
         Run.Launch(_dir);
         Run.Wait(2);
-        Assert.Equal(3, Run.Hero.r);
         Assert.Equal(0, Run.Hero.c);
-        Assert.Equal(2, Assert.IsType<DefenseTile>(Run.At(0, 0)).type1);
-        Assert.Equal(55, UiGame.Instance.player.SilverSum);
+        Assert.Equal(2, Assert.IsType<DefenseTile>(Run.At(3, 0)).type1);
+        Assert.Equal(1, GenericProgressData.Instance.currentGameSession.kills);
+        Assert.Equal(56, UiGame.Instance.player.SilverSum);
         Assert.Equal("小明", UiGame.Instance.player.NameText);
         Assert.False(ContextualPopupManager.Instance.IsABubbleDisplayed());
-    }
-
-    [Fact]
-    public void Job60_NewGameDropsTheBoardAndKeepsThePlayTime()
-    {
-        LaunchFight(Run.Player(), 40, 10, 1);
-        Swipe(KeyCode.LeftArrow);
-        Run.Tap(Run.PauseX, Run.PauseY);
-        Run.Click("重新开始");
-        Run.Wait(1);
-
-        Run.Wait(8);
-
-        Assert.Equal(0, GenericProgressData.Instance.currentGameSession.kills);
-        Assert.Single(Array.FindAll(Run.Page._grid.tiles, t => t != null));
-        Assert.True(GenericProgressData.Instance.playDuration > 2f);
     }
 
     [Fact]
@@ -560,7 +542,7 @@ public class PlayJobsTests : IDisposable
     {
         _server = GameServer.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_ROOT", _server.Root);
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Wait(301);
         DateTime end = DateTime.Now.AddSeconds(30);
         while (Received().Length == 0 && DateTime.Now < end)
@@ -569,6 +551,7 @@ public class PlayJobsTests : IDisposable
         }
 
         Assert.Equal("/updateEveryDayTask", Assert.Single(Received()));
+        Assert.Equal(5, _server.GetAccount(PlayfabManager.deviceID).minutesPlayed);
     }
 
     // Rules the jobs rest on.
@@ -576,18 +559,102 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void SwipeNeedsMoreThan20PointsAndIsRefusedAtTheScreenEdge()
     {
-        Launch(Run.Player(), Hero(3, 3));
-        Run.Touch(TouchPhase.Began, 0, -20);
-        Run.Touch(TouchPhase.Moved, -19, -20);
-        Run.Touch(TouchPhase.Ended, -19, -20);
-        Run.Touch(TouchPhase.Began, -178, -20);
-        Run.Touch(TouchPhase.Moved, -178, -80);
-        Run.Touch(TouchPhase.Ended, -178, -80);
+        Launch(Run.Player(), Run.NewHero(3, 3));
+        Run.Drag(0, -20, -19, -20);
+        Run.Drag(-178, -20, -178, -80);
         Run.Wait(2);
 
         Assert.Equal(3, Run.Hero.c);
         Assert.Equal(3, Run.Hero.r);
         Assert.Equal(0, GenericProgressData.Instance.currentGameSession.turns);
+    }
+
+    [Fact]
+    public void SwipeOnAFullBoardThatCannotMoveOnlyShakesItAlongTheSwipe()
+    {
+        // Weapons and shields in a checkerboard, the hero in the bottom left corner.
+        List<GridTile> tiles = new List<GridTile> { Run.NewHero(0, 0) };
+        for (int i = 1; i < 16; i++)
+        {
+            int r = i / 4, c = i % 4;
+            tiles.Add(Run.Cell((r + c) % 2 == 0 ? new AttackTile(null, r, c) : new DefenseTile(null, r, c), 0));
+        }
+        Launch(Run.Player(), tiles.ToArray());
+        Vector2 position = Run.Page._grid.GetPosition();
+        Run.Key(KeyCode.LeftArrow);
+        Run.Wait(0.1f);
+        Assert.NotEqual(position.x, Run.Page._grid.x);
+        Assert.Equal(position.y, Run.Page._grid.y);
+        Run.Wait(1);
+
+        Assert.Equal(position, Run.Page._grid.GetPosition());
+        Assert.Equal(0, GenericProgressData.Instance.currentGameSession.turns);
+    }
+
+    [Fact]
+    public void ChallengeModeAllowsThreePropsAGame()
+    {
+        Player player = Run.Player(false);
+        player.PropNumber = 3;
+        Launch(player, Run.NewHero(3, 3));
+        Run.Tap(Run.BaggageX, Run.ButtonsY);
+
+        Assert.True(Run.Shown("PropNumberTips"));
+        Assert.Equal(1, UiGame.Instance.player.PropAddBloodDefenseNum);
+    }
+
+    [Fact]
+    public void DamageFlashFollowsTheIconAndGoesAway()
+    {
+        Launch(Run.Player(), Run.NewHero(3, 3));
+        CharacterStatus status = Run.Hero.character.status;
+
+        status.ShowAttackDamage(1);
+        FSprite flash = (FSprite)Run.Page.additiveShaderContainer.GetChildAt(0);
+        Assert.Equal(FShader.AdditiveColor, flash.shader);
+        status.x += 10f;
+        EngineLoop.Step();
+        Assert.Equal(Run.Find<FSprite>(status).LocalToGlobal(Vector2.zero), flash.LocalToGlobal(Vector2.zero));
+        Run.Wait(0.6f);
+        Assert.Equal(0, Run.Page.additiveShaderContainer.GetChildCount());
+    }
+
+    // As a tutorial shows it: sized to its text, which is cut to 70% of the screen's width.
+    [Fact]
+    public void TutorialBubbleSitsAboveItsNodeFollowsItAndStaysOnTheScreenNearTheTop()
+    {
+        Launch(Run.Player(), Run.NewHero(3, 3));
+        FSprite node = new FSprite("holecircle") { x = -50f, y = -100f };
+        Futile.stage.AddChild(node);
+        ContextualPopupManager.Instance.Show("<style text-scale='1.25'>晚上</style><br/><p>太阳已经落山，这时候敌人不会攻击，可以尽量合并出最好的卡牌来应对白天的攻击！</p>",
+            300, node.LocalToGlobal(Vector2.zero), null, node);
+        Run.Wait(0.5f);
+
+        FSpeechBubble bubble = Run.Find<FSpeechBubble>(Main.instance.popupsContainer);
+        FPseudoHtmlText text = (FPseudoHtmlText)bubble.GetChildAt(bubble.GetChildCount() - 1);
+        Assert.InRange(text.width, 200f, 360f * 0.7f);
+        Assert.Equal(4, text.GetChildCount());
+        Assert.Equal(text.width + 20f, bubble.width, 3);
+        Assert.Equal(text.height + 20f, bubble.height, 3);
+        // Above the node: pointer (10) and pointer margin (30) between them.
+        Vector2 center = bubble.LocalToGlobal(Vector2.zero);
+        Assert.Equal(-50f, center.x, 3);
+        Assert.Equal(-100f + 40f + bubble.height * 0.5f, center.y, 3);
+        node.x += 20f;
+        node.y += 10f;
+        EngineLoop.Step();
+        Assert.Equal(center + new Vector2(20f, 10f), bubble.LocalToGlobal(Vector2.zero));
+        Assert.True(ContextualPopupManager.Instance.Hide());
+        Assert.False(bubble.isOnStage);
+
+        // Near the top right corner: below the node, its edge on the screen's.
+        node.SetPosition(new Vector2(170f, 300f));
+        ContextualPopupManager.Instance.Show("<style text-scale='1.25'>Top</style><br/>Near the corner", 300, node.LocalToGlobal(Vector2.zero), null);
+        Run.Wait(0.5f);
+        bubble = Run.Find<FSpeechBubble>(Main.instance.popupsContainer);
+        center = bubble.LocalToGlobal(Vector2.zero);
+        Assert.Equal(300f - 40f - bubble.height * 0.5f, center.y, 3);
+        Assert.Equal(180f - bubble.width * 0.5f, center.x, 3);
     }
 
     [Fact]
@@ -606,7 +673,7 @@ public class PlayJobsTests : IDisposable
     [Fact]
     public void EveryCharacterOfTheTableIsDrawnFromTheAtlases()
     {
-        Launch(Run.Player(), Hero(3, 3));
+        Launch(Run.Player(), Run.NewHero(3, 3));
         StringBuilder missing = new StringBuilder();
         foreach (int id in Level.Instance.GetCharacters().Keys)
         {

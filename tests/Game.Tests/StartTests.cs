@@ -1,6 +1,6 @@
 // Tests of the start (GameStart, as the host calls it): the first launch with its name prompt and
-// mode choice, the start up to the game page and the loading bar; and the helper the play-job
-// tests share to launch and play the game as the host does.
+// mode choice, the start up to the game page and the loading bar; and the helpers every test file
+// shares to launch and play the game as the host does.
 namespace Game.Tests;
 
 using System;
@@ -50,7 +50,6 @@ internal static class Run
         return new Player { Mode = upgradeMode, number = 1, SilverSum = silver };
     }
 
-    // The bubble and popup managers are made with Futile's atlas, once one was loaded.
     // A saved game restored with this board (each tile with its cell and type), with every
     // tutorial already shown and, unless a test sets the session's countdown, no enemy coming.
     public static string LaunchBoard(Player player, params GridTile[] tiles)
@@ -77,6 +76,17 @@ internal static class Run
         return tile;
     }
 
+    public static GridTile NewHero(int r, int c, int type = 1)
+    {
+        return Cell(new CharacterTile(null, r, c), type);
+    }
+
+    // A 黄巾军 (life 10) unless a type is given.
+    public static GridTile NewEnemy(int r, int c, int type = 69)
+    {
+        return Cell(new CharacterTile(null, r, c), type);
+    }
+
     public static GridTile At(int r, int c)
     {
         return Page._grid.tiles[r * 4 + c];
@@ -90,6 +100,8 @@ internal static class Run
     public static void End(string dir)
     {
         EngineLoop.Reset();
+        // The bubble and popup managers are singletons, made with Futile's atlas once one was
+        // loaded: what a test leaves open is closed.
         if (Futile.atlasManager != null)
         {
             ContextualPopupManager.Instance.Hide();
@@ -137,6 +149,19 @@ internal static class Run
         Touch(TouchPhase.Ended, x, y);
     }
 
+    public static void Tap(FNode node)
+    {
+        Vector2 point = node.LocalToGlobal(Vector2.zero);
+        Tap(point.x, point.y);
+    }
+
+    public static void Drag(float x1, float y1, float x2, float y2)
+    {
+        Touch(TouchPhase.Began, x1, y1);
+        Touch(TouchPhase.Moved, x2, y2);
+        Touch(TouchPhase.Ended, x2, y2);
+    }
+
     public static void Click(string name)
     {
         Button button = Array.FindLast(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.gameObject.name == name);
@@ -149,6 +174,44 @@ internal static class Run
     {
         GameObject go = GameObject.Find(name);
         return go != null;
+    }
+
+    // The first node of this kind (and match) in the container's tree, depth first.
+    public static T Find<T>(FContainer container, Func<T, bool> match = null) where T : FNode
+    {
+        for (int i = 0; i < container.GetChildCount(); i++)
+        {
+            FNode child = container.GetChildAt(i);
+            T found = child as T;
+            if (found != null && (match == null || match(found)))
+            {
+                return found;
+            }
+            FContainer childContainer = child as FContainer;
+            found = childContainer != null ? Find<T>(childContainer, match) : null;
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    // What the game writes to standard output (Debug.Log, OpenURL...) while the action runs.
+    public static string Log(Action action)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 
     // The HUD buttons' centres on this screen (the first three are drawn away from their node).

@@ -6,7 +6,8 @@ namespace Game.Tests
     // src has its own Assert class.
     using Assert = Xunit.Assert;
 
-    // TimeUtil keeps a whole-second offset between the device clock and the server's.
+    // TimeUtil keeps a whole-second offset between the device clock and the server's, which
+    // TrustedTime.Refresh sets on resume (job 84: nothing in the game reads it back).
     public class TimeUtilTests : IDisposable
     {
         static int DeviceNow()
@@ -20,7 +21,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ServerTimeFollowsTheOffset()
+        public void ServerTimeAndRemainingTimeFollowTheOffset()
         {
             int serverNow = DeviceNow() - 100;
             TimeUtil.SetServerTS(serverNow);
@@ -29,14 +30,7 @@ namespace Game.Tests
             Assert.InRange(TimeUtil.GetLocalTS() - serverNow, -1, 2);
             Assert.Equal(1, TimeUtil.CompareLocalTimeTs(serverNow - 10));
             Assert.Equal(-1, TimeUtil.CompareLocalTimeTs(serverNow + 10));
-        }
-
-        [Fact]
-        public void RemainingTimeCountsFromTheStartAndStaysWithinZeroAndTheWhole()
-        {
-            int serverNow = DeviceNow() + 500;
-            TimeUtil.SetServerTS(serverNow);
-
+            // Counted from the start, within zero and the whole.
             Assert.InRange(TimeUtil.GetRemainTimeWithSince1970SecUtc(serverNow - 100, 300), 198, 201);
             Assert.Equal(300, TimeUtil.GetRemainTimeWithSince1970SecUtc(serverNow + 60, 300));
             Assert.Equal(0, TimeUtil.GetRemainTimeWithSince1970SecUtc(serverNow - 1000, 300));
