@@ -149,4 +149,27 @@ public class ServicesTests : IDisposable
         Assert.Null(FileUtils.Load("gamesession0.data"));
         Assert.Equal(string.Empty, CloudService.GetUserData(PlayfabManager.playFabId, "gamesession0.data"));
     }
+
+    [Fact]
+    public void BinaryUtilsReadsBackWhatItSavedAndFallsBackToDefaults()
+    {
+        GenericProgressData data = GenericProgressData.Instance;
+        data.playDuration = 12f;
+        data.sessionId = 3;
+        Assert.True(BinaryUtils.Save("progress.test", data));
+        data.sessionId = 0;
+        Assert.True(BinaryUtils.Load("progress.test", data));
+        Assert.Equal(3, data.sessionId);
+        Assert.Equal(12f, data.playDuration);
+
+        // Cut short: the read fails and what was read in part is dropped for the defaults.
+        FileUtils.Save("progress.test", new byte[] { 1, 0, 0, 0, 0, 0 }, false);
+        Assert.False(BinaryUtils.Load("progress.test", data));
+        Assert.Equal(0, data.sessionId);
+        Assert.Equal(0f, data.playDuration);
+
+        data.sessionId = 5;
+        Assert.True(BinaryUtils.Load("missing.test", data));
+        Assert.Equal(0, data.sessionId);
+    }
 }
