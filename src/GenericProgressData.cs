@@ -93,7 +93,7 @@ public class GenericProgressData : IBinarySerializable {
     FlushPlayDuration();
     currentGameSession.KeepStatsOnly();
     Main.instance.TrySaving(true);
-    currentGameSession.deleteCurrentSession();
+    sessionId++;
     _currentGameSession = null;
     Save(true);
   }

@@ -680,8 +680,10 @@ public class Grid : FSizedContainer, IBye
                 this.ContributionSum = UiGame.Instances.player.ContributionSum;
                 this.SilverSum = UiGame.Instances.player.SilverSum;
                 // Contribution for a kill is looked up in the table row whose ID is the enemy's
-                // type1. The multiplier is fuhuoTermProgress + 1, which is 1 on both branches.
+                // type1, or the last row past the table. The multiplier is fuhuoTermProgress + 1,
+                // which is 1 on both branches.
                 int row = Main.instance.ID.IndexOf(tile.type1);
+                if (row < 0) row = Main.instance.ID.Count - 1;
                 this.ContributionSum += Main.instance.Contribution[row] * (fuhuoTermProgress + 1);
                 this.SilverSum += Main.instance.Silver[row];
                 // The row after it, or the last row for the table's last enemy.

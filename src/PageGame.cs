@@ -1251,12 +1251,11 @@ public class PageGame : Page, FSingleTouchableInterface
 			{
 				RumorNumber = 0;
 			}
-			UiGame.Instances.player.RumorNumber = UiGame.Instances.player.RumorNumber;
+			RumorNumber = UiGame.Instances.player.RumorNumber;
 			RumorText = UiGame.Instances.player.RumorNumber.ToString();
-			// The old label is removed, but no new one is created here.
 			RemoveChild(AddRumorLable);
+			Rumor();
 			UiGame.Instances.player.PropNumber++;
-			Main.instance.Notslide();
         } 
 	}
 	
@@ -1291,7 +1290,7 @@ public class PageGame : Page, FSingleTouchableInterface
             _grid.IsAddBloodDefenses = true;
             _grid.AddBloodDefenses();
 			UiGame.Instances.player.PropAddBloodDefenseNum--;
-			UiGame.Instances.player.PropAddBloodDefenseNum= UiGame.Instances.player.PropAddBloodDefenseNum;
+			PropAddBloodDefenseNum= UiGame.Instances.player.PropAddBloodDefenseNum;
 			BloodDefenseText=UiGame.Instances.player.PropAddBloodDefenseNum.ToString();
 			RemoveChild(AddBloodDefenseLable);
 			BloodDefense();
@@ -1333,7 +1332,7 @@ public class PageGame : Page, FSingleTouchableInterface
 			{
 				UiGame.Instances.player.PropAddAttackNum = 0;
 			}
-			UiGame.Instances.player.PropAddAttackNum= UiGame.Instances.player.PropAddAttackNum;
+			PropAddAttackNum= UiGame.Instances.player.PropAddAttackNum;
 			AttackText=UiGame.Instances.player.PropAddAttackNum.ToString();
 			
 			RemoveChild(AddAttackLable);
@@ -1383,7 +1382,7 @@ public class PageGame : Page, FSingleTouchableInterface
 			{
 				UiGame.Instances.player.PropInNightAttackNum = 0;
 			}
-			UiGame.Instances.player.PropInNightAttackNum= UiGame.Instances.player.PropInNightAttackNum;
+			PropInNightAttackNum= UiGame.Instances.player.PropInNightAttackNum;
 			NightAttackLableText=UiGame.Instances.player.PropInNightAttackNum.ToString();
 			RemoveChild(AddNightAttackLable);
 			NightAttack();
@@ -1652,12 +1651,11 @@ public class PageGame : Page, FSingleTouchableInterface
 			PayTribute();
 			// Parsing the label text back keeps PayTributeNum equal to what is displayed.
 			// PayTribute has just rebuilt that text from the same value.
-			UiGame.Instances.player.PayTributeNum = int.Parse(PayTributeText);
+			PayTributeNum = int.Parse(PayTributeText);
 			UiGame.Instances.player.ContributionSum += 100;
 			ContributionText =  UiGame.Instances.player.ContributionSum.ToString();
 			RemoveContribution();
 			ContributionLableText();
-			Main.instance.Notslide();
 			
         } 
 	}

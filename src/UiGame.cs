@@ -314,6 +314,7 @@ public class UiGame : MonoBehaviour
         else if (btn.gameObject.name == "CloseBtn")
         {
             Resurrections.SetActive(false);
+            Main.instance.slide();
         }
         else if (btn.gameObject.name == "OkBtn")
         {

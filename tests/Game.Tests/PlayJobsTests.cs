@@ -290,6 +290,50 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
+    public void Job24_26_30_AfterAUseARebuyAddsOnlyWhatWasBought()
+    {
+        string[] shop = { "BloodDefenseBtn", "AttackBtn", "NightAttackBtn", "RumorBtn", "ExperienceBtn" };
+        Player player = Run.Player(true, 640);
+        player.PropAddBloodDefenseNum = 0;
+        Launch(player, Run.NewHero(3, 3));
+        GenericProgressData.Instance.currentGameSession.dayCountdown = 0;
+        Swipe(KeyCode.LeftArrow);
+        Run.Tap(0, 0);
+        Run.Wait(1);
+        for (int round = 0; round < 2; round++)
+        {
+            Run.Tap(Run.ShopX, Run.ButtonsY);
+            Run.Wait(0.1f);
+            Array.ForEach(shop, Run.Click);
+            Run.Click("CloseBtn");
+            if (round == 0)
+            {
+                Array.ForEach(new[] { Run.BaggageX, Run.ReinforcementsX, Run.NightattackX, Run.RumorX, Run.PayTributeX }, x => Run.Tap(x, Run.ButtonsY));
+            }
+        }
+
+        player = UiGame.Instance.player;
+        Assert.Equal(0, player.SilverSum);
+        Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { player.PropAddBloodDefenseNum, player.PropAddAttackNum, player.PropInNightAttackNum, player.RumorNumber, player.PayTributeNum });
+    }
+
+    [Fact]
+    public void Job29_30_AfterARumorOrATributeTheHudAndTheRumorCountStay()
+    {
+        Player player = Run.Player();
+        player.RumorNumber = 2;
+        player.PayTributeNum = 1;
+        Launch(player, Run.NewHero(3, 3));
+        Run.Tap(Run.RumorX, Run.ButtonsY);
+        Run.Tap(Run.PayTributeX, Run.ButtonsY);
+
+        Assert.Same(Run.Page, Run.Page.AddRumorLable.container);
+        Assert.Equal("1", Run.Page.AddRumorLable.text);
+        Run.Tap(Run.PauseX, Run.PauseY);
+        Assert.True(Run.Shown("losange_menu"));
+    }
+
+    [Fact]
     public void Job31_SilkBagWithoutAVideoShowsTheLoadingPanelFor7Seconds()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
@@ -368,6 +412,32 @@ public class PlayJobsTests : IDisposable
         Assert.False(UiGame.Instance.player.Mode);
         Assert.True(UiGame.Instance.isUpgradeState);
         Assert.False(Run.Shown("losange_menu"));
+    }
+
+    [Fact]
+    public void Job15_AfterCloseOnTheRevivePanelATapOpensItAgain()
+    {
+        LaunchFight(Run.Player(), 1, 1, 5);
+        Swipe(KeyCode.LeftArrow);
+        Run.Click("CloseBtn");
+        Assert.False(Run.Shown("Resurrections"));
+
+        Run.Tap(0, 0);
+        Assert.True(Run.Shown("Resurrections"));
+    }
+
+    [Fact]
+    public void Job38_RestartKeepsTheEndedGamesStatsInANewSession()
+    {
+        LaunchFight(Run.Player(), 40, 10, 1);
+        Swipe(KeyCode.LeftArrow);
+        Run.Tap(Run.PauseX, Run.PauseY);
+        Run.Click("重新开始");
+        Run.Wait(9);
+
+        Assert.Equal(1, GenericProgressData.Instance.sessionId);
+        Assert.Equal(0, GenericProgressData.Instance.currentGameSession.kills);
+        Assert.Equal(1, GenericProgressData.Instance.GetGlobalGameSessionData().kills);
     }
 
     [Fact]
@@ -668,6 +738,17 @@ public class PlayJobsTests : IDisposable
         Assert.False(Run.Page._grid.TurnPending());
         Assert.Equal(125, UiGame.Instance.player.SilverSum);
         Assert.Equal(25, UiGame.Instance.player.ContributionSum);
+    }
+
+    [Fact]
+    public void KillPastTheTablesLastIdTakesTheLastRowsRewards()
+    {
+        LaunchFight(Run.Player(), 500, 10, 1);
+        CharacterAt(0, 1).InitType(94);
+        Swipe(KeyCode.LeftArrow);
+
+        Assert.False(Run.Page._grid.TurnPending());
+        Assert.Equal(100 + Main.instance.Silver[Main.instance.Silver.Count - 1], UiGame.Instance.player.SilverSum);
     }
 
     [Fact]
