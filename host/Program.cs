@@ -34,8 +34,12 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             Press(TouchPhase.Ended, words[1], words[2]);
             break;
         case "drag":
+            // As a finger does: ten moves along the line, a frame each.
             Press(TouchPhase.Began, words[1], words[2]);
-            Press(TouchPhase.Moved, words[3], words[4]);
+            for (int step = 1; step <= 10; step++)
+            {
+                Press(TouchPhase.Moved, Along(words[1], words[3], step / 10f), Along(words[2], words[4], step / 10f));
+            }
             Press(TouchPhase.Ended, words[3], words[4]);
             break;
         case "click":
@@ -56,6 +60,11 @@ while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             }
             break;
         case "send":
+            if (words.Length < 3)
+            {
+                Console.WriteLine("send needs an object and a method");
+                break;
+            }
             GameObject target = GameObject.Find(words[1]);
             if (target == null)
             {
@@ -128,6 +137,12 @@ static void Press(TouchPhase phase, string x, string y)
     Vector2 pixel = new Vector2(Screen.width / 2f + float.Parse(x, CultureInfo.InvariantCulture) * scale, Screen.height / 2f + float.Parse(y, CultureInfo.InvariantCulture) * scale);
     Input.SimulateTouch(0, pixel, phase);
     EngineLoop.Step();
+}
+
+static string Along(string from, string to, float part)
+{
+    float a = float.Parse(from, CultureInfo.InvariantCulture);
+    return (a + (float.Parse(to, CultureInfo.InvariantCulture) - a) * part).ToString(CultureInfo.InvariantCulture);
 }
 
 // send CLASS[.member...] METHOD, when no active object has that name: what a scene object or a

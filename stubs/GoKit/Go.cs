@@ -104,7 +104,11 @@ public class Go : MonoBehaviour
     private void Update()
     {
         float deltaTime = Time.deltaTime;
-        foreach (AbstractGoTween tween in _tweens.ToArray())
+        // Newest first: a tween's onComplete that stops one started after it (the other half of
+        // a pair) finds it already stepped to the same point.
+        AbstractGoTween[] tweens = _tweens.ToArray();
+        System.Array.Reverse(tweens);
+        foreach (AbstractGoTween tween in tweens)
         {
             if (tween.state != GoTweenState.Destroyed && tween.update(deltaTime) && tween.autoRemoveOnComplete)
             {

@@ -222,6 +222,10 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException);
             }
+            catch (ArgumentException)
+            {
+                Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": wrong arguments");
+            }
             return true;
         }
 
