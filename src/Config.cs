@@ -74,8 +74,8 @@ public static class Config {
         paperButtonsTextParams.lineHeightOffset = 0;
         
         bigTextParams = new FTextParams();
-        paperButtonsTextParams.kerningOffset = kernOffset;
-        paperButtonsTextParams.lineHeightOffset = 0;
+        bigTextParams.kerningOffset = kernOffset;
+        bigTextParams.lineHeightOffset = 0;
     }
 
     public const int matchCount = 2;

@@ -37,10 +37,13 @@ public class DizzyStars : FSizedContainer {
 	}
 
 	/// <summary>
-	/// Unsubscribes when leaving the stage, so the handler does not keep firing off-stage.
+	/// Unsubscribes when leaving the stage, so the handler does not keep firing off-stage, and
+	/// stops the run so a later Start begins a new one.
 	/// </summary>
 	public override void HandleRemovedFromStage() {
 		Futile.instance.SignalUpdate -= HandleUpdate;
+		_running = false;
+		base.HandleRemovedFromStage();
 	}
 	
 	protected void HandleUpdate () {
@@ -58,7 +61,7 @@ public class DizzyStars : FSizedContainer {
 		
 		int i = sorted.Count;
 		while (i-- > 0) {
-			int j = i - 1;
+			int j = i;
 			while (j-- > 0) {
 				if (sorted[j].y < sorted[i].y) {
 					FSprite swap = sorted[i];
@@ -121,6 +124,8 @@ public class DizzyStars : FSizedContainer {
 			_removeAfter = removeAfter;
 			
 			_running = true;
+			// A fade-out still running has left the handler subscribed: it is subscribed once.
+			Futile.instance.SignalUpdate -= HandleUpdate;
 			Futile.instance.SignalUpdate += HandleUpdate;
 			
 			// A fade still in progress is destroyed, so two tweens never drive alpha at once.

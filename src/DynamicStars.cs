@@ -27,6 +27,16 @@ public class DynamicStars : FContainer {
 		UpdateColors();
 	}
 
+	public override void HandleAddedToStage() {
+		// Twinkling stopped by the removal starts again while the stars are visible; the
+		// unsubscribe first keeps a handler added while off-stage from being added twice.
+		if (_isVisible) {
+			Futile.instance.SignalUpdate -= HandleUpdate;
+			Futile.instance.SignalUpdate += HandleUpdate;
+		}
+		base.HandleAddedToStage();
+	}
+
 	public override void HandleRemovedFromStage() {
 		// Unsubscribing when no handler is attached has no effect, so this is fine even while the
 		// stars are hidden.

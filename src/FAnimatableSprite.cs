@@ -61,14 +61,15 @@ public class FAnimatableSprite : FSprite
                 _currentIndex++;
                 if ( _currentIndex >= _maxFrames )
                 {
-                    // Without looping, playback pauses after the last frame is shown. Only
-                    // RunAnimation sets the index back to 0.
+                    // Without looping, playback pauses on the last frame, which a resume shows
+                    // again. Only RunAnimation sets the index back to 0.
                     if( _loop )
                     {
                         _currentIndex = 0;
                     }
                     else
                     {
+                        _currentIndex = _maxFrames - 1;
                         PauseAnimation();
                     }
                 }

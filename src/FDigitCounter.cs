@@ -74,10 +74,11 @@ public class FDigitCounter : FLayoutContainer
             FLabel lpLabel = _labels[lvDigit];
             int lvD = lvVal % 10;
             string lpNewUnit = string.Empty + lvD;
-            // Only labels whose digit changed are redrawn or flipped.
-            if(!lpNewUnit.Equals(lpLabel.text)) {
+            // Only labels whose digit changed are redrawn or flipped; a flip still running is
+            // compared by the digit it will show.
+            if(!lpNewUnit.Equals(lpLabel.data ?? lpLabel.text)) {
+                lpLabel.data = lpNewUnit;
                 if(animated) {
-                    lpLabel.data = lpNewUnit;
                     GoTweenConfig c = new GoTweenConfig().floatProp("scaleY", 0, false);
                     c.onComplete(SwapUnit);
                     Go.to(lpLabel, 0.05f, c);

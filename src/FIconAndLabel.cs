@@ -121,6 +121,10 @@ public class FIconAndLabel : FContainer
 		if (b != _iconShown)
 		{
 			_iconShown = b;
+			if (_node != null)
+			{
+				_node.isVisible = b;
+			}
 			UpdateAll();
 		}
 	}

@@ -23,6 +23,7 @@ public class FLabelCounter : FLayoutContainer
 	{
 		if (duration <= 0f)
 		{
+			Go.killAllTweensWithTarget(this);
 			valInt = val;
 		}
 		else
@@ -40,6 +41,7 @@ public class FLabelCounter : FLayoutContainer
 	{
 		if (duration <= 0f)
 		{
+			Go.killAllTweensWithTarget(this);
 			valFloat = val;
 		}
 		else

@@ -13,8 +13,9 @@ public class GridTilesFx
 
 	public virtual void Go(float duration)
 	{
-		// Calling Go twice without Stop subscribes twice.
+		// Calling Go again before Stop restarts the countdown; the handler stays subscribed once.
 		this._duration = (this._countdown = duration);
+		Futile.instance.SignalUpdate -= new Futile.FutileUpdateDelegate(this.HandleUpdate);
 		Futile.instance.SignalUpdate += new Futile.FutileUpdateDelegate(this.HandleUpdate);
 	}
 

@@ -121,6 +121,7 @@ public class Veil : FContainer
 
 		if (sprite == null)
 		{	// remove hole
+			_spriteHole = null;
 			if (_veil.sprite.shader is FSpriteHolesShader)
 			{	// disable shader if needed
 				(_veil.sprite.shader as FSpriteHolesShader).UpdateEveryFrameHole0(false);

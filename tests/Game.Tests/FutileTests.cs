@@ -80,4 +80,77 @@ public class FutileTests : System.IDisposable
         Assert.Equal(42f, panel.height);
         Assert.Equal(new Vector2(10f, 5f), content.GetPosition());
     }
+
+    // The title's logo plays its animation once (PageTitle); a resume after the end neither throws
+    // nor leaves the last frame.
+    [Fact]
+    public void AnimationResumedAfterItsEndStaysOnItsLastFrame()
+    {
+        FAnimatableSprite logo = new FAnimatableSprite("Anim-logo_0024_Image-12", "Animations/title");
+        Futile.stage.AddChild(logo);
+        logo.RunAnimation("idle", false);
+        Run.Wait(0.5f);
+
+        logo.ResumeAnimation();
+        string log = Run.Log(() => Run.Wait(0.5f));
+
+        Assert.DoesNotContain("ArgumentOutOfRangeException", log);
+        Assert.Equal("Anim-logo_0024_Image-12", logo.element.name);
+    }
+
+    // The board's kill count (GridBg) is an icon and a label: a hidden icon leaves the screen too.
+    [Fact]
+    public void IconAndLabelHidesItsIcon()
+    {
+        FIconAndLabel kills = Run.Find<FIconAndLabel>(Futile.stage);
+        Assert.Contains("FSprite \"holecircle\"", FRenderer.DescribeFrame());
+
+        kills.ShowIcon(false);
+        Assert.DoesNotContain("FSprite \"holecircle\"", FRenderer.DescribeFrame());
+
+        kills.ShowIcon(true);
+        Assert.Contains("FSprite \"holecircle\"", FRenderer.DescribeFrame());
+    }
+
+    // A counter set at once while a timed count is still running keeps the value set.
+    [Fact]
+    public void LabelCounterSetAtOnceStopsTheRunningCount()
+    {
+        FLabelCounter counter = new FLabelCounter("helvetica48", Config.textParams, 40);
+        Futile.stage.AddChild(counter);
+
+        counter.GoTo(100, 1f);
+        Run.Wait(0.2f);
+        counter.GoTo(5, 0f);
+        Run.Wait(1.5f);
+        Assert.Equal(5, counter.valInt);
+
+        counter.GoTo(10f, 1f);
+        Run.Wait(0.2f);
+        counter.GoTo(0.5f, 0f);
+        Run.Wait(1.5f);
+        Assert.Equal(0.5f, counter.valFloat);
+    }
+
+    // Dizzy stars (FxGameUtils.CharacterDizzy) started again while fading out run once and stop
+    // turning at the end of the new run.
+    [Fact]
+    public void DizzyStarsStartedAgainWhileFadingOutStopAtTheEnd()
+    {
+        DizzyStars stars = new DizzyStars(6);
+        Futile.stage.AddChild(stars);
+        stars.Start(250f, 0.8f, 0.15f, false);
+        FSprite star = stars.GetChildAt(0) as FSprite;
+        Run.Wait(0.85f);
+
+        stars.Start(250f, 0.8f, 0.15f, false);
+        Run.Wait(0.5f);
+        Assert.Equal(1f, stars.alpha);
+        Run.Wait(1f);
+        float x = star.x;
+        Run.Wait(0.2f);
+
+        Assert.Equal(0f, stars.alpha);
+        Assert.Equal(x, star.x);
+    }
 }
