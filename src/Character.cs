@@ -13,7 +13,7 @@ public class Character : FLayoutContainer, IBye
     protected CharacterData _characterData;
     protected int _currentDamageLabelCount;
     protected FLabel _damageLabel;
-    protected System.Threading.Timer _damageLabelTimer;
+    protected FDelayedCallback _damageLabelTimer;
     public string _elementName;
     protected FAtlasElement _fightElement;
     protected FDelayedCallback _fightingStateCallback;
@@ -328,16 +328,14 @@ public class Character : FLayoutContainer, IBye
             Vector2 vector = LocalToGlobal(Vector2.zero);
             _damageLabel = FxGameUtils.TextNote("-" + _currentDamageLabelCount, vector, DAMAGE_COLOR);
 
-            // This is a one-shot System.Threading.Timer, since its period is Timeout.Infinite.
-            // When it fires it forgets the label and the count, so the next hit creates a new
-            // label.
-            _damageLabelTimer = new System.Threading.Timer((obj) =>
+            // A one-shot delayed call on the game thread. When it fires it forgets the label and
+            // the count, so the next hit creates a new label.
+            _damageLabelTimer = Futile.instance.StartDelayedCallback(() =>
             {
-                _damageLabelTimer.Dispose();
                 _damageLabelTimer = null;
                 _damageLabel = null;
                 _currentDamageLabelCount = 0;
-            }, null,500, System.Threading.Timeout.Infinite);
+            }, 0.5f);
         }
     }
 
@@ -615,19 +613,19 @@ public class Character : FLayoutContainer, IBye
                 {
                     num2 = 69;
                     characterData.ID = 69;
-                    _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
                 }
                 else if (characterData.ID >= 74 && characterData.ID <= 78)
                 {
                     num2 = 74;
                     characterData.ID = 74;
-                    _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
                 }
                 else if (characterData.ID >= 79 && characterData.ID <= 83)
                 {
                     num2 = 79;
                     characterData.ID = 79;
-                    _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
                 }
                 else if (characterData.ID >= 84 && characterData.ID <= 88)
                 {
@@ -711,6 +709,12 @@ public class Character : FLayoutContainer, IBye
             {
                 num2 = 74;
                 characterData.ID = num2;
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+            }
+            else if (characterData.ID >= 79 && characterData.ID <= 83)
+            {
+                num2 = 79;
+                characterData.ID = 79;
                 _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
             }
             else if (characterData.ID >= 84 && characterData.ID <= 88)

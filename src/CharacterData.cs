@@ -14,9 +14,9 @@ public class CharacterData
 	protected int _currentDamageLabelCount;
 	protected int _currentHealLabelCount;
 	protected FLabel _damageLabel;
-	protected Timer _damageLabelTimer;
+	protected FDelayedCallback _damageLabelTimer;
 	protected FLabel _healLabel;
-	protected Timer _healLabelTimer;
+	protected FDelayedCallback _healLabelTimer;
 	protected int _remainingLife;
 	public Character character;
 	public List<SkillBase> permanentSkills;
@@ -51,9 +51,6 @@ public class CharacterData
                 _life = Main.instance.AddLife[i];
             }
         }
-		// Count is never changed from zero, so this resets the defence just gathered from the
-		// grade table.
-		defense = Count;
         permanentSkills = new List<SkillBase>();
         temporarySkills = new List<TemporarySkill>();
         ID = jsonCharacter != null ? jsonCharacter.id : 0;
@@ -227,7 +224,7 @@ public class CharacterData
             if (_remainingLife == 6 && UiGame.Instances.player.SilverSum >= 60 && UiGame.Instances.player.PropAddBloodDefenseNum <= 0 && UiGame.Instances.player.PropAddAttackNum <= 0 && UiGame.Instances.player.PropInNightAttackNum <= 0 && UiGame.Instances.player.RumorNumber <= 0 && UiGame.Instances.player.PayTributeNum <= 0)
             {
                 TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.Shop, this.character._tile._grid._page.ShopLable, Vector2.zero, null);
-            }else if (_remainingLife == 8 && UiGame.Instances.player.PropAddBloodDefenseNum >= 0)
+            }else if (_remainingLife == 8 && UiGame.Instances.player.PropAddBloodDefenseNum > 0)
             {
                 TutoManager.instance.RequestShowTutoEndOfTurn(TutoType.BloodDefense, this.character._tile._grid._page.BloodDefenseLable, Vector2.zero, null);
             }else if (_remainingLife == 4 && UiGame.Instances.player.PropAddBloodDefenseNum <= 0 && UiGame.Instances.player.PropAddAttackNum <= 0 && UiGame.Instances.player.PropInNightAttackNum <= 0 && UiGame.Instances.player.RumorNumber <= 0 && UiGame.Instances.player.PayTributeNum <= 0)
@@ -534,7 +531,7 @@ public class CharacterData
 			ts.SerializeSuite (bw);
 		}
 		
-		bw.Write (Name);
+		bw.Write (Name ?? string.Empty);
 	}
 	
 	protected void SetAllDirty ()
@@ -562,14 +559,13 @@ public class CharacterData
 				_currentDamageLabelCount = count;
 				Vector2 pos = character.LocalToGlobal (Vector2.zero);
 				_damageLabel = FxGameUtils.TextNote ("-" + _currentDamageLabelCount, pos, DAMAGE_COLOR);
-				// Repeated hits within 500 ms add up on one label. The timer then clears the label
-				// so the next hit starts a new one. The callback runs on a thread-pool thread.
-				_damageLabelTimer = new Timer (delegate(object obj) {
-					_damageLabelTimer.Dispose ();
+				// Repeated hits within 500 ms add up on one label. The delayed call then clears the
+				// label so the next hit starts a new one. It runs on the game thread.
+				_damageLabelTimer = Futile.instance.StartDelayedCallback (delegate() {
 					_damageLabelTimer = null;
 					_damageLabel = null;
 					_currentDamageLabelCount = 0;
-				}, null, 500, Timeout.Infinite);
+				}, 0.5f);
 			}
 		}
 	}
@@ -600,12 +596,11 @@ public class CharacterData
 				}
 				Vector2 pos = character.LocalToGlobal (offset);
 				_healLabel = FxGameUtils.TextNote ("+" + _currentHealLabelCount, pos, HEAL_COLOR);
-				_healLabelTimer = new Timer (delegate(object obj) {
-					_healLabelTimer.Dispose ();
+				_healLabelTimer = Futile.instance.StartDelayedCallback (delegate() {
 					_healLabelTimer = null;
 					_healLabel = null;
 					_currentHealLabelCount = 0;
-				}, null, 500, Timeout.Infinite);
+				}, 0.5f);
 			}
 		}
 	}

@@ -424,7 +424,7 @@ public class CharacterTile : GridTile
 					maxType1 = Mathf.Max(_type1, maxType1);
 					maxType1 = Mathf.Max(maxType1, characterTile.maxType1);
 					JsonCharacter character = Level.Instance.GetCharacter(_type1);
-					_character.ChangeElementName(characterTile.character._elementName);
+					_character.ChangeElementName(character.GetAsset());
 					if (!_wallsProtection)
 					{
 						SetBg(new FSprite(character.GetBgAsset()), false);

@@ -1132,8 +1132,8 @@ public class Grid : FSizedContainer, IBye
                 {
                     tile.InitType(1);
                 }
-                this._page.ContributionText = Level.Instance.GetCharacter(1).Contribution().ToString();
-                this._page.SilverText = Level.Instance.GetCharacter(1).Silver().ToString();
+                this._page.ContributionText = UiGame.Instances.player.ContributionSum.ToString();
+                this._page.SilverText = UiGame.Instances.player.SilverSum.ToString();
                 UiGame.Instances.player.ContributionSum = int.Parse(this._page.ContributionText);
                 UiGame.Instances.player.SilverSum = int.Parse(this._page.SilverText);
                 for (int i = 0; i < Main.instance.ID.Count; i++)

@@ -207,8 +207,17 @@ public class GridTile : FContainer, IBye
 		{
 			this.shadowSource.Remove();
 		}
-		// Background removal is not animated here, so a tile that is leaving drops its bg at once.
-		this.DiscardBg(false);
+		if (this._setBgDelay != null)
+		{
+			Futile.instance.StopDelayedCall(this._setBgDelay);
+			this._setBgDelay = null;
+		}
+		// A bg still on the tile is dropped at once; one already shrinking (Remove) is left to
+		// finish its animation.
+		if (this._bg != null)
+		{
+			this.DiscardBg(false);
+		}
 	}
 
 	protected virtual void ClearNode()

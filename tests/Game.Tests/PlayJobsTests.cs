@@ -772,4 +772,87 @@ public class PlayJobsTests : IDisposable
         Assert.True(Level.Instance.GetCharacter(1).GetCharacterSkills()[0].skill.skill == CharacterDataSkills.GoodGuy);
         Assert.True(Level.Instance.GetCharacter(19).GetCharacterSkills()[0].skill.skill == CharacterDataSkills.BadGuy);
     }
+
+    // Hits 500 ms or more apart show their own labels: one label per fight here.
+    [Fact]
+    public void DamageLabelsOfFightsTwoSecondsApartDoNotAddUp()
+    {
+        LaunchFight(Run.Player(), 4, 10, 3);
+        Swipe(KeyCode.LeftArrow);
+        Run.Key(KeyCode.LeftArrow);
+        Run.Wait(0.5f);
+
+        Assert.NotNull(Run.Find<FLabel>(Run.Page, l => l.text == "-2"));
+        Assert.Null(Run.Find<FLabel>(Run.Page, l => l.text == "-5" || l.text == "-7"));
+    }
+
+    [Fact]
+    public void TwoEnemiesOfTheLastGradeMergeIntoTheNextOnesPicture()
+    {
+        Launch(Run.Player(), Run.NewHero(3, 3), Run.NewEnemy(1, 2, 23), Run.NewEnemy(1, 3, 23));
+        Swipe(KeyCode.LeftArrow);
+
+        Assert.Equal(24, CharacterAt(1, 0).type1);
+        Assert.Equal("enemy24", CharacterAt(1, 0).character.sprite.element.name);
+    }
+
+    // The placeholder atlases lack the sleep and fight pictures: the test adds two.
+    [Fact]
+    public void EnemiesOf69To83ShowTheirSleepAndFightPictures()
+    {
+        Launch(Run.Player(), Run.NewHero(3, 3));
+        Futile.atlasManager.LoadAtlasFromTexture("enemy69_sleep69", new Texture2D(128, 128));
+        Futile.atlasManager.LoadAtlasFromTexture("enemy79_fight79", new Texture2D(128, 128));
+        CharacterTile tile = new CharacterTile(Run.Page._grid, 0, 0);
+        tile.InitType(70);
+        tile.CreateViewHierarchy();
+        tile.character.SetSleep(true);
+        Assert.Equal("enemy69_sleep69", tile.character.sprite.element.name);
+
+        tile = new CharacterTile(Run.Page._grid, 0, 1);
+        tile.InitType(81);
+        tile.CreateViewHierarchy();
+        tile.character.SetFightElement();
+        Assert.Equal("enemy79_fight79", tile.character.sprite.element.name);
+    }
+
+    // 吕布 of grade 2 (life 42) takes the grade table's shield of 1.
+    [Fact]
+    public void EnemyOfGradeTwoKeepsItsShieldFromTheGradeTable()
+    {
+        Launch(Run.Player(), Run.NewHero(0, 0), Run.NewEnemy(0, 1, 25));
+        Run.Hero.characterData.attack = 5;
+        CharacterAt(0, 1).characterData.attack = 1;
+        Swipe(KeyCode.LeftArrow);
+
+        Assert.Equal(38, CharacterAt(0, 1).characterData.remainingLife);
+    }
+
+    // An enemy past the table's last id has no name; the turn's save keeps it.
+    [Fact]
+    public void EnemyPastTheTableIsSavedWithTheTurn()
+    {
+        Launch(Run.Player(), Run.NewHero(3, 3), Run.NewEnemy(0, 0, 94));
+        Swipe(KeyCode.LeftArrow);
+        Run.Tap(Run.PauseX, Run.PauseY);
+        Run.Click("退出游戏");
+
+        Run.Launch(_dir);
+        Run.Wait(2);
+        Assert.Equal(94, CharacterAt(0, 0).type1);
+    }
+
+    [Fact]
+    public void TwoPlayerStartKeepsTheSavedContributionAndSilver()
+    {
+        Player player = Run.Player(true, 80);
+        player.ContributionSum = 40;
+        _dir = Run.Launch(null, player);
+        GenericProgressData.Instance.currentGameSession.playMode = 1;
+        Run.Wait(8);
+
+        Assert.Equal(2, Array.FindAll(Run.Page._grid.tiles, t => t is CharacterTile).Length);
+        Assert.Equal(40, UiGame.Instance.player.ContributionSum);
+        Assert.Equal(80, UiGame.Instance.player.SilverSum);
+    }
 }
