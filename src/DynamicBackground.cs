@@ -577,7 +577,11 @@ public class DynamicBackground : FContainer {
 				_stars.isVisible = isVisible;
 				_ground.isVisible = isVisible;
 				_sky.isVisible = isVisible;
-				_overSky.isVisible = isVisible;
+				// Leaving the dungeon, UpdateSunMoonCycle above has shown or hidden the sky overlay
+				// for the day progress.
+				if (_modeDungeon) {
+					_overSky.isVisible = false;
+				}
 			}
 		}
 	}

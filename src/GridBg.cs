@@ -119,21 +119,26 @@ public class GridBg : FSizedContainer
 	
 	public void Tap(FTouch touch)
 	{
-		// if day show the countdown popin
-		if(GenericProgressData.Instance.currentGameSession.dayCountdown < 0)
+		// Each losange shows its own popup: the touch goes to the nearer one.
+		if((touch.position - GetLightSourceGlobalPos()).sqrMagnitude <= (touch.position - GetScoreGlobalPos()).sqrMagnitude)
 		{
-			ContextualPopupManager.Instance.Show("<style text-scale='" + 1.25f + "'>Day</style><br/>" +
-			                                        "<style>The sun sets when the grid is full.</style>",
-				300, _losangeDayNight.LocalToGlobal(Vector2.zero), null, _losangeDayNight, true, 25);
-		}
-		else
-		{
-			// dayCountdown counts down to zero on the last night turn, so adding 1 makes the final
-			// turn read as "Last turn" instead of "0 turns".
-			int dayCountdown = GenericProgressData.Instance.currentGameSession.dayCountdown + 1;
-			ContextualPopupManager.Instance.Show("<style text-scale='" + 1.25f + "'>Night</style><br/>" +
-			                                        "<style>" + (dayCountdown == 1 ? "Last turn" : dayCountdown + " turns") + " before the sun rises.</style>",
-				300, _losangeDayNight.LocalToGlobal(Vector2.zero), null, _losangeDayNight, true, 25);
+			// if day show the countdown popin
+			if(GenericProgressData.Instance.currentGameSession.dayCountdown < 0)
+			{
+				ContextualPopupManager.Instance.Show("<style text-scale='" + 1.25f + "'>Day</style><br/>" +
+				                                        "<style>The sun sets when the grid is full.</style>",
+					300, _losangeDayNight.LocalToGlobal(Vector2.zero), null, _losangeDayNight, true, 25);
+			}
+			else
+			{
+				// dayCountdown counts down to zero on the last night turn, so adding 1 makes the final
+				// turn read as "Last turn" instead of "0 turns".
+				int dayCountdown = GenericProgressData.Instance.currentGameSession.dayCountdown + 1;
+				ContextualPopupManager.Instance.Show("<style text-scale='" + 1.25f + "'>Night</style><br/>" +
+				                                        "<style>" + (dayCountdown == 1 ? "Last turn" : dayCountdown + " turns") + " before the sun rises.</style>",
+					300, _losangeDayNight.LocalToGlobal(Vector2.zero), null, _losangeDayNight, true, 25);
+			}
+			return;
 		}
 		
 		int kills = GenericProgressData.Instance.currentGameSession.kills;

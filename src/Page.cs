@@ -31,6 +31,7 @@ public class Page : FLayoutContainer, IBye
 
     protected virtual void CheckKeyboard()
     {
+        bool popupHidden = false;
         if (Input.anyKeyDown
             && !Input.GetKeyDown(KeyCode.Mouse0)
             && !Input.GetKeyDown(KeyCode.Mouse1)
@@ -38,11 +39,11 @@ public class Page : FLayoutContainer, IBye
             && !Input.GetKeyDown(KeyCode.Mouse3)
         )
         {
-            ContextualPopupManager.Instance.HideIfMinimumDisplayDuration();
+            popupHidden = ContextualPopupManager.Instance.HideIfMinimumDisplayDuration();
         }
 
-        // Escape quits only when no contextual popup was hidden by the same key press.
-        if (Input.GetKeyDown(KeyCode.Escape) && !ContextualPopupManager.Instance.HideIfMinimumDisplayDuration())
+        // Escape quits only when no contextual popup was hidden (or kept) by the same key press.
+        if (Input.GetKeyDown(KeyCode.Escape) && !popupHidden)
         {
             Application.Quit();
         }

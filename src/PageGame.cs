@@ -332,6 +332,12 @@ public class PageGame : Page, FSingleTouchableInterface
     
 	public void isResurrection(FSliceButton button)
 	{
+		if (TapDaqManager.inst == null)
+		{
+			GameOver();
+			return;
+		}
+		TapDaqManager.inst.Isfu=true;
 		TapDaqManager.inst.PrepareToShowRewardedVideoCapped();
 	}
 	
@@ -821,7 +827,7 @@ public class PageGame : Page, FSingleTouchableInterface
             // The overlay's hide tween is stored in _losangeTween, not _losangeOverlayTween. While
             // it runs, CanSwipe returns false and touches are refused.
             _losangeTween = Go.to(_losangePopupOverlay, 0.17f, config);
-            _losangePopup = null;
+            _losangePopupOverlay = null;
         }
 
         if (_veil != null)

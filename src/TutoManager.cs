@@ -120,7 +120,7 @@ public class TutoManager
 	{
 		if (!IsTutoAlreadyShown(type))
 		{
-			Tuto tuto = new Tuto(type, node, Vector2.zero, tutoShowAction, tutoValidAction, pointerMargin);
+			Tuto tuto = new Tuto(type, node, nodeOffset, tutoShowAction, tutoValidAction, pointerMargin);
 			if (tuto.IsStillValid())
 			{
 				Debug.Log("TutoManager show type=" + tuto.type);

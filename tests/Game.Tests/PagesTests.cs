@@ -260,7 +260,7 @@ public class PagesTests : IDisposable
     public void DayAndKillsBubbleTellsTheBestScore()
     {
         PageGame page = Start();
-        ((GridBg)Field(page, "_gridBg")).Tap(default(FTouch));
+        ((GridBg)Field(page, "_gridBg")).Tap(new FTouch { position = page.GetKillCounterNode().LocalToGlobal(Vector2.zero) });
         EngineLoop.Run(0.5f);
         Assert.NotNull(Label("0 kills"));
         Assert.NotNull(Run.Find<FLabel>(Futile.stage, l => l.text.Contains("best score")));
@@ -435,5 +435,62 @@ public class PagesTests : IDisposable
         Assert.NotNull(FileUtils.Load("socialtobesent.bin"));
         SocialManager.Instance.Load();
         Assert.Single((IDictionary)Field(SocialManager.Instance, "_leaderboards"));
+    }
+
+    [Fact]
+    public void EachLosangeTapShowsOnlyItsOwnBubble()
+    {
+        PageGame page = Start();
+        ((GridBg)Field(page, "_gridBg")).Tap(new FTouch { position = page.GetDayNightNode().LocalToGlobal(Vector2.zero) });
+        EngineLoop.Run(0.5f);
+        Assert.NotNull(Label("Night"));
+        Assert.Null(Label("0 kills"));
+    }
+
+    [Fact]
+    public void AClosedMenuLosangeLeavesLaterHidesAndSwipesFree()
+    {
+        PageGame page = Start();
+        Send(page, "AskConfirmResetTuto");
+        EngineLoop.Run(1f);
+        Run.Tap(Label("Cancel"));
+        EngineLoop.Run(1f);
+        Assert.True(page.CanSwipe());
+
+        page.HideLosange();
+        EngineLoop.Run(1f);
+        Assert.True(page.CanSwipe());
+    }
+
+    [Fact]
+    public void ReviveMarksTheVideoAsAResurrectionAndWithoutTheAdManagerOpensThePanel()
+    {
+        PageGame page = Start();
+        page.isResurrection(null);
+        Assert.True(TapDaqManager.inst.Isfu);
+
+        TapDaqManager ads = TapDaqManager.inst;
+        TapDaqManager.inst = null;
+        try
+        {
+            page.isResurrection(null);
+        }
+        finally
+        {
+            TapDaqManager.inst = ads;
+        }
+        Assert.True(UiGame.Instance.Resurrections.activeSelf);
+    }
+
+    [Fact]
+    public void TutorialShownNowPointsAtItsNodeWithTheOffset()
+    {
+        PageGame page = Start();
+        TutoManager.instance.ResetTutos();
+        TutoManager.instance.TutoHasBeenShown(TutoType.GridShow);
+        Assert.True(TutoManager.instance.RequestShowTutoNow(TutoType.Shop, 0.1f, page.ShopLable, new Vector2(-30f, 40f), null));
+        EngineLoop.Run(0.5f);
+        FSprite hole = Run.Find<FSprite>(Main.instance.popupsContainer, s => s.element.name == "holecircle");
+        Assert.Equal(page.ShopLable.LocalToGlobal(Vector2.zero) + new Vector2(-30f, 40f), hole.LocalToGlobal(Vector2.zero));
     }
 }
