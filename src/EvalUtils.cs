@@ -25,7 +25,9 @@ public static class EvalUtils
 				var s = expr.Substring( i, 2 );
 				if ( s == "<=" || s == ">=" || s == "==" )
 				{
-					postfix.Push( strNum );
+					// After ')' the left operand is already pushed, so there is no number to end.
+					if ( strNum != string.Empty )
+						postfix.Push( strNum );
 					strNum = string.Empty;
 					postfix.Push( s );
 					i++;
@@ -92,8 +94,9 @@ public static class EvalUtils
 		List<string> tempLst = postfix.ToList();
 		for ( var i = tempLst.Count - 2; i >= 0; i-- )
 		{
-			// Passes run in the order /, *, +, -, each folding an operator and its operands into
-			// one value. For "2*3+1<=9", 2*3 gives 6, 6+1 gives 7, then 7<=9 gives 1.
+			// Passes run in the order /, *, -, +, each folding an operator and its operands into
+			// one value; '-' before '+' keeps "5-2+1" at (5-2)+1. For "2*3+1<=9", 2*3 gives 6,
+			// 6+1 gives 7, then 7<=9 gives 1.
 			if ( tempLst[i] == "/" )
 			{
 				tempLst[i] = ( Convert.ToDouble( tempLst[i + 1] ) / Convert.ToDouble( tempLst[i - 1] ) ).ToString();
@@ -118,9 +121,9 @@ public static class EvalUtils
 
 		for ( var i = tempLst.Count - 2; i >= 0; i-- )
 		{
-			if ( tempLst[i] == "+" )
+			if ( tempLst[i] == "-" )
 			{
-				tempLst[i] = ( Convert.ToDouble( tempLst[i + 1] ) + Convert.ToDouble( tempLst[i - 1] ) ).ToString();
+				tempLst[i] = ( Convert.ToDouble( tempLst[i + 1] ) - Convert.ToDouble( tempLst[i - 1] ) ).ToString();
 
 				tempLst.RemoveAt( i + 1 );
 				tempLst.RemoveAt( i - 1 );
@@ -130,9 +133,9 @@ public static class EvalUtils
 
 		for ( var i = tempLst.Count - 2; i >= 0; i-- )
 		{
-			if ( tempLst[i] == "-" )
+			if ( tempLst[i] == "+" )
 			{
-				tempLst[i] = ( Convert.ToDouble( tempLst[i + 1] ) - Convert.ToDouble( tempLst[i - 1] ) ).ToString();
+				tempLst[i] = ( Convert.ToDouble( tempLst[i + 1] ) + Convert.ToDouble( tempLst[i - 1] ) ).ToString();
 
 				tempLst.RemoveAt( i + 1 );
 				tempLst.RemoveAt( i - 1 );

@@ -35,7 +35,11 @@ public static class FileUtils
 	public static void Copy(string fileFrom, string fileTo)
 	{
 		byte[] buffer = Load(fileFrom);
-		Save(fileTo, buffer);
+		// A missing or empty source copies nothing.
+		if (buffer != null)
+		{
+			Save(fileTo, buffer);
+		}
 	}
 
 	public static void Delete(string file)

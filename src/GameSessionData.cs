@@ -338,7 +338,7 @@ public class GameSessionData : IBinarySerializable {
     // machine's time zone and culture.
     s += ",\"started\":\"" + new System.DateTime(dateTicks).ToLocalTime().ToShortDateString( ) + '"';
     // For example, an end of 1200.5 and a start of 900 give 300.5.
-    s += ",\"durationSeconds\":" + ( endingPlayDuration - startingPlayDuration );
+    s += ",\"durationSeconds\":" + ( endingPlayDuration - startingPlayDuration ).ToString( System.Globalization.CultureInfo.InvariantCulture );
     s += ",\"weapon_picks\":{";
     bool first = true;
     foreach (KeyValuePair<int, int> kv in weaponPicks) {

@@ -54,9 +54,9 @@ public class GenericProgressData : IBinarySerializable {
 
   public void GameOver() {
     currentGameSession.Died();
-    // The best count is updated before saving so the new record is written with it.
-    if ( currentGameSession.kills > _maxKills )
-      _maxKills = currentGameSession.kills;
+    // The best count is updated before saving so the new record is written with it; maxKills
+    // rebuilds an unknown (-1) best from the saved sessions and takes this game's kills if higher.
+    _maxKills = maxKills;
     FlushPlayDuration();
     Main.instance.TrySaving(true);
   }

@@ -69,6 +69,7 @@ public class HttpRequest
         }
         else if (_method == "get")
         {
+            _request = new HTTPRequest(new Uri(_url), BestHTTP.HTTPMethods.Get);
         }
         else
         {
@@ -80,8 +81,8 @@ public class HttpRequest
             try
             {
                 // Failure codes: the HTTP status for non-200 replies, the status or -1 on Error,
-                // -2 on connect timeout, -1 on timeout, -3 on any other state. Aborted calls
-                // neither callback.
+                // -2 on connect timeout, -1 on timeout, -3 on any other state or on a 200 reply
+                // the success callback throws on. Aborted calls neither callback.
                 switch (request.State)
                 {
                     // Full download finished
@@ -147,8 +148,8 @@ public class HttpRequest
                         break;
                 }
 
-                // Runs after every handled state, Aborted included, but is skipped if a callback
-                // throws, since the catch returns first.
+                // Runs after every handled state, Aborted included; the catch runs it too when a
+                // callback throws, so the request's slot is always freed.
                 if (finishCallback != null)
                 {
                     finishCallback(this);
@@ -157,6 +158,15 @@ public class HttpRequest
             catch (Exception e)
             {
                 Debug.LogError(e.StackTrace);
+                // A 200 reply the success callback cannot take (not JSON, no "ec") is a failure.
+                if (request.State == BestHTTP.HTTPRequestStates.Finished && response.StatusCode == 200 && _failedCallback != null)
+                {
+                    _failedCallback(-3, this);
+                }
+                if (finishCallback != null)
+                {
+                    finishCallback(this);
+                }
                 return;
             }
         };

@@ -71,6 +71,8 @@ public class ListItems : MonoBehaviour {
             PositionText.gameObject.SetActive(false);
         } else
         {
+            Sprite.SetActive(false);
+            PositionText.gameObject.SetActive(true);
             PositionText.text = position.ToString();
         }
         SilverSumText.text = Silver.ToString();

@@ -404,7 +404,9 @@ public class Main : MonoBehaviour
         }
         catch (OutOfMemoryException exception)
         {
+            // The retry runs InitEnd once the assets are loaded.
             Futile.instance.StartDelayedCallback(LoadThings, 0.5f);
+            return;
         }
         InitEnd();
     }
@@ -749,7 +751,7 @@ public class Main : MonoBehaviour
                 game._grid.SilverSum -= 30 * Num;
                 game.SilverText = game._grid.SilverSum.ToString();
                 UiGame.Instances.player.SilverSum = int.Parse(game.SilverText);
-                if (UiGame.Instances.player.SilverSum == 0)
+                if (UiGame.Instances.player.RumorNumber == 0)
                 {
                     game.RumorNumber += Num;
                 }

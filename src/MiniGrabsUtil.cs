@@ -34,7 +34,7 @@ public class MiniGrabsUtil
         Vector2 posModifier;
         for (int i = 0; i < count; i++)
         {
-            itemSprite = new FSprite();
+            itemSprite = new FSprite(elementName);
             // The plain FSprite above exists only so its textureRect can size the shadow sprite;
             // scale makes the item width pixels wide.
             itemSprite = new FShadowSprite(elementName, 6, -6)

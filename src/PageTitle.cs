@@ -31,8 +31,8 @@ public class PageTitle : Page {
       Futile.instance.StartDelayedCallback(new Action(this.DelayedRunAnimation), 0.5f);
       Futile.instance.StartDelayedCallback(new Action(this.DelayedAnimationSound), 0.99f);
       // The tween targets are captured before the shrink below, so the logo grows from 93% back to
-      // its fitted scale and rises 5 units over 7 s.
-      GoTweenConfig config = new GoTweenConfig().floatProp("scale", this._titleSprite.scale, false).floatProp("y", this._titleSprite.y + 5f, false);
+      // its fitted scale and rises 5 units back to its laid-out position over 7 s.
+      GoTweenConfig config = new GoTweenConfig().floatProp("scale", this._titleSprite.scale, false).floatProp("y", this._titleSprite.y, false);
       this._titleSprite.scale *= 0.93f;
       this._titleSprite.y -= 5f;
       Go.to((object) this._titleSprite, 7f, config);

@@ -190,7 +190,7 @@ public class SocialManager
 		tport = new Dictionary<string, double>( _achievementstoretport );
 		foreach ( var entry in tport )
 		{
-			ReportAchievement( (long)entry.Value, entry.Key );
+			ReportAchievement( entry.Value, entry.Key );
 		}
 	}
 

@@ -112,7 +112,9 @@ public static class WTUtils
               //Special case, intersecting with polygon line that is perfectly horizontal
               continue;
           }
-          else if (IntersectLineSegments(pos, line, polygonVertices[n], polygonVertices[(n + 1) % polygonVertices.Length]))
+          // An edge counts only if it spans the ray's y with one end strictly above, so a vertex
+          // level with the centre is counted once, by one of its two edges.
+          else if ((a.y > pos.y) != (b.y > pos.y) && IntersectLineSegments(pos, line, polygonVertices[n], polygonVertices[(n + 1) % polygonVertices.Length]))
           {
               intersectionCount += 1;
               continue;

@@ -436,4 +436,13 @@ public class PagesTests : IDisposable
         SocialManager.Instance.Load();
         Assert.Single((IDictionary)Field(SocialManager.Instance, "_leaderboards"));
     }
+
+    [Fact]
+    public void MiniGrabsItemsAreAsWideAsAsked()
+    {
+        PageGame page = Start();
+        new MiniGrabsUtil(page).go("coeur", 16f, Vector2.zero, new Vector2(0f, 100f), 1, () => { });
+        FShadowSprite item = Run.Find<FShadowSprite>(page);
+        Assert.Equal(16f, item.scale * item.textureRect.width, 3);
+    }
 }

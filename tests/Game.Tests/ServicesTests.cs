@@ -5,8 +5,13 @@ namespace Game.Tests;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using LitJson;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -171,5 +176,72 @@ public class ServicesTests : IDisposable
         data.sessionId = 5;
         Assert.True(BinaryUtils.Load("missing.test", data));
         Assert.Equal(0, data.sessionId);
+    }
+
+    [Fact]
+    public void HttpManagerSendsGetsAndFailsARequestWhoseReplyItCannotRead()
+    {
+        HttpManager manager = HttpManager.Instance;
+        List<string> results = new List<string>();
+        manager.Send("/ads/view", "get", null, json => results.Add("succ"), ec => results.Add("fail " + ec), ec => results.Add("sysFail " + ec));
+        StepUntil(() => results.Count == 1);
+
+        // A reply of 200 that is not the server's JSON, three times: each frees its slot.
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string root = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        HttpListener bad = new HttpListener();
+        bad.Prefixes.Add(root + "/");
+        bad.Start();
+        Task.Run(() =>
+        {
+            while (bad.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = bad.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                context.Response.StatusCode = 200;
+                context.Response.OutputStream.Write(new byte[] { (byte)'<' }, 0, 1);
+                context.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("GAME_SERVER_ROOT", root);
+        Run.Launch(_dir);
+        manager = HttpManager.Instance;
+        for (int i = 0; i < 4; i++)
+        {
+            manager.SendInBackground(UIURLDefs.updateEveryDayTask, "post", Fields("d"), json => results.Add("succ"), ec => results.Add("fail " + ec), ec => results.Add("sysFail " + ec));
+        }
+        StepUntil(() => results.Count == 5);
+        bad.Close();
+
+        Assert.Equal(new List<string> { "succ", "sysFail -3", "sysFail -3", "sysFail -3", "sysFail -3" }, results);
+    }
+
+    [Fact]
+    public void GameSessionJsonWritesItsDurationWithAPointWhateverTheCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            GameSessionData session = new GameSessionData(7);
+            session.startingPlayDuration = 900f;
+            session.endingPlayDuration = 1200.5f;
+            Assert.Equal(300.5, (double)JObject.Parse(session.ToJson())["durationSeconds"]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
