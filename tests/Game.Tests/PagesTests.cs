@@ -493,4 +493,13 @@ public class PagesTests : IDisposable
         FSprite hole = Run.Find<FSprite>(Main.instance.popupsContainer, s => s.element.name == "holecircle");
         Assert.Equal(page.ShopLable.LocalToGlobal(Vector2.zero) + new Vector2(-30f, 40f), hole.LocalToGlobal(Vector2.zero));
     }
+
+    [Fact]
+    public void MiniGrabsItemsAreAsWideAsAsked()
+    {
+        PageGame page = Start();
+        new MiniGrabsUtil(page).go("coeur", 16f, Vector2.zero, new Vector2(0f, 100f), 1, () => { });
+        FShadowSprite item = Run.Find<FShadowSprite>(page);
+        Assert.Equal(16f, item.scale * item.textureRect.width, 3);
+    }
 }
