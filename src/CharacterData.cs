@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
-using System.Threading;
 
 /// <summary>
 /// Unit stats and skills for one board piece. Resolves attacks and healing, serializes and clones
@@ -38,7 +37,6 @@ public class CharacterData
 
 	public CharacterData (JsonCharacter jsonCharacter)
 	{
-        int Count = 0;
         Grade = jsonCharacter != null ? jsonCharacter.Grades() : 0;
         // Adds the attack and defence bonus of every Grade entry that matches. Life is assigned,
         // not added, so only the last match counts.
