@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
-using BoardSandbox;
-using ElleTo.Account;
-using ElleTo.Logic;
-using GoLib;
 
 /// <summary>
 /// Singleton holder for game effects. Every effect here is static, and every node or sprite it adds

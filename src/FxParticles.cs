@@ -2,10 +2,6 @@ using System;
 using UnityEngine;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
-using BoardSandbox;
-using ElleTo.Account;
-using ElleTo.Logic;
-using GoLib;
 
 /// <summary>
 /// Particle bursts added to the current page. Each loop creates count particles, and a count of

@@ -2,7 +2,6 @@ using Ui;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Common;
 using Newtonsoft.Json;
 
 public class ListItems : MonoBehaviour {

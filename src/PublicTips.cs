@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common;
 using UnityEngine.SocialPlatforms.GameCenter;
 
 public class PublicTips : MonoBehaviour {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using Wn;
 
 /// <summary>
 /// Rewarded video state. The adsOn* methods are the ad SDK callbacks that their comments describe,

@@ -1,5 +1,4 @@
 using System;
-using BoardSandbox;
 using UnityEngine;
 
 /// <summary>
