@@ -1,4 +1,4 @@
-// One test a play job (numbers of jobs.md), each through the game launched as the host launches
+// One test a play job, each through the game launched as the host launches
 // it (Run), then tests of the rules those jobs rest on: swipes that play no turn, the prop limit,
 // the damage flash, the tutorial bubble's place, the character table. Row 0 of the board is the
 // bottom.
@@ -65,7 +65,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job09_SwipeByDragAndByKeyMovesTheTiles()
+    public void SwipeByDragAndByKeyMovesTheTiles()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Drag(0, -20, -40, -20);
@@ -77,7 +77,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job10_TwoEqualItemsMergeIntoTheNextLevel()
+    public void TwoEqualItemsMergeIntoTheNextLevel()
     {
         Launch(Run.Player(), Run.NewHero(3, 3), Run.Cell(new AttackTile(null, 0, 2), 0), Run.Cell(new AttackTile(null, 0, 3), 0));
         Swipe(KeyCode.LeftArrow);
@@ -86,7 +86,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job11_HeroPicksUpAWeaponAShieldAndFood()
+    public void HeroPicksUpAWeaponAShieldAndFood()
     {
         Launch(Run.Player(), Run.NewHero(1, 1), Run.Cell(new AttackTile(null, 1, 0), 2), Run.Cell(new DefenseTile(null, 0, 0), 1));
         Swipe(KeyCode.LeftArrow);
@@ -99,7 +99,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job12_TwoEqualEnemiesMergeIntoTheNextOne()
+    public void TwoEqualEnemiesMergeIntoTheNextOne()
     {
         Launch(Run.Player(), Run.NewHero(3, 3), Run.NewEnemy(1, 2, 24), Run.NewEnemy(1, 3, 24));
         Swipe(KeyCode.LeftArrow);
@@ -108,7 +108,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job13_BlockedEnemyFightsTheHeroWhoStrikesBack()
+    public void BlockedEnemyFightsTheHeroWhoStrikesBack()
     {
         LaunchFight(Run.Player(), 4, 10, 3);
         Swipe(KeyCode.LeftArrow);
@@ -118,7 +118,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job14_KillInUpgradeModeGivesTheEnemysSilverAndContribution()
+    public void KillInUpgradeModeGivesTheEnemysSilverAndContribution()
     {
         LaunchFight(Run.Player(), 40, 10, 1);
         Swipe(KeyCode.LeftArrow);
@@ -130,7 +130,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job15_HeroDeathEndsTheGameWithTheRevivePanel()
+    public void HeroDeathEndsTheGameWithTheRevivePanel()
     {
         LaunchFight(Run.Player(), 1, 1, 5);
         Swipe(KeyCode.LeftArrow);
@@ -141,7 +141,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job16_EachSwipeBringsANewTile()
+    public void EachSwipeBringsANewTile()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Swipe(KeyCode.LeftArrow);
@@ -150,7 +150,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job17_EndOfTurnCountsTheTurnAndTheDay()
+    public void EndOfTurnCountsTheTurnAndTheDay()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Swipe(KeyCode.LeftArrow);
@@ -161,7 +161,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job18_NightfallWallsTheCharactersIn()
+    public void NightfallWallsTheCharactersIn()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         GenericProgressData.Instance.currentGameSession.dayCountdown = 0;
@@ -175,7 +175,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job19_21_EatingFood16ShowsTheAchievementLosangeGrowingFromTheLightUntilATap()
+    public void EatingFood16ShowsTheAchievementLosangeGrowingFromTheLightUntilATap()
     {
         Launch(Run.Player(), Run.NewHero(0, 1), Run.Cell(new HealthTile(null, 0, 0), 3));
         Run.Key(KeyCode.LeftArrow);
@@ -202,7 +202,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job20_TheTwentiethKillSchedulesABoss()
+    public void TheTwentiethKillSchedulesABoss()
     {
         LaunchFight(Run.Player(false), 40, 10, 1);
         GenericProgressData.Instance.currentGameSession.kills = 19;
@@ -212,7 +212,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job23_24_ShopSellsPropsForTheirPriceTimesTheCountWhileTheSilverLasts()
+    public void ShopSellsPropsForTheirPriceTimesTheCountWhileTheSilverLasts()
     {
         Launch(Run.Player(true, 100), Run.NewHero(3, 3));
         Run.Tap(Run.ShopX, Run.ButtonsY);
@@ -238,7 +238,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job26_27_30_PropsStrengthenTheHeroAndRaiseTheContribution()
+    public void PropsStrengthenTheHeroAndRaiseTheContribution()
     {
         Player player = Run.Player();
         player.PropAddAttackNum = 1;
@@ -257,7 +257,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job28_NightAttackTakesTheWallsDown()
+    public void NightAttackTakesTheWallsDown()
     {
         Player player = Run.Player();
         player.PropInNightAttackNum = 1;
@@ -276,7 +276,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job29_RumorSparesTheHeroFromTheNextBlow()
+    public void RumorSparesTheHeroFromTheNextBlow()
     {
         Player player = Run.Player();
         player.RumorNumber = 1;
@@ -290,7 +290,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job24_26_30_AfterAUseARebuyAddsOnlyWhatWasBought()
+    public void AfterAUseARebuyAddsOnlyWhatWasBought()
     {
         string[] shop = { "BloodDefenseBtn", "AttackBtn", "NightAttackBtn", "RumorBtn", "ExperienceBtn" };
         Player player = Run.Player(true, 640);
@@ -318,7 +318,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job29_30_AfterARumorOrATributeTheHudAndTheRumorCountStay()
+    public void AfterARumorOrATributeTheHudAndTheRumorCountStay()
     {
         Player player = Run.Player();
         player.RumorNumber = 2;
@@ -334,7 +334,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job31_SilkBagWithoutAVideoShowsTheLoadingPanelFor7Seconds()
+    public void SilkBagWithoutAVideoShowsTheLoadingPanelFor7Seconds()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.SilkbagX, Run.ButtonsY);
@@ -345,7 +345,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job32_33_AdRewardAddsAPropToTheStockThenTheSilkBagCoolsDown()
+    public void AdRewardAddsAPropToTheStockThenTheSilkBagCoolsDown()
     {
         Player stock = Run.Player();
         stock.PropAddAttackNum = stock.PropInNightAttackNum = stock.RumorNumber = 1;
@@ -366,7 +366,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job36_DragLeavingAHudButtonSwipesTheBoard()
+    public void DragLeavingAHudButtonSwipesTheBoard()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Touch(TouchPhase.Began, Run.PropX, Run.ButtonsY);
@@ -380,7 +380,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job37_PauseMenuListsItsButtonsAndClosesOnItsBackground()
+    public void PauseMenuListsItsButtonsAndClosesOnItsBackground()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.PauseX, Run.PauseY);
@@ -393,7 +393,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job38_39_60_RestartAndModeButtonsStartANewGameKeepingThePlayTime()
+    public void RestartAndModeButtonsStartANewGameKeepingThePlayTime()
     {
         LaunchFight(Run.Player(), 40, 10, 1);
         Swipe(KeyCode.LeftArrow);
@@ -415,7 +415,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job15_AfterCloseOnTheRevivePanelATapOpensItAgain()
+    public void AfterCloseOnTheRevivePanelATapOpensItAgain()
     {
         LaunchFight(Run.Player(), 1, 1, 5);
         Swipe(KeyCode.LeftArrow);
@@ -427,7 +427,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job38_RestartKeepsTheEndedGamesStatsInANewSession()
+    public void RestartKeepsTheEndedGamesStatsInANewSession()
     {
         LaunchFight(Run.Player(), 40, 10, 1);
         Swipe(KeyCode.LeftArrow);
@@ -441,7 +441,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job39_ReviveBringsTheHeroBack()
+    public void ReviveBringsTheHeroBack()
     {
         LaunchFight(Run.Player(), 1, 1, 5);
         Swipe(KeyCode.LeftArrow);
@@ -454,7 +454,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job39_51_TutorialButtonResetsAndShowsTheTutorials()
+    public void TutorialButtonResetsAndShowsTheTutorials()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.PauseX, Run.PauseY);
@@ -467,7 +467,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job40_ChallengeGameOverOffersOnlyTheModes()
+    public void ChallengeGameOverOffersOnlyTheModes()
     {
         LaunchFight(Run.Player(false), 1, 1, 5);
         Swipe(KeyCode.LeftArrow);
@@ -481,7 +481,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job41_Button11NightAttacksPastTheChallengeLimit()
+    public void Button11NightAttacksPastTheChallengeLimit()
     {
         Player player = Run.Player(false);
         player.PropNumber = 3;
@@ -498,7 +498,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job42_43_InstructionPanelsHoldTheGameUntilBack()
+    public void InstructionPanelsHoldTheGameUntilBack()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.WanfaX, Run.ButtonsY);
@@ -517,7 +517,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job44_SettingsTurnTheSoundOff()
+    public void SettingsTurnTheSoundOff()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Run.Tap(Run.SetX, Run.SetY);
@@ -530,7 +530,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job45_RankingListsThePlayersByKills()
+    public void RankingListsThePlayersByKills()
     {
         LaunchFight(Run.Player(), 40, 10, 1);
         Swipe(KeyCode.LeftArrow);
@@ -542,7 +542,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job48_50_PickUpTutorialShowsAfterTheTurnAndAKeyHidesIt()
+    public void PickUpTutorialShowsAfterTheTurnAndAKeyHidesIt()
     {
         Launch(Run.Player(), Run.NewHero(0, 1), Run.Cell(new DefenseTile(null, 0, 0), 0));
         TutoManager.instance.ResetTutos();
@@ -558,7 +558,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job49_NightfallTutorialShowsOnceTheLosangeCloses()
+    public void NightfallTutorialShowsOnceTheLosangeCloses()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         TutoManager.instance.ResetTutos();
@@ -573,7 +573,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job55_56_EveryTurnIsSavedInThePlayerPrefs()
+    public void EveryTurnIsSavedInThePlayerPrefs()
     {
         Launch(Run.Player(), Run.NewHero(3, 3));
         Swipe(KeyCode.LeftArrow);
@@ -585,7 +585,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job39_57_58_59_61_QuitButtonSavesAndARestartRestoresBoardPlayerAndTutorials()
+    public void QuitButtonSavesAndARestartRestoresBoardPlayerAndTutorials()
     {
         Player player = Run.Player(true, 55);
         player.NameText = "小明";
@@ -608,7 +608,7 @@ public class PlayJobsTests : IDisposable
     }
 
     [Fact]
-    public void Job71_72_PlayTimeIsReportedToTheServerEveryFiveMinutes()
+    public void PlayTimeIsReportedToTheServerEveryFiveMinutes()
     {
         _server = GameServer.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_ROOT", _server.Root);

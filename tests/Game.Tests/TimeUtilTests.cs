@@ -7,7 +7,7 @@ namespace Game.Tests
     using Assert = Xunit.Assert;
 
     // TimeUtil keeps a whole-second offset between the device clock and the server's, which
-    // TrustedTime.Refresh sets on resume (job 84: nothing in the game reads it back).
+    // TrustedTime.Refresh sets on resume (nothing in the game reads it back).
     public class TimeUtilTests : IDisposable
     {
         static int DeviceNow()
