@@ -216,16 +216,16 @@ public sealed class FxGameUtils : FxUtils
         sprite.PushTopBorder(topWidth, color.CloneWithNewAlpha(0f), true);
         // The borders fade to transparent so that the line's edges appear soft.
         sprite.PushBottomBorder(bottomWidth, color.CloneWithNewAlpha(0f) * 0.5f, true);
-        float num = size * 0.5f;
-        float num2 = num * 0.7f;
-        sprite.MoveTo(-num, num2);
-        sprite.LineTo(-num2, num);
-        sprite.LineTo(num2, num);
-        sprite.LineTo(num, num2);
-        sprite.LineTo(num, -num2);
-        sprite.LineTo(num2, -num);
-        sprite.LineTo(-num2, -num);
-        sprite.LineTo(-num, -num2);
+        float halfSize = size * 0.5f;
+        float cornerCut = halfSize * 0.7f;
+        sprite.MoveTo(-halfSize, cornerCut);
+        sprite.LineTo(-cornerCut, halfSize);
+        sprite.LineTo(cornerCut, halfSize);
+        sprite.LineTo(halfSize, cornerCut);
+        sprite.LineTo(halfSize, -cornerCut);
+        sprite.LineTo(cornerCut, -halfSize);
+        sprite.LineTo(-cornerCut, -halfSize);
+        sprite.LineTo(-halfSize, -cornerCut);
         sprite.Loop();
         sprite.SetPosition(pos);
         container.AddChild(sprite);
