@@ -27,8 +27,7 @@ public class TutoManager
 	{
 		// A leading int comes first. A negative value means no saved dictionary follows.
 		// SerializeSuite always writes 0.
-		int num = br.ReadInt32();
-		if (num < 0)
+		if (br.ReadInt32() < 0)
 		{
 			Defaults();
 		}
@@ -65,8 +64,8 @@ public class TutoManager
 	}
 	public void Load()
 	{
-		byte[] array = FileUtils.Load("tutostate_" + 0 + ".bin");
-		if (array == null)
+		byte[] data = FileUtils.Load("tutostate_" + 0 + ".bin");
+		if (data == null)
 		{
 			Defaults();
 		}
@@ -74,7 +73,7 @@ public class TutoManager
 		{
 			try
 			{
-				using (MemoryStream memoryStream = new MemoryStream(array))
+				using (MemoryStream memoryStream = new MemoryStream(data))
 				{
 					using (BinaryReader binaryReader = new BinaryReader(memoryStream))
 					{
@@ -100,18 +99,18 @@ public class TutoManager
 			return;
 		}
 		Tuto tuto = new Tuto(type, node, nodeOffset, tutoShowAction, tutoValidAction, pointerMargin);
-		bool flag = false;
+		bool inserted = false;
 		for (int i = 0; i < _toShowEndOfTurn.Count; i++)
 		{
-			Tuto tuto2 = _toShowEndOfTurn[i];
-			if (tuto.IsMoreImportantThan(tuto2))
+			Tuto queued = _toShowEndOfTurn[i];
+			if (tuto.IsMoreImportantThan(queued))
 			{
 				_toShowEndOfTurn.Insert(i, tuto);
-				flag = true;
+				inserted = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!inserted)
 		{
 			_toShowEndOfTurn.Add(tuto);
 		}
