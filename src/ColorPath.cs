@@ -22,14 +22,14 @@ public class ColorPath
 	{
 		this.progress = progress;
 		// With 4 colours, progress 0.6 gives index 2 and ratio 0.4 toward index 3.
-		int num = (int)(_progress * (float)_colors.Length);
-		int num2 = num + 1;
-		if (num2 == _colors.Length)
+		int index = (int)(_progress * (float)_colors.Length);
+		int nextIndex = index + 1;
+		if (nextIndex == _colors.Length)
 		{
-			num2 = 0;
+			nextIndex = 0;
 		}
-		float ratio = _progress * (float)_colors.Length - (float)num;
-		_color = ColorUtils.InterpolateRGBAColor(_colors[num], _colors[num2], ratio);
+		float ratio = _progress * (float)_colors.Length - (float)index;
+		_color = ColorUtils.InterpolateRGBAColor(_colors[index], _colors[nextIndex], ratio);
 		return _color;
 	}
 
