@@ -74,13 +74,13 @@ public class DynamicSky : FBicolorSprite {
 	protected void UpdateColors() {
 		// Bad weather darkens the palette colours by 15%, and alpha is forced back to 1
 		// afterwards.
-		float num = (!_badWeather) ? 1f : 0.85f;
-		Color face = _bottomColorPath.SetProgress(_dayProgress) * num;
-		face.a = 1f;
-		Color face2 = _topColorPath.SetProgress(_dayProgress) * num;
-		face2.a = 1f;
-		bottomColor = face;
-		topColor = face2;
+		float brightness = (!_badWeather) ? 1f : 0.85f;
+		Color newBottom = _bottomColorPath.SetProgress(_dayProgress) * brightness;
+		newBottom.a = 1f;
+		Color newTop = _topColorPath.SetProgress(_dayProgress) * brightness;
+		newTop.a = 1f;
+		bottomColor = newBottom;
+		topColor = newTop;
 	}
 
 	public virtual bool badWeather {
@@ -110,9 +110,9 @@ public class DynamicSky : FBicolorSprite {
 		}
 		set {
 			// The value wraps into [0,1), for example 1.25 becomes 0.25 and -0.25 becomes 0.75.
-			float num = value - (float)Math.Floor(value);
-			if (_dayProgress != num) {
-				_dayProgress = num;
+			float wrapped = value - (float)Math.Floor(value);
+			if (_dayProgress != wrapped) {
+				_dayProgress = wrapped;
 				// During a flash only the stored value changes; the colours catch up when the
 				// flash ends.
 				if (flashing == null) {
