@@ -40,21 +40,21 @@ public class GridTilesWaveBase
 			{
 				float xGoal = gridTile.xGoal;
 				float yGoal = gridTile.yGoal;
-				Vector2 vector = new Vector2(xGoal - this._centerX, yGoal - this._centerY);
+				Vector2 offset = new Vector2(xGoal - this._centerX, yGoal - this._centerY);
 				// Delay is distance in half-tiles × duration / 2.5; for example, 4 tiles away with
 				// duration 1 gives 8 × 0.4 = 3.2 s.
-				float num = vector.magnitude / this._grid.tileSize / 2f * duration / 2.5f;
+				float tileDelay = offset.magnitude / this._grid.tileSize / 2f * duration / 2.5f;
 				GoTweenConfig goTweenConfig = new GoTweenConfig
 				{
-					delay = num
+					delay = tileDelay
 				};
 				goTweenConfig.onComplete(new Action<AbstractGoTween>(this.HandleTile));
 				// The near-zero tween exists only for its delay and onComplete, which act as a
 				// per-tile timer.
 				Go.to(gridTile, 0.001f, goTweenConfig);
-				if (num > this._maxDelay)
+				if (tileDelay > this._maxDelay)
 				{
-					this._maxDelay = num;
+					this._maxDelay = tileDelay;
 				}
 			}
 		}
