@@ -128,33 +128,29 @@ public class GameSessionData : IBinarySerializable {
     turns += sessionAdd.turns;
     rewindCount += sessionAdd.rewindCount;
     foreach(KeyValuePair<int, int> kv in sessionAdd.weaponPicks) {
-      int key = 0;
       // A level seen only in the added session starts at 0 before its count is added.
       if(!weaponPicks.ContainsKey(kv.Key)) {
         weaponPicks.Add(kv.Key, 0);
       }
-      weaponPicks[key = kv.Key] = weaponPicks[key] + kv.Value;
+      weaponPicks[kv.Key] += kv.Value;
     }
     foreach(KeyValuePair<int, int> kv in sessionAdd.shieldPicks) {
-      int key = 0;
       if(!shieldPicks.ContainsKey(kv.Key)) {
         shieldPicks.Add(kv.Key, 0);
       }
-      shieldPicks[key = kv.Key] = shieldPicks[key] + kv.Value;
+      shieldPicks[kv.Key] += kv.Value;
     }
     foreach(KeyValuePair<int, int> kv in sessionAdd.foodPicks) {
-      int key = 0;
       if(!foodPicks.ContainsKey(kv.Key)) {
         foodPicks.Add(kv.Key, 0);
       }
-      foodPicks[key = kv.Key] = foodPicks[key] + kv.Value;
+      foodPicks[kv.Key] += kv.Value;
     }
     foreach(KeyValuePair<int, int> kv in sessionAdd.enemyKills) {
-      int key = 0;
       if(!enemyKills.ContainsKey(kv.Key)) {
         enemyKills.Add(kv.Key, 0);
       }
-      enemyKills[key = kv.Key] = enemyKills[key] + kv.Value;
+      enemyKills[kv.Key] += kv.Value;
     }
   }
 
@@ -249,11 +245,10 @@ public class GameSessionData : IBinarySerializable {
   public void PickItem(
     ref Dictionary<int, int> dico,
     int level) {
-      int key = 0;
       if(!dico.ContainsKey(level)) {
         dico.Add(level, 0);
       } 
-      dico[key = level] = dico[key] + 1;
+      dico[level] += 1;
   }
 
 
