@@ -387,16 +387,16 @@ public class Grid : FSizedContainer, IBye
             // Must run before CanMergeOnTile so that per-line swipe state from earlier checks does
             // not affect this merge test.
             tile.ResetLineSwiping(false);
-            GridTile g = GetGridTile(coords);
-            if (g == null)
+            GridTile mergeTarget = GetGridTile(coords);
+            if (mergeTarget == null)
             {
                 tile.tileToMergeWith = null;
                 tile.soundToPlayBeforeReachingGoal = null;
             }
             else
             {
-                tile.CanMergeOnTile(g, false, IsRumor, IsNightAttack);
-                tile.tileToMergeWith = g;
+                tile.CanMergeOnTile(mergeTarget, false, IsRumor, IsNightAttack);
+                tile.tileToMergeWith = mergeTarget;
                 tile.soundToPlayBeforeReachingGoal = "merge2";
             }
             // The grid slot is claimed before the fall animation, so later lookups already see the
@@ -641,8 +641,7 @@ public class Grid : FSizedContainer, IBye
         DeathAnim(tile, dir, highSpeed);
         if (tile.characterData.IsGoodGuy())
         {
-            int Die = RXRandom.Range(0, 2);
-            FSoundManager.PlaySound(deasound[Die]);
+            FSoundManager.PlaySound(deasound[RXRandom.Range(0, 2)]);
             ResurrectionSign = false;
             // Guards against reporting the score and scheduling GameOver twice when several heroes
             // die in one turn.
@@ -657,13 +656,12 @@ public class Grid : FSizedContainer, IBye
         }
         else
         {
-            Dictionary<string, int> Stat = new Dictionary<string, int>()
+            Dictionary<string, int> stats = new Dictionary<string, int>()
          {
              {"maxKills",1},
          };
-            PlayfabManager.SendUserStatistics(Stat);
-            int back = RXRandom.Range(0, 2);
-            FSoundManager.PlaySound(deasound[back]);
+            PlayfabManager.SendUserStatistics(stats);
+            FSoundManager.PlaySound(deasound[RXRandom.Range(0, 2)]);
             GenericProgressData.Instance.currentGameSession.KillEnemy(tile.maxType1);
             UiGame.Instances.player.Kills++;
             UiGame.Instances.player.KillsSum++;
@@ -672,19 +670,19 @@ public class Grid : FSizedContainer, IBye
             _page.KillsSums();
             if (!UpgradeState)
             {
-                int fuhuoTermProgress = 0;
+                int resurrectionBonus = 0;
                 if (ResurrectionSign)
                 {
-                    fuhuoTermProgress = 0;
+                    resurrectionBonus = 0;
                 }
                 this.ContributionSum = UiGame.Instances.player.ContributionSum;
                 this.SilverSum = UiGame.Instances.player.SilverSum;
                 // Contribution for a kill is looked up in the table row whose ID is the enemy's
-                // type1, or the last row past the table. The multiplier is fuhuoTermProgress + 1,
+                // type1, or the last row past the table. The multiplier is resurrectionBonus + 1,
                 // which is 1 on both branches.
                 int row = Main.instance.ID.IndexOf(tile.type1);
                 if (row < 0) row = Main.instance.ID.Count - 1;
-                this.ContributionSum += Main.instance.Contribution[row] * (fuhuoTermProgress + 1);
+                this.ContributionSum += Main.instance.Contribution[row] * (resurrectionBonus + 1);
                 this.SilverSum += Main.instance.Silver[row];
                 // The row after it, or the last row for the table's last enemy.
                 this.NextContribution = Main.instance.Contribution[Math.Min(row + 1, Main.instance.Contribution.Count - 1)];
@@ -1154,12 +1152,12 @@ public class Grid : FSizedContainer, IBye
          
             tile.param0 = 1;
             // For example, dir 3 gives 5, which wraps to 1.
-            int DIRECTION = dir + 2;
-            if (DIRECTION >= 4)
+            int oppositeDir = dir + 2;
+            if (oppositeDir >= 4)
             {
-                DIRECTION -= 4;
+                oppositeDir -= 4;
             }
-            AddNewTileInTheBoard(tile, DIRECTION, new System.Action<int>(FirstTurnDone), null);
+            AddNewTileInTheBoard(tile, oppositeDir, new System.Action<int>(FirstTurnDone), null);
             this._heroTiles.Add(tile);
         }
         else
@@ -1220,8 +1218,8 @@ public class Grid : FSizedContainer, IBye
             tile.InitType(1);
         }
         tile.param0 = 0;
-        int DIRECTION = RXRandom.Int(4);
-        AddNewTileInTheBoard(tile, DIRECTION, new System.Action<int>(FirstHeroAdded), null);
+        int startDir = RXRandom.Int(4);
+        AddNewTileInTheBoard(tile, startDir, new System.Action<int>(FirstHeroAdded), null);
         this._heroTiles.Add(tile);
     }
 
@@ -1241,9 +1239,9 @@ public class Grid : FSizedContainer, IBye
     {
         if (this._testCoutdown > 0)
         {
-            CharacterTile temp0 = new CharacterTile(this, -1, -1);
-            temp0.InitType(1000);
-            AddNewTileInTheBoard(temp0, dir, new System.Action<int>(FirstTurnDone), null);
+            CharacterTile testTile = new CharacterTile(this, -1, -1);
+            testTile.InitType(1000);
+            AddNewTileInTheBoard(testTile, dir, new System.Action<int>(FirstTurnDone), null);
             this._testCoutdown -= 1;
             return true;
         }
@@ -1518,8 +1516,8 @@ public class Grid : FSizedContainer, IBye
             tile.InitType(player.Grade);
         }
         tile.param0 = 0;
-        int DIRECTION = 0;
-        AddNewTileInTheBoard(tile, DIRECTION, new System.Action<int>(FirstHeroAdded), null);
+        int startDir = 0;
+        AddNewTileInTheBoard(tile, startDir, new System.Action<int>(FirstHeroAdded), null);
         this._heroTiles.Add(tile);
         Main.instance.Newlist.Clear();
         ResurrectionSign = true;
@@ -1991,8 +1989,8 @@ public class Grid : FSizedContainer, IBye
         GridTile neighbour = GetGridTileNeighbour(tile, dir, out isInDir);
         if (isInDir && (neighbour != null))
         {
-            Vector2 vector2 = DIRECTIONS[dir];
-            neighbour.SmallMoveAddSpeed(vector2.x * 200f, vector2.y * 200f, false);
+            Vector2 dirVector = DIRECTIONS[dir];
+            neighbour.SmallMoveAddSpeed(dirVector.x * 200f, dirVector.y * 200f, false);
         }
     }
 
@@ -2096,10 +2094,10 @@ public class Grid : FSizedContainer, IBye
     {
         if (!this._gameover)
         {
-            var ayTiles = this.TilesCount();
+            var occupiedCount = this.TilesCount();
             // Records the number of free cells at nightfall, at least 1, as the base for the night
             // progress bar.
-            GenericProgressData.Instance.currentGameSession.maxNightTilesCount = Math.Max(1, _tiles.Length - ayTiles);
+            GenericProgressData.Instance.currentGameSession.maxNightTilesCount = Math.Max(1, _tiles.Length - occupiedCount);
             this._page.PeaceTime(true);
         }
     }
@@ -2760,30 +2758,29 @@ public class Grid : FSizedContainer, IBye
                             }
                             else { continue; }
                         }
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
+                        int enemyId = NewId[hitRate(weight)];
                         // Certain ID ranges are mapped to other random ID ranges before spawning.
-                        if (II >= 19 && II <= 23)
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 74);
+                            enemyId = RXRandom.Range(69, 74);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 35);
+                            enemyId = RXRandom.Range(29, 35);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 93);
+                            enemyId = RXRandom.Range(89, 93);
                         }
-                        newTile.InitType(II);
+                        newTile.InitType(enemyId);
                         NewId.Clear();
                         weight.Clear();
                     }
@@ -2799,29 +2796,28 @@ public class Grid : FSizedContainer, IBye
                             }
                             else { continue; }
                         }
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
-                        if (II >= 19 && II <= 23)
+                        int enemyId = NewId[hitRate(weight)];
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 74);
+                            enemyId = RXRandom.Range(69, 74);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 35);
+                            enemyId = RXRandom.Range(29, 35);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 93);
+                            enemyId = RXRandom.Range(89, 93);
                         }
-                        newTile.InitType(II);
+                        newTile.InitType(enemyId);
                         NewId.Clear();
                         weight.Clear();
                     }
@@ -2837,29 +2833,28 @@ public class Grid : FSizedContainer, IBye
                             }
                             else { continue; }
                         }
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
-                        if (II >= 19 && II <= 23)
+                        int enemyId = NewId[hitRate(weight)];
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 74);
+                            enemyId = RXRandom.Range(69, 74);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 35);
+                            enemyId = RXRandom.Range(29, 35);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 93);
+                            enemyId = RXRandom.Range(89, 93);
                         }
-                        newTile.InitType(II);
+                        newTile.InitType(enemyId);
                         NewId.Clear();
                         weight.Clear();
                     }
@@ -2875,29 +2870,28 @@ public class Grid : FSizedContainer, IBye
                             }
                             else { continue; }
                         }
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
-                        if (II >= 19 && II <= 23)
+                        int enemyId = NewId[hitRate(weight)];
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 74);
+                            enemyId = RXRandom.Range(69, 74);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 35);
+                            enemyId = RXRandom.Range(29, 35);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 93);
+                            enemyId = RXRandom.Range(89, 93);
                         }
-                        newTile.InitType(II);
+                        newTile.InitType(enemyId);
                         NewId.Clear();
                         weight.Clear();
                     }
@@ -2915,29 +2909,28 @@ public class Grid : FSizedContainer, IBye
                         }
                         // For the strongest heroes the remaps use one-wide ranges, so each maps to
                         // a single ID.
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
-                        if (II >= 19 && II <= 23)
+                        int enemyId = NewId[hitRate(weight)];
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 25);
+                            enemyId = RXRandom.Range(24, 25);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 70);
+                            enemyId = RXRandom.Range(69, 70);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(69, 70);
+                            enemyId = RXRandom.Range(69, 70);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 30);
+                            enemyId = RXRandom.Range(29, 30);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 90);
+                            enemyId = RXRandom.Range(89, 90);
                         }
-                        newTile.InitType(II);
+                        newTile.InitType(enemyId);
                         NewId.Clear();
                         weight.Clear();
                     }
@@ -3001,27 +2994,27 @@ public class Grid : FSizedContainer, IBye
     /// </summary>
     public static int hitRate(System.Collections.Generic.List<int> rate)
     {
-        int num = 1000;
+        int scale = 1000;
         System.Random rd = new System.Random();
         int sum = 0;
 
         int[] rateNew = new int[rate.Count];
         for (int i = 0; i < rate.Count; i++)
         {
-            rateNew[i] = rate[i] * num;
+            rateNew[i] = rate[i] * scale;
             sum += rateNew[i];
         }
 
-        int hit = 1 + rd.Next(num);
+        int hit = 1 + rd.Next(scale);
         float section = 0;
         float last = 0;
         for (int i = 0; i < rateNew.Length; i++)
         {
             last = section;
-            section += (float)rateNew[i] / sum * num;
+            section += (float)rateNew[i] / sum * scale;
             if (i + 1 >= rateNew.Length)
             {
-                section = 1 * num;
+                section = 1 * scale;
             }
             if (last < hit && hit <= section)
             {
