@@ -15,12 +15,12 @@ public class PlayerStatus : FLayoutContainer {
       this._dayNight.topColor = Color.white;
       this._dayNight.bottomAlpha = 0.15f;
       this._dayNight.topAlpha = 0.75f;
-      this.AddChild((FNode) this._dayNight);
+      this.AddChild(this._dayNight);
       // _day already starts true, so this call does not switch the sprite. It only applies the
       // full split without a tween.
       this.SetDayNight(true, 1f, false);
       this._kills = new FIconAndLabel(new FSprite("grave"), 2f, new FLabel("helvetica48", "0", Config.textParams), 2f, 0.75f, 100f);
-      this.AddChild((FNode) this._kills);
+      this.AddChild(this._kills);
       this._width = 90f;
       this._height = 90f;
     }
@@ -28,7 +28,7 @@ public class PlayerStatus : FLayoutContainer {
     public void CleanBeforeExit() { }
 
     protected void HandleSplitRatioAnimDone(AbstractGoTween tween) {
-      this._splitRatioAnim = (GoTween) null;
+      this._splitRatioAnim = null;
     }
 
     public override bool Layout() {
@@ -61,7 +61,7 @@ public class PlayerStatus : FLayoutContainer {
       if (animated) {
         GoTweenConfig config = new GoTweenConfig();
         config.floatProp("splitRatio", 1f - ratio, false).onComplete(new Action<AbstractGoTween>(this.HandleSplitRatioAnimDone)).setEaseType(GoEaseType.ExpoOut);
-        this._splitRatioAnim = Go.to((object) this._dayNight, 0.33f, config);
+        this._splitRatioAnim = Go.to(this._dayNight, 0.33f, config);
       } else
         this._dayNight.splitRatio = 1f - ratio;
     }
