@@ -32,7 +32,7 @@ public class TemporarySkill : Skill
 	{
 		base.SerializeSuite(bw);
 		// Raise it when fields are added, and branch on it in DeserializeSuite.
-		bw.Write((int)0); // header
+		bw.Write(0); // header
 		bw.Write(remainingTurns);
 		bw.Write(maxTurns);
 	}
