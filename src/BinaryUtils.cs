@@ -41,68 +41,68 @@ public static class BinaryUtils
 	public static Dictionary<int, T> ReadDicoIntBinarySerializable<T>(BinaryReader br,int parentVersion = -1) where T : class, IBinarySerializable, new()
 	{
 		int size = br.ReadInt32 ();
-		Dictionary<int,T> t = new Dictionary<int, T> (size);
+		Dictionary<int,T> dico = new Dictionary<int, T> (size);
 		for (int i = 0; i < size; i++) {
 			int key = br.ReadInt32 ();
 			T value = new T();
 			value.DeserializeSuite(br,parentVersion);
-			t.Add(key,value);
+			dico.Add(key,value);
 		}
-		return t;
+		return dico;
 
 	}
 
 	public static Dictionary<int,float> ReadDicoIntFloat(BinaryReader br)
 	{
 		int size = br.ReadInt32 ();
-		Dictionary<int,float> t = new Dictionary<int, float> (size);
+		Dictionary<int,float> dico = new Dictionary<int, float> (size);
 		for (int i = 0; i < size; i++) {
 			int key = br.ReadInt32 ();
 			// Stored as a double; this matches Write(Dictionary<int,float>).
 			float value = (float) br.ReadDouble();
-			t.Add(key,value);
+			dico.Add(key,value);
 		}
-		return t;
+		return dico;
 
 	}
 
 	public static Dictionary<int,int> ReadDicoIntInt(BinaryReader br)
 	{
 		int size = br.ReadInt32 ();
-		Dictionary<int,int> t = new Dictionary<int, int> (size);
+		Dictionary<int,int> dico = new Dictionary<int, int> (size);
 		for (int i = 0; i < size; i++) {
 			int key = br.ReadInt32 ();
 			int value = br.ReadInt32();
-			t.Add(key,value);
+			dico.Add(key,value);
 		}
-		return t;
+		return dico;
 
 	}
 	
 	public static Dictionary<int, string> ReadDicoIntString(BinaryReader br)
 	{
 		int size = br.ReadInt32();
-		Dictionary<int, string> t = new Dictionary<int, string>(size);
+		Dictionary<int, string> dico = new Dictionary<int, string>(size);
 		for(int i = 0; i < size; ++i)
 		{
 			int key = br.ReadInt32();
 			// Length-prefixed string, as produced by BinaryWriter.Write(string).
 			string value = br.ReadString();
-			t.Add(key,value);
+			dico.Add(key,value);
 	    }
-        return t;
+        return dico;
 	}
 
 	public static Dictionary<string, double> ReadDicoStringDouble(BinaryReader br)
 	{
 		int size = br.ReadInt32 ();
-		Dictionary<string, double> t = new Dictionary<string, double> (size);
+		Dictionary<string, double> dico = new Dictionary<string, double> (size);
 		for (int i = 0; i < size; i++) {
 			string key = br.ReadString ();
 			double value = br.ReadDouble();
-			t.Add(key,value);
+			dico.Add(key,value);
 		}
-		return t;
+		return dico;
 
 	}
 
