@@ -164,14 +164,14 @@ public class CharacterStatus : FLayoutContainer
 		return (tile.GetPosition () - localPos).sqrMagnitude <4 ;
 	}
 #region chi show life back
-	public void Off (bool b)
+	public void Off (bool hidden)
 	{
-		float alpha = b ? 0f : 1f;
+		float alpha = hidden ? 0f : 1f;
 		_lifeLabel.alpha = alpha;
 		_defenseLabel.alpha = alpha;
 		_attackLabel.alpha = alpha;
 		_nameLabel.alpha = alpha;
-		_healthBar.isVisible = !b;
+		_healthBar.isVisible = !hidden;
 	}
     #endregion
 
@@ -197,31 +197,31 @@ public class CharacterStatus : FLayoutContainer
 
 	public void Update ()
 	{
-		int attackIndex;
+		int typeIndex;
 		// An attack of 1 is the floor set by the attack setter and gets no icon.
 		if (_character.characterData.attack == 1) {
 			_attack.isVisible = false;
 			_character.ResetHoleAttack ();
 		} else {
-			attackIndex = ProgressTile.TypeFromMergeValue (_character.characterData.attack);
+			typeIndex = ProgressTile.TypeFromMergeValue (_character.characterData.attack);
 			// A negative index means the value maps to no tile type, so the icon is hidden.
-			if (attackIndex < 0) {
+			if (typeIndex < 0) {
 				_attack.isVisible = false;
 				_character.ResetHoleAttack ();
 			} else {
 				_attack.isVisible = true;
-				_attack.SetElementByName (AttackTile.ElementName (attackIndex) + "_eq");
+				_attack.SetElementByName (AttackTile.ElementName (typeIndex) + "_eq");
 				_character.SetHoleAttack (_attack.element.name);
 			}
 		}
 		
-		attackIndex = ProgressTile.TypeFromMergeValue (_character.characterData.defense);
-		if (attackIndex < 0) {
+		typeIndex = ProgressTile.TypeFromMergeValue (_character.characterData.defense);
+		if (typeIndex < 0) {
 			_defense.isVisible = false;
 			_character.ResetHoleDefense ();
 		} else {
 			_defense.isVisible = true;
-			_defense.SetElementByName (DefenseTile.ElementName (attackIndex) + "_eq");
+			_defense.SetElementByName (DefenseTile.ElementName (typeIndex) + "_eq");
 			_character.SetHoleDefense (_defense.element.name);
 		}
 		
@@ -236,14 +236,13 @@ public class CharacterStatus : FLayoutContainer
     //Merging
 	public void UpdateMerge (GridTile tile)
 	{
-		// This is a global position, despite the name. It is converted into this container's space
-		// below.
-		Vector2 localPos = tile.LocalToGlobal (Vector2.zero);
+		// It is converted into this container's space below.
+		Vector2 globalPos = tile.LocalToGlobal (Vector2.zero);
 		// A copy sprite flies to the icon slot, so the tile node itself is never moved.
 		// HandleMergeAnimDone removes the copy and refreshes the overlay.
-		FSprite fs = new FSprite ((tile.node as FSprite).element);
-		fs.SetPosition (GlobalToLocal (localPos));
-		AddChild (fs);
+		FSprite copy = new FSprite ((tile.node as FSprite).element);
+		copy.SetPosition (GlobalToLocal (globalPos));
+		AddChild (copy);
 		
 		Vector2 aimPos;
 		float aimScale = _width * 0.33f;
@@ -261,10 +260,10 @@ public class CharacterStatus : FLayoutContainer
 		GoTweenConfig config = new GoTweenConfig ();
 		config.floatProp ("x", aimPos.x);
 		config.floatProp ("y", aimPos.y);
-		config.floatProp ("scale", aimScale / fs.textureRect.width);
+		config.floatProp ("scale", aimScale / copy.textureRect.width);
 		config.floatProp ("alpha", aimAlpha);
 		config.onComplete (HandleMergeAnimDone);
-		Go.to (fs, 0.1F, config);
+		Go.to (copy, 0.1F, config);
 	}
 	
 	#region Getters & Setters
