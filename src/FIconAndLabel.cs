@@ -116,14 +116,14 @@ public class FIconAndLabel : FContainer
 		_label.CreateTextQuads();
 	}
 
-	public void ShowIcon(bool b)
+	public void ShowIcon(bool show)
 	{
-		if (b != _iconShown)
+		if (show != _iconShown)
 		{
-			_iconShown = b;
+			_iconShown = show;
 			if (_node != null)
 			{
-				_node.isVisible = b;
+				_node.isVisible = show;
 			}
 			UpdateAll();
 		}
