@@ -13,8 +13,8 @@ public static class FileUtils
 	public static Player loadPlayer()
 	{
 		// The sentinel default tells a missing key apart from stored data.
-		string @string = PlayerPrefs.GetString("player", "unsetPlayerData");
-		if (@string == "unsetPlayerData")
+		string saved = PlayerPrefs.GetString("player", "unsetPlayerData");
+		if (saved == "unsetPlayerData")
 		{
 			return null;
 		}
@@ -23,11 +23,11 @@ public static class FileUtils
 		{
 			// If decoding or parsing throws, the raw string is parsed instead; a second failure
 			// propagates.
-			result = JsonConvert.DeserializeObject<Player>(PlayfabManager.DecodeString(@string));
+			result = JsonConvert.DeserializeObject<Player>(PlayfabManager.DecodeString(saved));
 		}
 		catch (Exception)
 		{
-			result = JsonConvert.DeserializeObject<Player>(@string);
+			result = JsonConvert.DeserializeObject<Player>(saved);
 		}
 		return result;
 	}
@@ -56,13 +56,13 @@ public static class FileUtils
 
 	public static byte[] Load(string file)
 	{
-		string @string = PlayerPrefs.GetString(file);
+		string encoded = PlayerPrefs.GetString(file);
 		// Missing or empty keys give null.
-		if (string.IsNullOrEmpty(@string))
+		if (string.IsNullOrEmpty(encoded))
 		{
 			return null;
 		}
-		return Convert.FromBase64String(@string);
+		return Convert.FromBase64String(encoded);
 	}
 
 	public static void Save(string file, byte[] buffer, bool saveToServer = false)
