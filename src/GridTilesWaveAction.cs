@@ -20,8 +20,8 @@ public class GridTilesWaveAction : global::GridTilesWaveBase
 		GridTile gridTile = (tween as GoTween).target as GridTile;
 		float xGoal = gridTile.xGoal;
 		float yGoal = gridTile.yGoal;
-		Vector2 param = new Vector2(xGoal - this._centerX, yGoal - this._centerY);
-		this._action(gridTile, param);
+		Vector2 offset = new Vector2(xGoal - this._centerX, yGoal - this._centerY);
+		this._action(gridTile, offset);
 	}
 
 	public override void Start(GridTile centerTile, float duration, float amplitude)
