@@ -18,9 +18,9 @@ public class DllImport
     /// 获取UUID
     public static string GetUdid () {
         // The returned string is logged with a warning so it stands out in device logs.
-        var str = getUDID ();
-        Debug.LogWarning ("==============get uuid in unity========" + str);
-        return str;
+        var udid = getUDID ();
+        Debug.LogWarning ("==============get uuid in unity========" + udid);
+        return udid;
     }
 
 
