@@ -9,8 +9,7 @@ public static class DicoUtils
 		DateTime unixStart = new DateTime(1970, 1, 1);
 		// DateTime subtraction ignores Kind, so dateTime is read as local time. The result is in
 		// fractional seconds.
-		TimeSpan timeSpan = (dateTime - unixStart.ToLocalTime());
-		return timeSpan.TotalSeconds;
+		return (dateTime - unixStart.ToLocalTime()).TotalSeconds;
 	}
 	
 	public static List<T> GetSortedKeys<T, U>(Dictionary<T, U> dico)
