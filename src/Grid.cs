@@ -240,11 +240,11 @@ public class Grid : FSizedContainer, IBye
     /// Duplicate delegates are ignored, so one achievement queued twice in a turn shows once. The
     /// queue is cleared in StartOfTurn.
     /// </summary>
-    public void AddEndOfTurnAction(System.Action a)
+    public void AddEndOfTurnAction(System.Action action)
     {
-        if (!_beforeEndOfTurnActions.Contains(a))
+        if (!_beforeEndOfTurnActions.Contains(action))
         {
-            _beforeEndOfTurnActions.Add(a);
+            _beforeEndOfTurnActions.Add(action);
         }
     }
 
@@ -920,16 +920,16 @@ public class Grid : FSizedContainer, IBye
         tile.SetPosition(pos);
         Main.instance.currentPage.AddChild(tile);
 
-        var c = tile as CharacterTile;
-        if (c != null)
+        var characterTile = tile as CharacterTile;
+        if (characterTile != null)
         {
-            c.character.sprite.rotation = 0;
+            characterTile.character.sprite.rotation = 0;
             // The spin direction follows the hit direction: a full turn counter-clockwise when hit
             // leftward, clockwise otherwise.
             var config = new GoTweenConfig().floatProp("rotation",  dir.x <=0 ? -360 : 360, false);
             config.easeType = GoEaseType.QuadOut;
-            Go.to(c.character.sprite, 2.5f, config);
-            c.WillDie();
+            Go.to(characterTile.character.sprite, 2.5f, config);
+            characterTile.WillDie();
         }
         WaveExploPostProcessing.Get().StartIt(tile.LocalToGlobal(Vector2.zero), !highSpeed ? 0.013f : 0.033f, 0.6f, 0.25f);
         tile.ExpulseBg(dir, highSpeed);
@@ -1319,33 +1319,33 @@ public class Grid : FSizedContainer, IBye
     /// </summary>
     protected GridTile GetRegularNewTile()
     {
-        float enemyProbability;
+        float weaponProbability;
         if (getCurrentHeroTile() == null)
         {
-            enemyProbability = 0.4f;
+            weaponProbability = 0.4f;
         }
         else
         {
             // Any attack above 4 takes this first branch, so the hero gets 0.28 or 0.4 here.
             if (getCurrentHeroTile().characterData.attack > 4)
             {
-                enemyProbability = 0.28f;
+                weaponProbability = 0.28f;
             }
             else
             {
                 if (getCurrentHeroTile().characterData.attack > 8)
                 {
-                    enemyProbability = 0.16f;
+                    weaponProbability = 0.16f;
                 }
                 else
                 {
                     if (getCurrentHeroTile().characterData.attack > 16)
                     {
-                        enemyProbability = 0.09f;
+                        weaponProbability = 0.09f;
                     }
                     else
                     {
-                        enemyProbability = 0.4f;
+                        weaponProbability = 0.4f;
                     }
                 }
             }
@@ -1357,32 +1357,32 @@ public class Grid : FSizedContainer, IBye
         {
             if (enemiesCount == 3)
             {
-                enemyProbability += 0.175f;
+                weaponProbability += 0.175f;
             }
             else
             {
                 if (enemiesCount == 4)
                 {
-                    enemyProbability += 0.225f;
+                    weaponProbability += 0.225f;
                 }
                 else
                 {
                     if (enemiesCount == 5)
                     {
-                        enemyProbability += 0.275f;
+                        weaponProbability += 0.275f;
                     }
                     else
                     {
-                        enemyProbability += 0.325f;
+                        weaponProbability += 0.325f;
                     }
                 }
             }
         }
-        if (enemyProbability > 0.5f)
+        if (weaponProbability > 0.5f)
         {
-            enemyProbability = 0.5f;
+            weaponProbability = 0.5f;
         }
-        if (RXRandom.Float() < enemyProbability)
+        if (RXRandom.Float() < weaponProbability)
         {
             return new AttackTile(this, -1, -1);
         }
@@ -2460,16 +2460,16 @@ public class Grid : FSizedContainer, IBye
     }
 
     /// <summary>
-    /// Outside 1-player mode, b dims non-active heroes to 0.5 alpha and shows the active one at
-    /// full alpha. With b false, the non-active heroes are restored to full alpha.
+    /// Outside 1-player mode, show dims non-active heroes to 0.5 alpha and shows the active one at
+    /// full alpha. With show false, the non-active heroes are restored to full alpha.
     /// </summary>
-    protected void ShowCurrentPlayer(bool b, bool animated)
+    protected void ShowCurrentPlayer(bool show, bool animated)
     {
         if (!GenericProgressData.Instance.currentGameSession.is1PMode())
         {
             if (this._heroTiles != null)
             {
-                if (b)
+                if (show)
                 {
                     foreach (CharacterTile hero in this._heroTiles)
                     {
