@@ -2752,13 +2752,13 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] == 1)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
-                        int enemyId = NewId[hitRate(weight)];
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
                         // Certain ID ranges are mapped to other random ID ranges before spawning.
                         if (enemyId >= 19 && enemyId <= 23)
                         {
@@ -2781,8 +2781,8 @@ public class Grid : FSizedContainer, IBye
                             enemyId = RXRandom.Range(89, 93);
                         }
                         newTile.InitType(enemyId);
-                        NewId.Clear();
-                        weight.Clear();
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                     else if (getCurrentHeroTile().characterData.attack >= 4 && getCurrentHeroTile().characterData.attack <= 8)
                     {
@@ -2790,13 +2790,13 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] <= 2)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
-                        int enemyId = NewId[hitRate(weight)];
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
                         if (enemyId >= 19 && enemyId <= 23)
                         {
                             enemyId = RXRandom.Range(24, 29);
@@ -2818,8 +2818,8 @@ public class Grid : FSizedContainer, IBye
                             enemyId = RXRandom.Range(89, 93);
                         }
                         newTile.InitType(enemyId);
-                        NewId.Clear();
-                        weight.Clear();
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                     else if (getCurrentHeroTile().characterData.attack > 8 && getCurrentHeroTile().characterData.attack <= 16)
                     {
@@ -2827,13 +2827,13 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] <= 3)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
-                        int enemyId = NewId[hitRate(weight)];
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
                         if (enemyId >= 19 && enemyId <= 23)
                         {
                             enemyId = RXRandom.Range(24, 29);
@@ -2855,8 +2855,8 @@ public class Grid : FSizedContainer, IBye
                             enemyId = RXRandom.Range(89, 93);
                         }
                         newTile.InitType(enemyId);
-                        NewId.Clear();
-                        weight.Clear();
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                     else if (getCurrentHeroTile().characterData.attack > 16 && getCurrentHeroTile().characterData.attack + getCurrentHeroTile().characterData.life < 30)
                     {
@@ -2864,13 +2864,13 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] <= 4)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
-                        int enemyId = NewId[hitRate(weight)];
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
                         if (enemyId >= 19 && enemyId <= 23)
                         {
                             enemyId = RXRandom.Range(24, 29);
@@ -2892,8 +2892,8 @@ public class Grid : FSizedContainer, IBye
                             enemyId = RXRandom.Range(89, 93);
                         }
                         newTile.InitType(enemyId);
-                        NewId.Clear();
-                        weight.Clear();
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                     else if (getCurrentHeroTile().characterData.attack + getCurrentHeroTile().characterData.life >= 30)
                     {
@@ -2901,15 +2901,15 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] <= 5)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
                         // For the strongest heroes the remaps use one-wide ranges, so each maps to
                         // a single ID.
-                        int enemyId = NewId[hitRate(weight)];
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
                         if (enemyId >= 19 && enemyId <= 23)
                         {
                             enemyId = RXRandom.Range(24, 25);
@@ -2931,8 +2931,8 @@ public class Grid : FSizedContainer, IBye
                             enemyId = RXRandom.Range(89, 90);
                         }
                         newTile.InitType(enemyId);
-                        NewId.Clear();
-                        weight.Clear();
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                 }
                 // newEnemiesPending = 1 counts this spawn, which is not yet on the board, in the
@@ -2976,8 +2976,8 @@ public class Grid : FSizedContainer, IBye
         }
     }
 
-    System.Collections.Generic.List<int> NewId = new System.Collections.Generic.List<int>();
-    System.Collections.Generic.List<int> weight = new System.Collections.Generic.List<int>();
+    System.Collections.Generic.List<int> _candidateIds = new System.Collections.Generic.List<int>();
+    System.Collections.Generic.List<int> _candidateWeights = new System.Collections.Generic.List<int>();
     public System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
     public bool IsTime = true;
 
