@@ -240,11 +240,11 @@ public class Grid : FSizedContainer, IBye
     /// Duplicate delegates are ignored, so one achievement queued twice in a turn shows once. The
     /// queue is cleared in StartOfTurn.
     /// </summary>
-    public void AddEndOfTurnAction(System.Action a)
+    public void AddEndOfTurnAction(System.Action action)
     {
-        if (!_beforeEndOfTurnActions.Contains(a))
+        if (!_beforeEndOfTurnActions.Contains(action))
         {
-            _beforeEndOfTurnActions.Add(a);
+            _beforeEndOfTurnActions.Add(action);
         }
     }
 
@@ -387,16 +387,16 @@ public class Grid : FSizedContainer, IBye
             // Must run before CanMergeOnTile so that per-line swipe state from earlier checks does
             // not affect this merge test.
             tile.ResetLineSwiping(false);
-            GridTile g = GetGridTile(coords);
-            if (g == null)
+            GridTile mergeTarget = GetGridTile(coords);
+            if (mergeTarget == null)
             {
                 tile.tileToMergeWith = null;
                 tile.soundToPlayBeforeReachingGoal = null;
             }
             else
             {
-                tile.CanMergeOnTile(g, false, IsRumor, IsNightAttack);
-                tile.tileToMergeWith = g;
+                tile.CanMergeOnTile(mergeTarget, false, IsRumor, IsNightAttack);
+                tile.tileToMergeWith = mergeTarget;
                 tile.soundToPlayBeforeReachingGoal = "merge2";
             }
             // The grid slot is claimed before the fall animation, so later lookups already see the
@@ -641,8 +641,7 @@ public class Grid : FSizedContainer, IBye
         DeathAnim(tile, dir, highSpeed);
         if (tile.characterData.IsGoodGuy())
         {
-            int Die = RXRandom.Range(0, 2);
-            FSoundManager.PlaySound(deasound[Die]);
+            FSoundManager.PlaySound(deasound[RXRandom.Range(0, 2)]);
             ResurrectionSign = false;
             // Guards against reporting the score and scheduling GameOver twice when several heroes
             // die in one turn.
@@ -657,13 +656,12 @@ public class Grid : FSizedContainer, IBye
         }
         else
         {
-            Dictionary<string, int> Stat = new Dictionary<string, int>()
+            Dictionary<string, int> stats = new Dictionary<string, int>()
          {
              {"maxKills",1},
          };
-            PlayfabManager.SendUserStatistics(Stat);
-            int back = RXRandom.Range(0, 2);
-            FSoundManager.PlaySound(deasound[back]);
+            PlayfabManager.SendUserStatistics(stats);
+            FSoundManager.PlaySound(deasound[RXRandom.Range(0, 2)]);
             GenericProgressData.Instance.currentGameSession.KillEnemy(tile.maxType1);
             UiGame.Instances.player.Kills++;
             UiGame.Instances.player.KillsSum++;
@@ -672,19 +670,19 @@ public class Grid : FSizedContainer, IBye
             _page.KillsSums();
             if (!UpgradeState)
             {
-                int fuhuoTermProgress = 0;
+                int resurrectionBonus = 0;
                 if (ResurrectionSign)
                 {
-                    fuhuoTermProgress = 0;
+                    resurrectionBonus = 0;
                 }
                 this.ContributionSum = UiGame.Instances.player.ContributionSum;
                 this.SilverSum = UiGame.Instances.player.SilverSum;
                 // Contribution for a kill is looked up in the table row whose ID is the enemy's
-                // type1, or the last row past the table. The multiplier is fuhuoTermProgress + 1,
+                // type1, or the last row past the table. The multiplier is resurrectionBonus + 1,
                 // which is 1 on both branches.
                 int row = Main.instance.ID.IndexOf(tile.type1);
                 if (row < 0) row = Main.instance.ID.Count - 1;
-                this.ContributionSum += Main.instance.Contribution[row] * (fuhuoTermProgress + 1);
+                this.ContributionSum += Main.instance.Contribution[row] * (resurrectionBonus + 1);
                 this.SilverSum += Main.instance.Silver[row];
                 // The row after it, or the last row for the table's last enemy.
                 this.NextContribution = Main.instance.Contribution[Math.Min(row + 1, Main.instance.Contribution.Count - 1)];
@@ -922,16 +920,16 @@ public class Grid : FSizedContainer, IBye
         tile.SetPosition(pos);
         Main.instance.currentPage.AddChild(tile);
 
-        var c = tile as CharacterTile;
-        if (c != null)
+        var characterTile = tile as CharacterTile;
+        if (characterTile != null)
         {
-            c.character.sprite.rotation = 0;
+            characterTile.character.sprite.rotation = 0;
             // The spin direction follows the hit direction: a full turn counter-clockwise when hit
             // leftward, clockwise otherwise.
             var config = new GoTweenConfig().floatProp("rotation",  dir.x <=0 ? -360 : 360, false);
             config.easeType = GoEaseType.QuadOut;
-            Go.to(c.character.sprite, 2.5f, config);
-            c.WillDie();
+            Go.to(characterTile.character.sprite, 2.5f, config);
+            characterTile.WillDie();
         }
         WaveExploPostProcessing.Get().StartIt(tile.LocalToGlobal(Vector2.zero), !highSpeed ? 0.013f : 0.033f, 0.6f, 0.25f);
         tile.ExpulseBg(dir, highSpeed);
@@ -1154,12 +1152,12 @@ public class Grid : FSizedContainer, IBye
          
             tile.param0 = 1;
             // For example, dir 3 gives 5, which wraps to 1.
-            int DIRECTION = dir + 2;
-            if (DIRECTION >= 4)
+            int oppositeDir = dir + 2;
+            if (oppositeDir >= 4)
             {
-                DIRECTION -= 4;
+                oppositeDir -= 4;
             }
-            AddNewTileInTheBoard(tile, DIRECTION, new System.Action<int>(FirstTurnDone), null);
+            AddNewTileInTheBoard(tile, oppositeDir, new System.Action<int>(FirstTurnDone), null);
             this._heroTiles.Add(tile);
         }
         else
@@ -1220,8 +1218,8 @@ public class Grid : FSizedContainer, IBye
             tile.InitType(1);
         }
         tile.param0 = 0;
-        int DIRECTION = RXRandom.Int(4);
-        AddNewTileInTheBoard(tile, DIRECTION, new System.Action<int>(FirstHeroAdded), null);
+        int startDir = RXRandom.Int(4);
+        AddNewTileInTheBoard(tile, startDir, new System.Action<int>(FirstHeroAdded), null);
         this._heroTiles.Add(tile);
     }
 
@@ -1241,9 +1239,9 @@ public class Grid : FSizedContainer, IBye
     {
         if (this._testCoutdown > 0)
         {
-            CharacterTile temp0 = new CharacterTile(this, -1, -1);
-            temp0.InitType(1000);
-            AddNewTileInTheBoard(temp0, dir, new System.Action<int>(FirstTurnDone), null);
+            CharacterTile testTile = new CharacterTile(this, -1, -1);
+            testTile.InitType(1000);
+            AddNewTileInTheBoard(testTile, dir, new System.Action<int>(FirstTurnDone), null);
             this._testCoutdown -= 1;
             return true;
         }
@@ -1321,33 +1319,33 @@ public class Grid : FSizedContainer, IBye
     /// </summary>
     protected GridTile GetRegularNewTile()
     {
-        float enemyProbability;
+        float weaponProbability;
         if (getCurrentHeroTile() == null)
         {
-            enemyProbability = 0.4f;
+            weaponProbability = 0.4f;
         }
         else
         {
             // Any attack above 4 takes this first branch, so the hero gets 0.28 or 0.4 here.
             if (getCurrentHeroTile().characterData.attack > 4)
             {
-                enemyProbability = 0.28f;
+                weaponProbability = 0.28f;
             }
             else
             {
                 if (getCurrentHeroTile().characterData.attack > 8)
                 {
-                    enemyProbability = 0.16f;
+                    weaponProbability = 0.16f;
                 }
                 else
                 {
                     if (getCurrentHeroTile().characterData.attack > 16)
                     {
-                        enemyProbability = 0.09f;
+                        weaponProbability = 0.09f;
                     }
                     else
                     {
-                        enemyProbability = 0.4f;
+                        weaponProbability = 0.4f;
                     }
                 }
             }
@@ -1359,32 +1357,32 @@ public class Grid : FSizedContainer, IBye
         {
             if (enemiesCount == 3)
             {
-                enemyProbability += 0.175f;
+                weaponProbability += 0.175f;
             }
             else
             {
                 if (enemiesCount == 4)
                 {
-                    enemyProbability += 0.225f;
+                    weaponProbability += 0.225f;
                 }
                 else
                 {
                     if (enemiesCount == 5)
                     {
-                        enemyProbability += 0.275f;
+                        weaponProbability += 0.275f;
                     }
                     else
                     {
-                        enemyProbability += 0.325f;
+                        weaponProbability += 0.325f;
                     }
                 }
             }
         }
-        if (enemyProbability > 0.5f)
+        if (weaponProbability > 0.5f)
         {
-            enemyProbability = 0.5f;
+            weaponProbability = 0.5f;
         }
-        if (RXRandom.Float() < enemyProbability)
+        if (RXRandom.Float() < weaponProbability)
         {
             return new AttackTile(this, -1, -1);
         }
@@ -1518,8 +1516,8 @@ public class Grid : FSizedContainer, IBye
             tile.InitType(player.Grade);
         }
         tile.param0 = 0;
-        int DIRECTION = 0;
-        AddNewTileInTheBoard(tile, DIRECTION, new System.Action<int>(FirstHeroAdded), null);
+        int startDir = 0;
+        AddNewTileInTheBoard(tile, startDir, new System.Action<int>(FirstHeroAdded), null);
         this._heroTiles.Add(tile);
         Main.instance.Newlist.Clear();
         ResurrectionSign = true;
@@ -1991,8 +1989,8 @@ public class Grid : FSizedContainer, IBye
         GridTile neighbour = GetGridTileNeighbour(tile, dir, out isInDir);
         if (isInDir && (neighbour != null))
         {
-            Vector2 vector2 = DIRECTIONS[dir];
-            neighbour.SmallMoveAddSpeed(vector2.x * 200f, vector2.y * 200f, false);
+            Vector2 dirVector = DIRECTIONS[dir];
+            neighbour.SmallMoveAddSpeed(dirVector.x * 200f, dirVector.y * 200f, false);
         }
     }
 
@@ -2096,10 +2094,10 @@ public class Grid : FSizedContainer, IBye
     {
         if (!this._gameover)
         {
-            var ayTiles = this.TilesCount();
+            var occupiedCount = this.TilesCount();
             // Records the number of free cells at nightfall, at least 1, as the base for the night
             // progress bar.
-            GenericProgressData.Instance.currentGameSession.maxNightTilesCount = Math.Max(1, _tiles.Length - ayTiles);
+            GenericProgressData.Instance.currentGameSession.maxNightTilesCount = Math.Max(1, _tiles.Length - occupiedCount);
             this._page.PeaceTime(true);
         }
     }
@@ -2462,16 +2460,16 @@ public class Grid : FSizedContainer, IBye
     }
 
     /// <summary>
-    /// Outside 1-player mode, b dims non-active heroes to 0.5 alpha and shows the active one at
-    /// full alpha. With b false, the non-active heroes are restored to full alpha.
+    /// Outside 1-player mode, show dims non-active heroes to 0.5 alpha and shows the active one at
+    /// full alpha. With show false, the non-active heroes are restored to full alpha.
     /// </summary>
-    protected void ShowCurrentPlayer(bool b, bool animated)
+    protected void ShowCurrentPlayer(bool show, bool animated)
     {
         if (!GenericProgressData.Instance.currentGameSession.is1PMode())
         {
             if (this._heroTiles != null)
             {
-                if (b)
+                if (show)
                 {
                     foreach (CharacterTile hero in this._heroTiles)
                     {
@@ -2754,38 +2752,37 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] == 1)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
                         // Certain ID ranges are mapped to other random ID ranges before spawning.
-                        if (II >= 19 && II <= 23)
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 74);
+                            enemyId = RXRandom.Range(69, 74);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 35);
+                            enemyId = RXRandom.Range(29, 35);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 93);
+                            enemyId = RXRandom.Range(89, 93);
                         }
-                        newTile.InitType(II);
-                        NewId.Clear();
-                        weight.Clear();
+                        newTile.InitType(enemyId);
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                     else if (getCurrentHeroTile().characterData.attack >= 4 && getCurrentHeroTile().characterData.attack <= 8)
                     {
@@ -2793,37 +2790,36 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] <= 2)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
-                        if (II >= 19 && II <= 23)
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 74);
+                            enemyId = RXRandom.Range(69, 74);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 35);
+                            enemyId = RXRandom.Range(29, 35);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 93);
+                            enemyId = RXRandom.Range(89, 93);
                         }
-                        newTile.InitType(II);
-                        NewId.Clear();
-                        weight.Clear();
+                        newTile.InitType(enemyId);
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                     else if (getCurrentHeroTile().characterData.attack > 8 && getCurrentHeroTile().characterData.attack <= 16)
                     {
@@ -2831,37 +2827,36 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] <= 3)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
-                        if (II >= 19 && II <= 23)
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 74);
+                            enemyId = RXRandom.Range(69, 74);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 35);
+                            enemyId = RXRandom.Range(29, 35);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 93);
+                            enemyId = RXRandom.Range(89, 93);
                         }
-                        newTile.InitType(II);
-                        NewId.Clear();
-                        weight.Clear();
+                        newTile.InitType(enemyId);
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                     else if (getCurrentHeroTile().characterData.attack > 16 && getCurrentHeroTile().characterData.attack + getCurrentHeroTile().characterData.life < 30)
                     {
@@ -2869,37 +2864,36 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] <= 4)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
-                        if (II >= 19 && II <= 23)
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 74);
+                            enemyId = RXRandom.Range(69, 74);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(24, 29);
+                            enemyId = RXRandom.Range(24, 29);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 35);
+                            enemyId = RXRandom.Range(29, 35);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 93);
+                            enemyId = RXRandom.Range(89, 93);
                         }
-                        newTile.InitType(II);
-                        NewId.Clear();
-                        weight.Clear();
+                        newTile.InitType(enemyId);
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                     else if (getCurrentHeroTile().characterData.attack + getCurrentHeroTile().characterData.life >= 30)
                     {
@@ -2907,39 +2901,38 @@ public class Grid : FSizedContainer, IBye
                         {
                             if (Main.instance.ID[i] >= 19 && Main.instance.Grade[i] <= 5)
                             {
-                                weight.Add(Main.instance.Weight[i]);
-                                NewId.Add(Main.instance.ID[i]);
+                                _candidateWeights.Add(Main.instance.Weight[i]);
+                                _candidateIds.Add(Main.instance.ID[i]);
 
                             }
                             else { continue; }
                         }
                         // For the strongest heroes the remaps use one-wide ranges, so each maps to
                         // a single ID.
-                        int Open = hitRate(weight);
-                        int II = NewId[Open];
-                        if (II >= 19 && II <= 23)
+                        int enemyId = _candidateIds[hitRate(_candidateWeights)];
+                        if (enemyId >= 19 && enemyId <= 23)
                         {
-                            II = RXRandom.Range(24, 25);
+                            enemyId = RXRandom.Range(24, 25);
                         }
-                        else if (II >= 39 && II <= 53)
+                        else if (enemyId >= 39 && enemyId <= 53)
                         {
-                            II = RXRandom.Range(69, 70);
+                            enemyId = RXRandom.Range(69, 70);
                         }
-                        else if (II >= 54 && II <= 58)
+                        else if (enemyId >= 54 && enemyId <= 58)
                         {
-                            II = RXRandom.Range(69, 70);
+                            enemyId = RXRandom.Range(69, 70);
                         }
-                        else if (II >= 59 && II <= 68)
+                        else if (enemyId >= 59 && enemyId <= 68)
                         {
-                            II = RXRandom.Range(29, 30);
+                            enemyId = RXRandom.Range(29, 30);
                         }
-                        else if (II >= 74 && II <= 83)
+                        else if (enemyId >= 74 && enemyId <= 83)
                         {
-                            II = RXRandom.Range(89, 90);
+                            enemyId = RXRandom.Range(89, 90);
                         }
-                        newTile.InitType(II);
-                        NewId.Clear();
-                        weight.Clear();
+                        newTile.InitType(enemyId);
+                        _candidateIds.Clear();
+                        _candidateWeights.Clear();
                     }
                 }
                 // newEnemiesPending = 1 counts this spawn, which is not yet on the board, in the
@@ -2983,8 +2976,8 @@ public class Grid : FSizedContainer, IBye
         }
     }
 
-    System.Collections.Generic.List<int> NewId = new System.Collections.Generic.List<int>();
-    System.Collections.Generic.List<int> weight = new System.Collections.Generic.List<int>();
+    System.Collections.Generic.List<int> _candidateIds = new System.Collections.Generic.List<int>();
+    System.Collections.Generic.List<int> _candidateWeights = new System.Collections.Generic.List<int>();
     public System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
     public bool IsTime = true;
 
@@ -3001,27 +2994,27 @@ public class Grid : FSizedContainer, IBye
     /// </summary>
     public static int hitRate(System.Collections.Generic.List<int> rate)
     {
-        int num = 1000;
+        int scale = 1000;
         System.Random rd = new System.Random();
         int sum = 0;
 
         int[] rateNew = new int[rate.Count];
         for (int i = 0; i < rate.Count; i++)
         {
-            rateNew[i] = rate[i] * num;
+            rateNew[i] = rate[i] * scale;
             sum += rateNew[i];
         }
 
-        int hit = 1 + rd.Next(num);
+        int hit = 1 + rd.Next(scale);
         float section = 0;
         float last = 0;
         for (int i = 0; i < rateNew.Length; i++)
         {
             last = section;
-            section += (float)rateNew[i] / sum * num;
+            section += (float)rateNew[i] / sum * scale;
             if (i + 1 >= rateNew.Length)
             {
-                section = 1 * num;
+                section = 1 * scale;
             }
             if (last < hit && hit <= section)
             {
