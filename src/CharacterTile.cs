@@ -145,18 +145,18 @@ public class CharacterTile : GridTile
 	/// </summary>
 	public void CheckDowngrade()
 	{
-		float num;
-		for (num = characterData.LifeRatio(); num <= 0.5f; num = characterData.LifeRatio())
+		float lifeRatio;
+		for (lifeRatio = characterData.LifeRatio(); lifeRatio <= 0.5f; lifeRatio = characterData.LifeRatio())
 		{
 			if (UpgradeState)
 			{
-				int num2 = _type1 - 1;
-				JsonCharacter character = Level.Instance.GetCharacter(num2);
+				int lowerType1 = _type1 - 1;
+				JsonCharacter character = Level.Instance.GetCharacter(lowerType1);
 				if (character == null)
 				{
 					break;
 				}
-				_type1 = num2;
+				_type1 = lowerType1;
 				_character.ChangeElementName(character.GetAsset());
 				if (!_wallsProtection)
 				{
@@ -342,47 +342,46 @@ public class CharacterTile : GridTile
 	/// </summary>
 	public void ImproveMaxLife(int level)
 	{
-		int num = 0;
-		float num2 = 0f;
+		int lifeBonus = 0;
+		float fxStrength = 0f;
 		if (level == 0)
 		{
-			num = 1;
-			num2 = 0.25f;
+			lifeBonus = 1;
+			fxStrength = 0.25f;
 		}
 		else if (level == 1)
 		{
-			num = 6;
-			num2 = 0.5f;
+			lifeBonus = 6;
+			fxStrength = 0.5f;
 		}
 		else if (level == 2)
 		{
-			num = 15;
-			num2 = 0.8f;
+			lifeBonus = 15;
+			fxStrength = 0.8f;
 		}
 		else if (level == 3)
 		{
-			num = 32;
-			num2 = 1f;
+			lifeBonus = 32;
+			fxStrength = 1f;
 		}
 		else if (level == 4)
 		{
-			num = 65;
-			num2 = 1f;
+			lifeBonus = 65;
+			fxStrength = 1f;
 		}
 		else if (level >= 5)
 		{
-			num = 65;
+			lifeBonus = 65;
 			for (int i = 4; i < level; i++)
 			{
-				num *= 2;
-				num++;
+				lifeBonus *= 2;
+				lifeBonus++;
 			}
-			num2 = 1f;
+			fxStrength = 1f;
 		}
-		CharacterData characterData = this.characterData;
-		characterData.life += num;
+		characterData.life += lifeBonus;
 		_character.UpdateStatus();
-		_character.status.MaxLifeImprovedFx(num2);
+		_character.status.MaxLifeImprovedFx(fxStrength);
 	}
 
 	/// <summary>
@@ -434,8 +433,7 @@ public class CharacterTile : GridTile
 					characterData.attack = Math.Max(characterData.attack, characterTile.characterData.attack);
 					characterData.defense = Math.Max(characterData.defense, characterTile.characterData.defense);
 					characterData.life = Level.Instance.GetCharacter(_type1).GetLife();
-					CharacterData data = this.characterData;
-					data.remainingLife += characterTile.characterData.remainingLife;
+					characterData.remainingLife += characterTile.characterData.remainingLife;
 					_character.UpdateStatus();
 				}
 			}
@@ -472,13 +470,13 @@ public class CharacterTile : GridTile
 	/// Does nothing when the state is unchanged; a delay below zero applies without animation, zero
 	/// animates now, above zero animates later.
 	/// </summary>
-	public void SetWallsProtection(bool b, float delay = 0f)
+	public void SetWallsProtection(bool protect, float delay = 0f)
 	{
-		if (_wallsProtection != b)
+		if (_wallsProtection != protect)
 		{
 			if (_type1 <= 18)
 			{
-				if (b)
+				if (protect)
 				{
 					FSoundManager.PlaySound("eat0", 0.7f, false, false);
 				}
@@ -487,7 +485,7 @@ public class CharacterTile : GridTile
 					FSoundManager.PlaySound("wakeup1", 0.9f, false, false);
 				}
 			}
-			_wallsProtection = b;
+			_wallsProtection = protect;
 			if (delay <= 0f)
 			{
 				UpdateWallsProtection(delay == 0f);
@@ -500,9 +498,9 @@ public class CharacterTile : GridTile
 			{
 				if (_character.status != null)
 				{
-					_character.status.Off(b);
+					_character.status.Off(protect);
 				}
-				if (!b)
+				if (!protect)
 				{
 					_character.SetFightElement(1f);
 					ShakeUtil.Go(_character, 1f, 1f);
@@ -549,15 +547,15 @@ public class CharacterTile : GridTile
 			{
 				_character.SetSleep(false);
 			}
-			FSprite fSprite = new FSprite(Level.Instance.GetCharacter(_type1).GetBgAsset());
-			fSprite.alpha = ((param0 != GenericProgressData.Instance.currentGameSession.currentHeroIndex) ? 0.5f : 1f);
+			FSprite bg = new FSprite(Level.Instance.GetCharacter(_type1).GetBgAsset());
+			bg.alpha = ((param0 != GenericProgressData.Instance.currentGameSession.currentHeroIndex) ? 0.5f : 1f);
 			if (animated)
 			{
-				SetBgWithDelay(fSprite);
+				SetBgWithDelay(bg);
 			}
 			else
 			{
-				SetBg(fSprite, true);
+				SetBg(bg, true);
 			}
 			ResetSpeed();
 		}
