@@ -97,37 +97,37 @@ public class PageStats : PageNav
 
 	{
 
-		int num = 0;
+		int iconIndex = 0;
 
 		string text = string.Empty;
 
-		// Pick keys are powers of two starting at 2; num3 becomes the largest key with a nonzero
+		// Pick keys are powers of two starting at 2; highestKey becomes the largest key with a nonzero
 		// count, so icons stop after the highest tier ever picked. With picks at keys 2 and 8,
 		// three icons are shown (2, 4, 8), including a 0 for key 4. At least one icon always
 		// appears, and at most six.
-		int num2 = 2;
+		int pickKey = 2;
 
-		int num3 = 2;
+		int highestKey = 2;
 
-		foreach (KeyValuePair<int, int> current in data.weaponPicks) {
+		foreach (KeyValuePair<int, int> pick in data.weaponPicks) {
 
-			if (current.Value > 0 && current.Key > num3) {
+			if (pick.Value > 0 && pick.Key > highestKey) {
 
-				num3 = current.Key;
+				highestKey = pick.Key;
 
 			}
 
 		}
 
-		num = 0;
+		iconIndex = 0;
 
-		while (num < 6) {
+		while (iconIndex < 6) {
 
-			text = text + "<fsprite src='" + AttackTile.ElementName (num) + "' width='32'/>";
+			text = text + "<fsprite src='" + AttackTile.ElementName (iconIndex) + "' width='32'/>";
 
-			if (data.weaponPicks.ContainsKey (num2)) {
+			if (data.weaponPicks.ContainsKey (pickKey)) {
 
-				text = text + string.Empty + data.weaponPicks [num2];
+				text = text + string.Empty + data.weaponPicks [pickKey];
 
 			} else {
 
@@ -135,49 +135,49 @@ public class PageStats : PageNav
 
 			}
 
-			if (num < 5) {
+			if (iconIndex < 5) {
 
 				text += "   ";
 
 			}
 
-			num2 *= 2;
+			pickKey *= 2;
 
-			if (num2 > num3) {
+			if (pickKey > highestKey) {
 
 				break;
 
 			}
 
-			num++;
+			iconIndex++;
 
 		}
 
 		text += "<br/>";
 
-		num2 = 2;
+		pickKey = 2;
 
-		num3 = 2;
+		highestKey = 2;
 
-		foreach (KeyValuePair<int, int> current2 in data.shieldPicks) {
+		foreach (KeyValuePair<int, int> pick in data.shieldPicks) {
 
-			if (current2.Value > 0 && current2.Key > num3) {
+			if (pick.Value > 0 && pick.Key > highestKey) {
 
-				num3 = current2.Key;
+				highestKey = pick.Key;
 
 			}
 
 		}
 
-		num = 0;
+		iconIndex = 0;
 
-		while (num < 6) {
+		while (iconIndex < 6) {
 
-			text = text + "<fsprite src='" + DefenseTile.ElementName (num) + "' width='32'/>";
+			text = text + "<fsprite src='" + DefenseTile.ElementName (iconIndex) + "' width='32'/>";
 
-			if (data.shieldPicks.ContainsKey (num2)) {
+			if (data.shieldPicks.ContainsKey (pickKey)) {
 
-				text = text + string.Empty + data.shieldPicks [num2];
+				text = text + string.Empty + data.shieldPicks [pickKey];
 
 			} else {
 
@@ -185,49 +185,49 @@ public class PageStats : PageNav
 
 			}
 
-			if (num < 5) {
+			if (iconIndex < 5) {
 
 				text += "   ";
 
 			}
 
-			num2 *= 2;
+			pickKey *= 2;
 
-			if (num2 > num3) {
+			if (pickKey > highestKey) {
 
 				break;
 
 			}
 
-			num++;
+			iconIndex++;
 
 		}
 
 		text += "<br/>";
 
-		num2 = 2;
+		pickKey = 2;
 
-		num3 = 2;
+		highestKey = 2;
 
-		foreach (KeyValuePair<int, int> current3 in data.foodPicks) {
+		foreach (KeyValuePair<int, int> pick in data.foodPicks) {
 
-			if (current3.Value > 0 && current3.Key > num3) {
+			if (pick.Value > 0 && pick.Key > highestKey) {
 
-				num3 = current3.Key;
+				highestKey = pick.Key;
 
 			}
 
 		}
 
-		num = 0;
+		iconIndex = 0;
 
-		while (num < 6) {
+		while (iconIndex < 6) {
 
-			text = text + "<fsprite src='" + HealthTile.ElementName (num) + "' width='32'/>";
+			text = text + "<fsprite src='" + HealthTile.ElementName (iconIndex) + "' width='32'/>";
 
-			if (data.foodPicks.ContainsKey (num2)) {
+			if (data.foodPicks.ContainsKey (pickKey)) {
 
-				text = text + string.Empty + data.foodPicks [num2];
+				text = text + string.Empty + data.foodPicks [pickKey];
 
 			} else {
 
@@ -235,21 +235,21 @@ public class PageStats : PageNav
 
 			}
 
-			if (num < 5) {
+			if (iconIndex < 5) {
 
 				text += "   ";
 
 			}
 
-			num2 *= 2;
+			pickKey *= 2;
 
-			if (num2 > num3) {
+			if (pickKey > highestKey) {
 
 				break;
 
 			}
 
-			num++;
+			iconIndex++;
 
 		}
 
@@ -257,29 +257,27 @@ public class PageStats : PageNav
 
 		// Enemy keys are 1000 plus the enemy index. Starting at 1001 means at least two enemies
 		// are always listed, unless an entry with a positive count has a key of 1000 or less.
-		num3 = 1001;
+		highestKey = 1001;
 
-		foreach (KeyValuePair<int, int> current4 in data.enemyKills) {
+		foreach (KeyValuePair<int, int> kill in data.enemyKills) {
 
-			if (current4.Value > 0 && current4.Key > num3) {
+			if (kill.Value > 0 && kill.Key > highestKey) {
 
-				num3 = current4.Key;
+				highestKey = kill.Key;
 
 			}
 
 		}
 
-		num = 0;
+		iconIndex = 0;
 
-		while (num < 6) {
+		while (iconIndex < 6) {
 
-			string str = text;
+			text = text + "<fsprite src='enemy" + iconIndex + "_health0' width='32'/>";
 
-			text = str + "<fsprite src='enemy" + num + "_health0' width='32'/>";
+			if (data.enemyKills.ContainsKey (1000 + iconIndex)) {
 
-			if (data.enemyKills.ContainsKey (1000 + num)) {
-
-				text = text + string.Empty + data.enemyKills [1000 + num];
+				text = text + string.Empty + data.enemyKills [1000 + iconIndex];
 
 			} else {
 
@@ -288,7 +286,7 @@ public class PageStats : PageNav
 			}
 
 			// The separator comes after this check, so no trailing spaces follow the last enemy.
-			if (1000 + num >= num3) {
+			if (1000 + iconIndex >= highestKey) {
 
 				break;
 
@@ -296,7 +294,7 @@ public class PageStats : PageNav
 
 			text += "   ";
 
-			num++;
+			iconIndex++;
 
 		}
 
@@ -320,14 +318,12 @@ public class PageStats : PageNav
 
 		string text = string.Empty;
 
-		string text2 = "<style text-color='#CCCCCC'>";
+		string greyStyle = "<style text-color='#CCCCCC'>";
 
-		string text3 = "<style text-color='#FFFFFF'>";
-
-		string text4 = text;
+		string whiteStyle = "<style text-color='#FFFFFF'>";
 
 		// A zero-width empty sprite of band height pushes the first line below the top band.
-		text = text4 + "<fsprite src='empty' width='0' height='" + PageNav.bandSize + "'/><br/>" + text2;
+		text = text + "<fsprite src='empty' width='0' height='" + PageNav.bandSize + "'/><br/>" + greyStyle;
 
 		double playDuration = GenericProgressData.Instance.playDuration;
 
@@ -335,18 +331,16 @@ public class PageStats : PageNav
 
 		// Hours computed by hand, so durations over a day do not wrap as TimeSpan.Hours would. For
 		// 90061 s: 90061 - 1 - 60 = 90000, and 90000 / 3600 = 25 hours.
-		int num = (int)((playDuration - (double)timeSpan.Seconds - 60 * timeSpan.Minutes) / 3600);
+		int hours = (int)((playDuration - (double)timeSpan.Seconds - 60 * timeSpan.Minutes) / 3600);
 
-		string text5 = string.Format ("{0:D1}h:{1:D2}m:{2:D2}s", num, timeSpan.Minutes, timeSpan.Seconds);
+		string duration = string.Format ("{0:D1}h:{1:D2}m:{2:D2}s", hours, timeSpan.Minutes, timeSpan.Seconds);
 
 		GameSessionData globalGameSessionData = GenericProgressData.Instance.GetGlobalGameSessionData ();
-
-		text4 = text;
 
 		// sessionId appears to be zero-based, so 1 is added before display and pluralisation.
 		text = string.Concat (new object[] {
 
-			text4,
+			text,
 
             "<style text-scale='",
 
@@ -354,21 +348,19 @@ public class PageStats : PageNav
 
             "'>Total</style><br/><br/>",
 
-			"Play duration ", text3, text5, "</style>   Played ", text3, GenericProgressData.Instance.sessionId + 1, " session", (GenericProgressData.Instance.sessionId + 1 == 1) ? string.Empty : "s", "</style>   Killed ", text3, globalGameSessionData.kills, " skeleton", (globalGameSessionData.kills == 1) ? string.Empty : "s", "</style><br/>Best score ", text3, GenericProgressData.Instance.maxKills, " kill", (GenericProgressData.Instance.maxKills == 1) ? string.Empty : "s", "</style>"
+			"Play duration ", whiteStyle, duration, "</style>   Played ", whiteStyle, GenericProgressData.Instance.sessionId + 1, " session", (GenericProgressData.Instance.sessionId + 1 == 1) ? string.Empty : "s", "</style>   Killed ", whiteStyle, globalGameSessionData.kills, " skeleton", (globalGameSessionData.kills == 1) ? string.Empty : "s", "</style><br/>Best score ", whiteStyle, GenericProgressData.Instance.maxKills, " kill", (GenericProgressData.Instance.maxKills == 1) ? string.Empty : "s", "</style>"
 
 		});
 
 		if (globalGameSessionData.rewindCount > 0) {
 
-			text4 = text;
-
 			text = string.Concat (new string[] {
 
-				text4,
+				text,
 
 				"   Rewinded ",
 
-				text3,
+				whiteStyle,
 
 				Main.GetNTimes (globalGameSessionData.rewindCount),
 
@@ -400,15 +392,13 @@ public class PageStats : PageNav
 
 		timeSpan = TimeSpan.FromSeconds (playDuration);
 
-		num = (int)((playDuration - (double)timeSpan.Seconds - 60 * timeSpan.Minutes) / 3600);
+		hours = (int)((playDuration - (double)timeSpan.Seconds - 60 * timeSpan.Minutes) / 3600);
 
-		text5 = string.Format ("{0:D1}h:{1:D2}m:{2:D2}s", num, timeSpan.Minutes, timeSpan.Seconds);
-
-		text4 = text;
+		duration = string.Format ("{0:D1}h:{1:D2}m:{2:D2}s", hours, timeSpan.Minutes, timeSpan.Seconds);
 
 		text = string.Concat (new object[] {
 
-			text4,
+			text,
 
             "<br/><br/><br/><style text-scale='",
 
@@ -416,21 +406,19 @@ public class PageStats : PageNav
 
             "'>Current session</style><br/><br/>",
 
-			"Play duration ", text3, text5, "</style>   Killed ", text3, currentGameSession.kills, " skeleton", (currentGameSession.kills == 1) ? string.Empty : "s", "</style>"
+			"Play duration ", whiteStyle, duration, "</style>   Killed ", whiteStyle, currentGameSession.kills, " skeleton", (currentGameSession.kills == 1) ? string.Empty : "s", "</style>"
 
 		});
 
 		if (currentGameSession.rewindCount > 0) {
 
-			text4 = text;
-
 			text = string.Concat (new string[] {
 
-				text4,
+				text,
 
 				"   Rewinded ",
 
-				text3,
+				whiteStyle,
 
 				Main.GetNTimes (currentGameSession.rewindCount),
 
