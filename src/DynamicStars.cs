@@ -64,11 +64,11 @@ public class DynamicStars : FContainer {
 	protected void UpdateColors() {
 		Color color = _colorPath.SetProgress(_dayProgress);
 		alpha = color.a;
-		bool flag = alpha > 0f;
+		bool visible = alpha > 0f;
 		// Per-frame twinkling is subscribed only while the stars are visible, and the comparison
 		// against visibility keeps it from being added twice.
-		if (flag != _isVisible) {
-			isVisible = flag;
+		if (visible != _isVisible) {
+			isVisible = visible;
 			if (_isVisible) {
 				Futile.instance.SignalUpdate += HandleUpdate;
 			} else {
@@ -82,9 +82,9 @@ public class DynamicStars : FContainer {
 			return _dayProgress;
 		}
 		set {
-			float num = value - (float)Math.Floor(value);
-			if (_dayProgress != num) {
-				_dayProgress = num;
+			float progress = value - (float)Math.Floor(value);
+			if (_dayProgress != progress) {
+				_dayProgress = progress;
 				UpdateColors();
 			}
 		}

@@ -66,45 +66,45 @@ public class FHorizontlaThreeBandsSprite : FSizedContainer
 	{
 		_left.x = (0f - _size) * 0.5f + _left.textureRect.width * 0.5f;
 		_right.x = _size * 0.5f - _right.textureRect.width * 0.5f;
-		float num = _size - _minWidth;
-		int num2 = 0;
-		if (num > 0f)
+		float extraWidth = _size - _minWidth;
+		int bandCount = 0;
+		if (extraWidth > 0f)
 		{
 			// Example: size 100, caps 20 and 20, band 16: 60/16 = 3.75 rounds to 4 bands.
-			num2 = (int)Mathf.Round(num / _middleWidth);
-			if (num2 <= 0)
+			bandCount = (int)Mathf.Round(extraWidth / _middleWidth);
+			if (bandCount <= 0)
 			{
-				num2 = 1;
+				bandCount = 1;
 			}
 		}
-		int num3 = GetChildCount() - 2;
-		if (num3 < num2)
+		int currentBandCount = GetChildCount() - 2;
+		if (currentBandCount < bandCount)
 		{
-			for (int i = num3; i < num2; i++)
+			for (int i = currentBandCount; i < bandCount; i++)
 			{
-				FSprite fSprite = new FSprite(_middleElement);
-				fSprite.color = color;
-				AddChild(fSprite);
+				FSprite band = new FSprite(_middleElement);
+				band.color = color;
+				AddChild(band);
 			}
 		}
-		else if (num3 > num2)
+		else if (currentBandCount > bandCount)
 		{
-			for (int j = num2; j < num3; j++)
+			for (int j = bandCount; j < currentBandCount; j++)
 			{
 				RemoveChild(GetChildAt(2));
 			}
 		}
 		// Not used when no band is needed.
-		float num4 = num / (float)num2;
-		float num5 = num4 / _middleWidth;
-		float num6 = (0f - _size) * 0.5f + _left.textureRect.width + num4 * 0.5f;
+		float bandWidth = extraWidth / (float)bandCount;
+		float bandScale = bandWidth / _middleWidth;
+		float bandX = (0f - _size) * 0.5f + _left.textureRect.width + bandWidth * 0.5f;
 		// Bands are stretched to fill the gap exactly, plus 2% so neighbors overlap.
-		for (int k = 2; k < num2 + 2; k++)
+		for (int k = 2; k < bandCount + 2; k++)
 		{
-			FSprite fSprite2 = GetChildAt(k) as FSprite;
-			fSprite2.scaleX = num5 * 1.02f;
-			fSprite2.x = num6;
-			num6 += num4;
+			FSprite band = GetChildAt(k) as FSprite;
+			band.scaleX = bandScale * 1.02f;
+			band.x = bandX;
+			bandX += bandWidth;
 		}
 	}
 }

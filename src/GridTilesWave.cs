@@ -15,15 +15,15 @@ public class GridTilesWave : global::GridTilesWaveBase
 		float yGoal = gridTile.yGoal;
 		if (xGoal != this._centerX || yGoal != this._centerY)
 		{
-			Vector2 vector = new Vector2(xGoal - this._centerX, yGoal - this._centerY);
-			float magnitude = vector.magnitude;
+			Vector2 direction = new Vector2(xGoal - this._centerX, yGoal - this._centerY);
+			float magnitude = direction.magnitude;
 			if (magnitude > 0.0001f)
 			{
-				vector.Normalize();
+				direction.Normalize();
 				// The push falls off with distance in tiles: one tile away gives 10 × amplitude,
 				// and two tiles away gives half that.
-				float num = 10f * this._amplitude / (magnitude / this._grid.tileSize);
-				gridTile.SmallMoveAddSpeed(vector.x * num, vector.y * num, true);
+				float push = 10f * this._amplitude / (magnitude / this._grid.tileSize);
+				gridTile.SmallMoveAddSpeed(direction.x * push, direction.y * push, true);
 			}
 		}
 	}

@@ -43,8 +43,8 @@ public class HealthTile : ProgressTile
 
     public override void MergeActionOnCharacter(CharacterTile tile, int Num)
     {
-        int num = ImproveMaxLifeLevel();
-        if (num >= 0)
+        int maxLifeLevel = ImproveMaxLifeLevel();
+        if (maxLifeLevel >= 0)
         {
             if (tile.type1 < 19)
             {
@@ -64,9 +64,9 @@ public class HealthTile : ProgressTile
             FSoundManager.PlaySound("eat0");
         }
         // Max life is raised only for characters below type 19. Healing always applies.
-        if (tile.type1 < 19 && num >= 0)
+        if (tile.type1 < 19 && maxLifeLevel >= 0)
         {
-            tile.ImproveMaxLife(num);
+            tile.ImproveMaxLife(maxLifeLevel);
         }
         tile.EatHeal(MergeValue());
     }
