@@ -246,17 +246,15 @@ public class HttpRequest
     /// </summary>
     public string MD5Small(string strValue, Encoding encoding)
     {
-        string str = "0123456789abcdef";
+        string hexDigits = "0123456789abcdef";
         MD5CryptoServiceProvider cryptoServiceProvider = new MD5CryptoServiceProvider();
         byte[] bytes = encoding.GetBytes(strValue);
-        byte[] hash = ((HashAlgorithm)cryptoServiceProvider).ComputeHash(bytes);
+        byte[] hash = cryptoServiceProvider.ComputeHash(bytes);
         StringBuilder stringBuilder = new StringBuilder();
         for (int index = 0; index < hash.Length; ++index)
         {
-            int num1 = 15 & (int)hash[index] >> 4;
-            int num2 = (int)hash[index] & 15;
-            stringBuilder.Append(str.Substring((int)hash[index] >> 4 & 15, 1) + (object)str[(int)hash[index] & 15]);
+            stringBuilder.Append(hexDigits.Substring((int)hash[index] >> 4 & 15, 1) + (object)hexDigits[(int)hash[index] & 15]);
         }
-        return ((object)stringBuilder).ToString();
+        return stringBuilder.ToString();
     }
 }
