@@ -206,8 +206,7 @@ public class JsonCharacter
 		_characterSkills = new List<JsonCharacterSkill>();
 		foreach (Dictionary<string, object> skill in _skills)
 		{
-			JsonCharacterSkill item = new JsonCharacterSkill(skill);
-			_characterSkills.Add(item);
+			_characterSkills.Add(new JsonCharacterSkill(skill));
 		}
 		if (_json.ContainsKey("description"))
 		{

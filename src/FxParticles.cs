@@ -58,26 +58,26 @@ public class FxParticles
         Color coinsVariance = defaultCoinsVariance;
         for (int i = 0; i < count; i++)
         {
-            FParticleDefinition value = new FParticleDefinition("particle_gold")
+            FParticleDefinition def = new FParticleDefinition("particle_gold")
             {
                 startColor = RandomUtils.RandomColor(end, coinsVariance),
                 endColor = end
             };
             // endColor is a struct field, so changing its alpha affects only this definition.
-            value.endColor.a = 0f;
-            value.speedX = RXRandom.Range(-50f, 50f) * 1.8f;
-            value.speedY = RXRandom.Range(-50f, 50f) * 1.8f;
-            value.startRotation = RXRandom.Range(-180, 180);
+            def.endColor.a = 0f;
+            def.speedX = RXRandom.Range(-50f, 50f) * 1.8f;
+            def.speedY = RXRandom.Range(-50f, 50f) * 1.8f;
+            def.startRotation = RXRandom.Range(-180, 180);
             // The start values are copied into the end values, so coins keep the same rotation and
             // scale throughout their life.
-            value.endRotation = value.startRotation;
-            value.lifetime = RXRandom.Range(0.5f, 2f) * 0.5f;
-            value.startScale = RXRandom.Range(1.5f, 5f) * 0.2f * scaleRatio;
-            value.endScale = value.startScale;
-            value.x = pos.x + RXRandom.Range(-xPosVariance, xPosVariance);
-            value.y = pos.y + RXRandom.Range(-yPosVariance, yPosVariance);
+            def.endRotation = def.startRotation;
+            def.lifetime = RXRandom.Range(0.5f, 2f) * 0.5f;
+            def.startScale = RXRandom.Range(1.5f, 5f) * 0.2f * scaleRatio;
+            def.endScale = def.startScale;
+            def.x = pos.x + RXRandom.Range(-xPosVariance, xPosVariance);
+            def.y = pos.y + RXRandom.Range(-yPosVariance, yPosVariance);
             // Coins go through the page's gravity particle path, unlike the other bursts here.
-            Main.instance.currentPage.ParticleGravtyAdd(value);
+            Main.instance.currentPage.ParticleGravtyAdd(def);
         }
     }
 
