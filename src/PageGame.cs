@@ -143,15 +143,15 @@ public class PageGame : Page, FSingleTouchableInterface
     {
         List<FNode> buttons = new List<FNode>() { GetMenuButton(actionText, action) };
         
-		List<FNode> buttons2 = new List<FNode>() { GetMenuButton("Cancel", HandleCancel) };
+		List<FNode> cancelButtons = new List<FNode>() { GetMenuButton("Cancel", HandleCancel) };
 		
-		List<FNode> buttons3 = new List<FNode>() { GetMenuButton("......", HandleCancel) };
+		List<FNode> ellipsisButtons = new List<FNode>() { GetMenuButton("......", HandleCancel) };
         
         if (actionText1 != null && action1 != null )
         {
             buttons.Insert(0, GetMenuButton(actionText1, action1));
         }
-        ShowLosange("losange_menu", null, 0, new LosangePopup(Futile.screen.width,text,  buttons, buttons3,buttons2,null));
+        ShowLosange("losange_menu", null, 0, new LosangePopup(Futile.screen.width,text,  buttons, ellipsisButtons,cancelButtons,null));
     }
 
     protected void AskConfirmResetTuto()
@@ -263,22 +263,22 @@ public class PageGame : Page, FSingleTouchableInterface
 	   /// </summary>
 	   protected void GameEnd()
     {
-       string daityText=string.Empty;
-       string tiaoText=string.Empty;
+       string challengeText=string.Empty;
+       string upgradeText=string.Empty;
        if (UiGame.Instances.player.Mode)
         {
-			daityText="挑战模式";
-			tiaoText="重新开始";
+			challengeText="挑战模式";
+			upgradeText="重新开始";
 		}else
 		{
-			daityText="重新开始";
-			tiaoText="升级模式";
+			challengeText="重新开始";
+			upgradeText="升级模式";
 		}
-		List<FNode> buttons = new List<FNode>() { GetMenuButton(daityText, Challenge) };
+		List<FNode> challengeButtons = new List<FNode>() { GetMenuButton(challengeText, Challenge) };
         
-		List<FNode> buttons2 = new List<FNode>() { GetMenuButton(tiaoText, Upgrade) };
+		List<FNode> upgradeButtons = new List<FNode>() { GetMenuButton(upgradeText, Upgrade) };
         
-		List<FNode> SpecificButtons = new List<FNode>() { GetMenuButton("复活", isResurrection) };
+		List<FNode> resurrectButtons = new List<FNode>() { GetMenuButton("复活", isResurrection) };
         if (GenericProgressData.Instance.currentGameSession.is2PMode())
         {
             string text;
@@ -297,7 +297,7 @@ public class PageGame : Page, FSingleTouchableInterface
         else
         {
             string terminalText = string.Empty;
-            ShowLosange("losange_menu", null, 0, new LosangePopup(Futile.screen.width, terminalText, SpecificButtons, buttons, buttons2, null));
+            ShowLosange("losange_menu", null, 0, new LosangePopup(Futile.screen.width, terminalText, resurrectButtons, challengeButtons, upgradeButtons, null));
         }
     }
     
@@ -704,14 +704,14 @@ public class PageGame : Page, FSingleTouchableInterface
                 {
                     if (!PopupManager.Instance.IsAPopupDisplayed())
                     {
-                        var touchCurrentPos = touch.position - touchStartPos;
+                        var touchDelta = touch.position - touchStartPos;
                         
-						var upDownMov = Mathf.Abs(touchCurrentPos.x);
-                        if (upDownMov > Mathf.Abs(touchCurrentPos.y))
+						var horizontalMove = Mathf.Abs(touchDelta.x);
+                        if (horizontalMove > Mathf.Abs(touchDelta.y))
                         {
-                            if (touchCurrentPos.x < 0)
+                            if (touchDelta.x < 0)
                             {
-                                if (touchCurrentPos.x < -MIN_SWIPE_DIST)
+                                if (touchDelta.x < -MIN_SWIPE_DIST)
                                 {
                                     _grid.SwipeLeft();
 									
@@ -720,7 +720,7 @@ public class PageGame : Page, FSingleTouchableInterface
                             }
                             else
                             {
-                                if (touchCurrentPos.x > MIN_SWIPE_DIST)
+                                if (touchDelta.x > MIN_SWIPE_DIST)
                                 {
                                     _grid.SwipeRight();
                                     touchDown = false;
@@ -730,9 +730,9 @@ public class PageGame : Page, FSingleTouchableInterface
                         else
                         {
                             // up down
-                            if (touchCurrentPos.y < 0)
+                            if (touchDelta.y < 0)
                             {
-                                if (touchCurrentPos.y < -MIN_SWIPE_DIST)
+                                if (touchDelta.y < -MIN_SWIPE_DIST)
                                 {
                                     _grid.SwipeDown();
                                     touchDown = false;
@@ -740,7 +740,7 @@ public class PageGame : Page, FSingleTouchableInterface
                             }
                             else
                             {
-                                if (touchCurrentPos.y > MIN_SWIPE_DIST)
+                                if (touchDelta.y > MIN_SWIPE_DIST)
                                 {
                                     _grid.SwipeUp();
                                     touchDown = false;
@@ -1851,10 +1851,10 @@ public class PageGame : Page, FSingleTouchableInterface
 	/**
 	 * 更新银币数量
 	 */
-	public void UpdateSilver(int Num)
+	public void UpdateSilver(int silverToAdd)
 	{
 		RemoveChild(SilverLable);
-		SilverText = (UiGame.Instances.player.SilverSum+Num).ToString();
+		SilverText = (UiGame.Instances.player.SilverSum+silverToAdd).ToString();
 		SilverLable = new FLabel("gridfont96", SilverText, Config.gridTextParams);
 		SilverLable.x= -Futile.screen.width * 0.3f;
 		SilverLable.y= Futile.screen.height * 0.473f;
