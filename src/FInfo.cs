@@ -160,13 +160,13 @@ public class FInfo : FContainer
     /// <summary>
     /// Show(false) hides without removing: after a 0.15 s fade the strip is made invisible.
     /// </summary>
-    public void Show(bool b)
+    public void Show(bool visible)
     {
         // The running fade is destroyed so a fade in and a fade out never run together.
         if(_transitionTween != null) {
             _transitionTween.destroy();
         }
-        if(b) {
+        if(visible) {
             _bye = false;
             isVisible = true;
             GoTweenConfig lpConfig = new GoTweenConfig().floatProp("alpha", 1f, false);

@@ -158,14 +158,14 @@ public class FSizedInfo : FContainer
 		Layout();
 	}
 	
-	protected void Show(bool b)
+	protected void Show(bool visible)
 	{
 		if (_transitionTween != null)
 		{
 			_transitionTween.destroy();
 		}
 		
-		if (b)
+		if (visible)
 		{
 			isVisible = true;
 			
