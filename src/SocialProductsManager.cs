@@ -34,13 +34,13 @@ public class SocialProductsManager
 		if ( !onlyIfNotDone )
 			return _products;
 
-		List<SocialProduct> l = new List<SocialProduct>();
+		List<SocialProduct> notDone = new List<SocialProduct>();
 		foreach( SocialProduct p in _products )
 		{
 			if ( !p.isDone )
-				l.Add( p );
+				notDone.Add( p );
 		}
-		return l;
+		return notDone;
 	}
 
 	public bool IsAllDone()
