@@ -52,11 +52,11 @@ public class AttackPath : FContainer {
 			_draw = new FMotionStreakSprite("Futile_White", 10, (float x) => {
 				// sin(pi*x) is 0 at x=0 and x=1 and peaks at x=0.5, so the width here tapers to
 				// nothing at both ends with a maximum of 8.
-				return 8 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 8 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
 				// Alpha follows the same curve so both ends fade out; alphaBase scales the peak
 				// opacity.
-				return new Color(1, 1, 1, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 1, 1, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 11;
 			if (type == AttackMotionStreakType.WhiteParticles) {
@@ -67,54 +67,54 @@ public class AttackPath : FContainer {
 			_draw = new FMotionStreakWithBorderSprite("Futile_White", 10, (float x) => {
 				// Cubing x moves the peak: sin(pi*x^3) is largest where x^3 = 0.5, at x ≈ 0.79, so
 				// the thick part sits toward x=1.
-				return 15 * Mathf.Sin(1 * x * x * x * (float)Mathf.PI);
+				return 15 * Mathf.Sin(1 * x * x * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 1, 0, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 1, 0, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			}, (float x) => {
-				return 10 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 10 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 0, 0, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 0, 0, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 11;
 		}
 		else if (type == AttackMotionStreakType.Boom) {
 			_draw = new FMotionStreakWithBorderSprite("Futile_White", 10, (float x) => {
-				return 20 * Mathf.Sin(1 * x * x * x * (float)Mathf.PI);
+				return 20 * Mathf.Sin(1 * x * x * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 1, 1, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 1, 1, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			}, (float x) => {
-				return 10 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 10 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 1, 0, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 1, 0, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 11;
 		}
 		else if (type == AttackMotionStreakType.Poison) {
 			_draw = new FMotionStreakSprite("Futile_White", 10, (float x) => {
-				return 8 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 8 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(0.15f, 1, 0.25f, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(0.15f, 1, 0.25f, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 11;
 		}
 		else if (type == AttackMotionStreakType.Heal) {
 			_draw = new FMotionStreakSprite("Futile_White", 10, (float x) => {
-				return 8 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 8 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(0.4f, 0.5f, 1, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(0.4f, 0.5f, 1, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_particlesAction = HealParticles;
 			_countdown = 11;
 		}
 		else if (type == AttackMotionStreakType.Black || type == AttackMotionStreakType.BlackParticles) {
 			_draw = new FMotionStreakWithBorderSprite("Futile_White", 10, (float x) => {
-				return 14 * Mathf.Sin(1 * x * x * x * (float)Mathf.PI);
+				return 14 * Mathf.Sin(1 * x * x * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(0, 0, 0, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(0, 0, 0, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			}, (float x) => {
-				return 3 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 3 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 1, 0, alphaBase * 0.5f * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 1, 0, alphaBase * 0.5f * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 11;
 			if (type == AttackMotionStreakType.BlackParticles) {
@@ -123,51 +123,51 @@ public class AttackPath : FContainer {
 		}
 		else if (type == AttackMotionStreakType.Arrow) {
 			_draw = new FMotionStreakWithBorderSprite("Futile_White", 2, (float x) => {
-				return 2.5f * Mathf.Sin(1 * x * x * x * (float)Mathf.PI);
+				return 2.5f * Mathf.Sin(1 * x * x * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(0.2f, 0.2f, 0.2f, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(0.2f, 0.2f, 0.2f, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			}, (float x) => {
-				return 3 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 3 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(0.75f, 0.75f, 1, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(0.75f, 0.75f, 1, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			// Arrows linger only 3 frames after reaching the target, instead of 11.
 			_countdown = 3;
 		}
 		else if (type == AttackMotionStreakType.RedArrow) {
 			_draw = new FMotionStreakWithBorderSprite("Futile_White", 2, (float x) => {
-				return 2.5f * Mathf.Sin(1 * x * x * x * (float)Mathf.PI);
+				return 2.5f * Mathf.Sin(1 * x * x * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 0.8f, 0.8f, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 0.8f, 0.8f, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			}, (float x) => {
-				return 3 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 3 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 0.1f, 0.1f, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 0.1f, 0.1f, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 3;
 		}
 		else if (type == AttackMotionStreakType.Red) {
 			_draw = new FMotionStreakSprite("Futile_White", 10, (float x) => {
-				return 12 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 12 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 0.1f, 0.1f, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 0.1f, 0.1f, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 11;
 		}
 		else if (type == AttackMotionStreakType.RedParticles) {
 			_draw = new FMotionStreakSprite("Futile_White", 10, (float x) => {
-				return 12 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 12 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1, 0.1f, 0.1f, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1, 0.1f, 0.1f, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 11;
 			_particlesAction = RedParticles;
 		}
 		else if (type == AttackMotionStreakType.PinkParticles) {
 			_draw = new FMotionStreakSprite("Futile_White", 10, (float x) => {
-				return 12 * Mathf.Sin(1 * (float)x * (float)Mathf.PI);
+				return 12 * Mathf.Sin(1 * x * Mathf.PI);
 			}, (float x) => {
-				return new Color(1f, 0.66f, 1f, alphaBase * Mathf.Sin(1 * (float)x * (float)Mathf.PI));
+				return new Color(1f, 0.66f, 1f, alphaBase * Mathf.Sin(1 * x * Mathf.PI));
 			});
 			_countdown = 11;
 			_particlesAction = PinkParticles;
