@@ -88,28 +88,28 @@ public class FDoor : FContainer
     /// </summary>
     protected void ClosedParticles()
     {
-        for(float lvAlpha = 0f;lvAlpha < 25f;lvAlpha += 1f)
+        for(float lvMeteorIndex = 0f;lvMeteorIndex < 25f;lvMeteorIndex += 1f)
         {
             FSprite lpMeteor = new FSprite("pmeteor");
             lpMeteor.scale = 0f;
             lpMeteor.y = RXRandom.Range(-Futile.screen.halfHeight, Futile.screen.halfHeight);
             lpMeteor.alpha = 0.7f;
-            float lvAlpha2 = (RXRandom.Float() >= 0.5f ? 0f : -3.141593f);
-            lpMeteor.rotation = -lvAlpha2 * 180f / 3.141593f;
-            float lpCfg = RXRandom.Range(10f, 40f);
+            float lvAngle = (RXRandom.Float() >= 0.5f ? 0f : -3.141593f);
+            lpMeteor.rotation = -lvAngle * 180f / 3.141593f;
+            float lvDistance = RXRandom.Range(10f, 40f);
             // With tileSize still 0 the target scale below would be 0 and the meteors would stay
             // invisible.
             if(Config.tileSize == 0) {
                 Page.BaseSetSizes();
             }
-            float lvAlpha3 = RXRandom.Range(Config.tileSize * 0.25f, Config.tileSize * 0.8f) / lpMeteor.textureRect.width;
-            float lpCfg2 = RXRandom.Range(0.6f, 0.8f);
-            GoTweenConfig lpConfig = new GoTweenConfig().floatProp("x", Mathf.Cos(lvAlpha2) * lpCfg, true).floatProp("y", Mathf.Sin(lvAlpha2) * lpCfg, true).floatProp("scale", lvAlpha3, false).setEaseType(GoEaseType.ExpoOut);
-            Go.to(lpMeteor, lpCfg2, lpConfig);
+            float lvScale = RXRandom.Range(Config.tileSize * 0.25f, Config.tileSize * 0.8f) / lpMeteor.textureRect.width;
+            float lvDuration = RXRandom.Range(0.6f, 0.8f);
+            GoTweenConfig lpConfig = new GoTweenConfig().floatProp("x", Mathf.Cos(lvAngle) * lvDistance, true).floatProp("y", Mathf.Sin(lvAngle) * lvDistance, true).floatProp("scale", lvScale, false).setEaseType(GoEaseType.ExpoOut);
+            Go.to(lpMeteor, lvDuration, lpConfig);
             lpConfig = new GoTweenConfig().floatProp("alpha", 0f, false).setEaseType(GoEaseType.Linear).onComplete(FxHelper.Instance.RemoveFromContainer);
             lpConfig.delay = 0.1f;
             // The fade is shortened by its delay so both tweens end at the same moment.
-            Go.to(lpMeteor, lpCfg2 - lpConfig.delay, lpConfig);
+            Go.to(lpMeteor, lvDuration - lpConfig.delay, lpConfig);
             Futile.stage.AddChild(lpMeteor);
         }
     }
