@@ -106,8 +106,8 @@ public class HttpManager : MonoBehaviour
             JsonData jsonData = JsonMapper.ToObject(json);
             // An "ec" of 0 means success. Any other value goes to fail, and transport errors go to
             // sysFail.
-            int merr = (int)jsonData["ec"];
-            if (merr == 0)
+            int errorCode = (int)jsonData["ec"];
+            if (errorCode == 0)
             {
                 if (succ != null)
                 {
@@ -128,7 +128,7 @@ public class HttpManager : MonoBehaviour
             {
                 if (fail != null)
                 {
-                    fail(merr);
+                    fail(errorCode);
                 }
             }
         }, (int ec, HttpRequest req) =>
