@@ -82,7 +82,6 @@ public class Main : MonoBehaviour
     public void AwakeInit()
     {
         GameDictionary.Instance.InitCharacterData();
-        Dictionary<int, List<GameData>>.KeyCollection enumerable = GameDictionary.Instance.dic.Keys;
         foreach (int item in GameDictionary.Instance.dic.Keys)
         {
 
@@ -193,17 +192,17 @@ public class Main : MonoBehaviour
         }
         // A full-screen sprite in the fade color; scaling the white texture to the screen size
         // makes it cover the whole stage.
-        FSprite fsprite = new FSprite("Futile_White");
-        fsprite.scaleX = Futile.screen.width / fsprite.textureRect.width;
-        fsprite.scaleY = Futile.screen.height / fsprite.textureRect.height;
-        fsprite.color = color;
-        fsprite.alpha = 0f;
-        _stage.AddChild(fsprite);
+        FSprite fadeSprite = new FSprite("Futile_White");
+        fadeSprite.scaleX = Futile.screen.width / fadeSprite.textureRect.width;
+        fadeSprite.scaleY = Futile.screen.height / fadeSprite.textureRect.height;
+        fadeSprite.color = color;
+        fadeSprite.alpha = 0f;
+        _stage.AddChild(fadeSprite);
         // The first half of the duration fades in to 0.98 alpha; the page swap happens at the
         // midpoint and the other half fades out.
         GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("alpha", 0.98f, false).onComplete(MiddleFadeTransition);
         goTweenConfig.setEaseType(GoEaseType.Linear);
-        Go.to(fsprite, _fadePageDuration * 0.5f, goTweenConfig);
+        Go.to(fadeSprite, _fadePageDuration * 0.5f, goTweenConfig);
         if (distort)
         {
             // Distortion ramps up during the first half of the fade, then
@@ -238,8 +237,8 @@ public class Main : MonoBehaviour
     {
         // Whole seconds turned into minutes, truncated to one decimal: 125 s gives 2.083, shown as
         // "2mn".
-        float num = (int)Time.fixedTime / 60f;
-        return (int)(num * 10f) / 10f + "mn";
+        float minutes = (int)Time.fixedTime / 60f;
+        return (int)(minutes * 10f) / 10f + "mn";
     }
 
     public static string GetLogPlayTime()
@@ -247,8 +246,8 @@ public class Main : MonoBehaviour
         TimeSpan timeSpan = TimeSpan.FromSeconds(GenericProgressData.Instance.playDuration);
         // Hours are what remains after removing the seconds and minutes parts, e.g. 3725 s gives
         // (3725 - 5 - 60*2) / 3600 = 1, shown as "1h:02m:05s".
-        int int32 = (int)((GenericProgressData.Instance.playDuration - timeSpan.Seconds - 0x3c * timeSpan.Minutes) / 3600f);
-        return string.Format("{0:D1}h:{1:D2}m:{2:D2}s", int32, timeSpan.Minutes, timeSpan.Seconds);
+        int hours = (int)((GenericProgressData.Instance.playDuration - timeSpan.Seconds - 0x3c * timeSpan.Minutes) / 3600f);
+        return string.Format("{0:D1}h:{1:D2}m:{2:D2}s", hours, timeSpan.Minutes, timeSpan.Seconds);
     }
 
     public static string GetLogTime()
@@ -334,10 +333,9 @@ public class Main : MonoBehaviour
         if (_currentPageType != pageType || force)
         {
             pageParam0 = param0;
-            Page page = null;
             // The enum name is used as a type name, so each PageType except None needs a Page
             // subclass of exactly that name that Type.GetType can find.
-            page = (Page)Activator.CreateInstance(Type.GetType(pageType.ToString()));
+            Page page = (Page)Activator.CreateInstance(Type.GetType(pageType.ToString()));
             GoToPage(page, force, param0, push);
         }
     }
@@ -433,14 +431,14 @@ public class Main : MonoBehaviour
         _transitionPage = null;
         _fadePageParam0 = null;
         _transitionPageType = PageType.None;
-        FSprite fsprite = o as FSprite;
+        FSprite fadeSprite = o as FSprite;
         // Re-adding the sprite puts it above the page just added, so the new page stays hidden
         // until the fade-out starts.
-        fsprite.RemoveFromContainer();
-        _stage.AddChild(fsprite);
+        fadeSprite.RemoveFromContainer();
+        _stage.AddChild(fadeSprite);
         GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("alpha", 0f, false).onComplete(FxHelper.Instance.RemoveFromContainer);
         goTweenConfig.setEaseType(GoEaseType.Linear);
-        Go.to(fsprite, _fadePageDuration * 0.5f, goTweenConfig);
+        Go.to(fadeSprite, _fadePageDuration * 0.5f, goTweenConfig);
         if (_transitionPageDistortionPostProcessing != null)
         {
             _transitionPageDistortionPostProcessing.GoTo(false, Vector2.zero, 0f, 0.5f, GoEaseType.SineIn);
@@ -510,10 +508,10 @@ public class Main : MonoBehaviour
 
     protected void SiteLockCheckGo()
     {
-        string str = "true";
-        foreach (string str2 in authorizedHosts)
+        string condition = "true";
+        foreach (string host in authorizedHosts)
         {
-            str = str + " && (gmhost!='" + str2 + "')";
+            condition = condition + " && (gmhost!='" + host + "')";
         }
     }
 
@@ -568,9 +566,9 @@ public class Main : MonoBehaviour
 
     public void TestsWarning()
     {
-        string str = "Feedback";
-        str = str + " <fbutton " + Config.htmlFButtonsGenParams + " label='Email' action='EmailFeedback' data='0'/> <fbutton " + Config.htmlFButtonsGenParams + " label='Form' action='FormFeedback' data='0'/>";
-        PopupManager.Instance.Show(new Popup("Alpha tests version " + 1, "<style text-scale='0.75'>You're playing an alpha test version of Mini Dungeons (maybe not final title), a game in the making since nov 2012.<br/><br/><style text-color='#FF1111'>Thank you</style> for testing, many things can change until the final release of the game, in particular thanks to your feedback.<br/><br/>Anonymous data is collected while you play the game (play duration, best scores, dungeons you die and why).<br/><br/>You can provide feedback by email at feedback@mail.example or with the anonymous form I've set on google forms.</style><br/><br/>" + str, this, null, "Close", null, null, null, null), true);
+        string feedback = "Feedback";
+        feedback = feedback + " <fbutton " + Config.htmlFButtonsGenParams + " label='Email' action='EmailFeedback' data='0'/> <fbutton " + Config.htmlFButtonsGenParams + " label='Form' action='FormFeedback' data='0'/>";
+        PopupManager.Instance.Show(new Popup("Alpha tests version " + 1, "<style text-scale='0.75'>You're playing an alpha test version of Mini Dungeons (maybe not final title), a game in the making since nov 2012.<br/><br/><style text-color='#FF1111'>Thank you</style> for testing, many things can change until the final release of the game, in particular thanks to your feedback.<br/><br/>Anonymous data is collected while you play the game (play duration, best scores, dungeons you die and why).<br/><br/>You can provide feedback by email at feedback@mail.example or with the anonymous form I've set on google forms.</style><br/><br/>" + feedback, this, null, "Close", null, null, null, null), true);
     }
 
     public void TrySaving(bool saveToServer)
@@ -839,11 +837,11 @@ public class Main : MonoBehaviour
         }
     }
 
-    public void prefadsText(string str)
+    public void prefadsText(string message)
     {
         ShopPanel.Instance.tipsText.SetActive(true);
 
-        ShopPanel.Instance.tipsText.GetComponent<Text>().text = str;
+        ShopPanel.Instance.tipsText.GetComponent<Text>().text = message;
         // The tip is hidden after 2 seconds by calling Close by name, so renaming Close breaks
         // this.
         Invoke("Close", 2f);
