@@ -166,7 +166,7 @@ public class CharacterData
             return;
         }
 		// Keep the defence from before the hit, for the shield effect and the attack cost below.
-		int defense = enemy.defense;
+		int defenseBefore = enemy.defense;
 		int damage = _attack - enemy.defense;
 		// Damage is attack minus shield. When it gets through, the shield is wiped and the excess
 		// comes off life. Otherwise the shield alone absorbs the whole attack.
@@ -174,29 +174,29 @@ public class CharacterData
 			enemy.character.ShowLifeDamage (damage);
 			enemy.remainingLife -= damage;
 			if (enemy.defense > 0 && enemy.character != null) {
-				enemy.character.ShowShieldDamage (enemy.defense, defense);
+				enemy.character.ShowShieldDamage (enemy.defense, defenseBefore);
 			}
 			enemy.defense = 0;
 			enemy.character.tile.CheckDowngrade ();
 		} else {
 			enemy.defense -= _attack;
 			if (enemy.character != null) {
-				enemy.character.ShowShieldDamage (_attack, defense);
+				enemy.character.ShowShieldDamage (_attack, defenseBefore);
 			}
 		}
 
         // The attacker pays attack for the shield it hit, 1 plus about log2 of that shield.
         // Defence 0 costs 1, 1 costs 2, 2 costs 2, 4 costs 3, and 8 costs 4. The attack setter
         // keeps the result at 1 or more.
-        int x = -1;
-        if (defense > 0)
+        int attackChange = -1;
+        if (defenseBefore > 0)
         {
-            if (defense == 1)
-                x--;
+            if (defenseBefore == 1)
+                attackChange--;
             else
-                x -= (Mathf.FloorToInt(Mathf.Log(defense - 1) / Mathf.Log(2)) + 1);
+                attackChange -= (Mathf.FloorToInt(Mathf.Log(defenseBefore - 1) / Mathf.Log(2)) + 1);
         }
-        attack += x;
+        attack += attackChange;
 
         // For tile types 7 to 18, a depleted attack gets the matching LowestAttack refill. This is
         // matched through the Grade list at the same index, so both lists must line up.
@@ -348,12 +348,12 @@ public class CharacterData
         // life either way.
         if (IsNightAttack && character.tile.type1 < 19)
         {
-            int lifePayed = _remainingLife + count * 2;
-            if (lifePayed > _life)
+            int healedLife = _remainingLife + count * 2;
+            if (healedLife > _life)
             {
-                lifePayed = _life;
+                healedLife = _life;
             }
-            _remainingLife = lifePayed;
+            _remainingLife = healedLife;
             IsNightAttack = false;
         }
         else
