@@ -72,8 +72,8 @@ public class FDigitCounter : FLayoutContainer
         while(lvDigit-- > 0)
         {
             FLabel lpLabel = _labels[lvDigit];
-            int lvD = lvVal % 10;
-            string lpNewUnit = string.Empty + lvD;
+            int lvDigitValue = lvVal % 10;
+            string lpNewUnit = string.Empty + lvDigitValue;
             // Only labels whose digit changed are redrawn or flipped; a flip still running is
             // compared by the digit it will show.
             if(!lpNewUnit.Equals(lpLabel.data ?? lpLabel.text)) {
@@ -87,7 +87,7 @@ public class FDigitCounter : FLayoutContainer
                     lpLabel.text = lpNewUnit;
                 }
             }
-            lvVal = (lvVal - lvD) / 10;
+            lvVal = (lvVal - lvDigitValue) / 10;
         }
     }
 

@@ -81,9 +81,9 @@ public class Page : FLayoutContainer, IBye
         CheckKeyboard();
     }
 
-    public void LockScreen(bool b)
+    public void LockScreen(bool locked)
     {
-        if (b)
+        if (locked)
         {
             if (_lockScreenButton == null)
             {
