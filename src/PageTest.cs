@@ -800,8 +800,7 @@ public class PageTest : Page, FMultiTouchableInterface {
         if (mi != null) {
             // The touch Vector2 is boxed into object[], so each TestPostProcessingActionN method
             // must take a single object parameter and unbox it as Vector2.
-            object[] array = new object[] { touch };
-            mi.Invoke(this, array);
+            mi.Invoke(this, new object[] { touch });
 
             _actionTestPostProcessingActionIndex++;
         }
