@@ -36,16 +36,16 @@ public class FInfoGameplay : FSizedContainer
 		Main.instance.currentPage.AddChild(this);
 		y = Futile.screen.halfHeight + _height * 0.5f;
 		// One iteration, so the chain plays once and does not run back.
-		GoTweenChain c = new GoTweenChain(new GoTweenCollectionConfig().setIterations(1, GoLoopType.PingPong));
+		GoTweenChain chain = new GoTweenChain(new GoTweenCollectionConfig().setIterations(1, GoLoopType.PingPong));
 		GoTweenConfig cfg = new GoTweenConfig().floatProp("y", 5, false);
 		cfg.easeType = GoEaseType.ExpoOut;
-		c.append(Go.to(this, 0.5f, cfg));
+		chain.append(Go.to(this, 0.5f, cfg));
 		cfg = new GoTweenConfig().floatProp("y", -5, false);
 		cfg.easeType = GoEaseType.ExpoInOut;
-		c.append(Go.to(this, duration + 0.5f, cfg));
+		chain.append(Go.to(this, duration + 0.5f, cfg));
 		cfg = new GoTweenConfig().floatProp("y", -Futile.screen.halfHeight - _height * 0.5f, false).onComplete(FxHelper.Instance.RemoveFromContainer);
 		cfg.easeType = GoEaseType.ExpoIn;
-		c.append(Go.to(this, 0.5f, cfg));
-		c.play();
+		chain.append(Go.to(this, 0.5f, cfg));
+		chain.play();
 	}
 }
