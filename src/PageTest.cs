@@ -852,8 +852,8 @@ public class PageTest : Page, FMultiTouchableInterface {
 
     /// <summary>
     /// The two bouquets and their endless ping-pong rotations are created only on the first tap.
-    /// Later taps only set new ray lengths, with l between 10 and 200 and l2 as a random fraction
-    /// of l up to half.
+    /// Later taps only set new ray lengths, with length between 10 and 200 and lengthVariation as a
+    /// random fraction of length up to half.
     /// </summary>
     protected void TestSunRaysClickAction(Vector2 pos) {
         if (_bouquet0 == null) {
@@ -873,11 +873,11 @@ public class PageTest : Page, FMultiTouchableInterface {
             Go.to(_bouquet1, 1.3f, config);
         }
 
-        float l = RXRandom.Range(10f, 200f);
-        float l2 = l * RXRandom.Float(0.5f);
+        float length = RXRandom.Range(10f, 200f);
+        float lengthVariation = length * RXRandom.Float(0.5f);
 
-        _bouquet0.SetLength(l, l2, 0.6f, 0.5f);
-        _bouquet1.SetLength(l, l2, 0.6f, 0.5f);
+        _bouquet0.SetLength(length, lengthVariation, 0.6f, 0.5f);
+        _bouquet1.SetLength(length, lengthVariation, 0.6f, 0.5f);
     }
 
     protected void TestThreeBandsSprite() {
