@@ -77,17 +77,17 @@ public class PageCredits : PageNav
 
         htmlText += "<fsprite src='empty' width='0' height='" + PageNav.bandSize + "'/><br/>" + colorLightGray;
 
-        string jpsarda =
+        string programmerButton =
             "<fslicebutton " + Config.htmlFSliceButtonsGenParamsWithoutSound + " label='Sam Taylor' action='" +
             "JPLanteren" + "' data='0'/>";
 
-        string lourihn =
+        string artistButton =
             "<fslicebutton " + Config.htmlFSliceButtonsGenParamsWithoutSound + " label='Alex Morgan' action='" + "LouIxlemex" +
             "' data='0'/>";
 
-        htmlText += "Game design : " + jpsarda + " & " + lourihn +
-                    "<br/>Graphics design : " + lourihn +
-                    "<br/>Programmation : " + jpsarda +
+        htmlText += "Game design : " + programmerButton + " & " + artistButton +
+                    "<br/>Graphics design : " + artistButton +
+                    "<br/>Programmation : " + programmerButton +
                     "<br/><br/>Thanks to all testers, friends and familly for their support.<br/>" +
                     "Powered by " + colorWhite + "Futile</style>, " + colorWhite + "TexturePacker</style> and " +
                     colorWhite + "Unity3D</style>.<br/>" +
