@@ -21,7 +21,7 @@ public class LosangePopup : FSizedContainer
     protected List<FButton> _Btton;
 
     public LosangePopup(float diagonalSize, string htmlText, List<FNode> topButtons, List<FNode> bottomButtons, List<FNode> ResurrectionBtn
-        ,List<FButton> _Btton
+        ,List<FButton> buttons
     , bool bestScore = false)
     {
         _diagonalSize = diagonalSize;
@@ -30,7 +30,7 @@ public class LosangePopup : FSizedContainer
         _bottomButtons = bottomButtons;
         _ResurrectionBtn = ResurrectionBtn;
 
-        this._Btton = _Btton;
+        _Btton = buttons;
 
         if (bestScore)
         {
