@@ -222,11 +222,11 @@ public class PageTest : Page, FMultiTouchableInterface {
         sprite0.x = 70;
         sprite0.scale = 2;
 
-        GoTweenConfig config2 = new GoTweenConfig();
-        config2.oscillateFloatProp("blurAmount", 5f / 1000f, 0.5f, false);
+        GoTweenConfig config = new GoTweenConfig();
+        config.oscillateFloatProp("blurAmount", 5f / 1000f, 0.5f, false);
 
         // A duration of 1000000 seconds keeps the oscillation running for the life of the page.
-        Go.to(sprite0.shader, 1000000, config2);
+        Go.to(sprite0.shader, 1000000, config);
     }
 
     protected void TestClickContainerTest() {
@@ -533,11 +533,11 @@ public class PageTest : Page, FMultiTouchableInterface {
         animatableSprite0.x = 70;
         animatableSprite0.scale = 1;
 
-        GoTweenConfig config2 = new GoTweenConfig();
-        config2.oscillateFloatProp("glowAmount", 5f / 1000f, 5f, false);
-        config2.oscillateColorProp("glowColor", new Color(1f, 1f, 0f, 0f), 1.5f, false);
+        GoTweenConfig config = new GoTweenConfig();
+        config.oscillateFloatProp("glowAmount", 5f / 1000f, 5f, false);
+        config.oscillateColorProp("glowColor", new Color(1f, 1f, 0f, 0f), 1.5f, false);
 
-        Go.to(animatableSprite0.shader, 1000000, config2);
+        Go.to(animatableSprite0.shader, 1000000, config);
     }
 
     public void TestGoKiOnCompleteBug() {
@@ -576,11 +576,11 @@ public class PageTest : Page, FMultiTouchableInterface {
             AddChild(_goKitSprite); 
         }
 
-        GoTweenConfig config2 = new GoTweenConfig();
-        config2.oscillateColorProp("color", new Color(.5f, .5f, .5f), .3f, true);
-        config2.easeType = GoEaseType.ExpoOut;
+        GoTweenConfig config = new GoTweenConfig();
+        config.oscillateColorProp("color", new Color(.5f, .5f, .5f), .3f, true);
+        config.easeType = GoEaseType.ExpoOut;
 
-        Go.to(_goKitSprite, RXRandom.Range(1f, 5f), config2);
+        Go.to(_goKitSprite, RXRandom.Range(1f, 5f), config);
     }
 
     protected void TestHoleShader() {
@@ -599,10 +599,10 @@ public class PageTest : Page, FMultiTouchableInterface {
             maxence.y = 0;
             maxence.x = -100 + 2 * i;
             AddChild(maxence);
-            GoTweenConfig config2 = new GoTweenConfig();
-            config2.oscillateFloatProp("rotation", 90, 1.5f, false);
+            GoTweenConfig config = new GoTweenConfig();
+            config.oscillateFloatProp("rotation", 90, 1.5f, false);
 
-            Go.to(maxence, 1000000, config2);
+            Go.to(maxence, 1000000, config);
 
             FSprite phantomMaxence = new FSprite("sun");
             phantomMaxence.scaleX = 2;
@@ -619,13 +619,13 @@ public class PageTest : Page, FMultiTouchableInterface {
             shader.SetHole0(phantomMaxence);
             shader.UpdateEveryFrameHole0();
 
-            config2 = new GoTweenConfig();
-            config2.oscillateFloatProp("y", 120f, 5.5f, false);
-            Go.to(phantomMaxence, 1000000, config2);
+            config = new GoTweenConfig();
+            config.oscillateFloatProp("y", 120f, 5.5f, false);
+            Go.to(phantomMaxence, 1000000, config);
 
-            config2 = new GoTweenConfig();
-            config2.oscillateFloatProp("rotation", 180f, 10.5f, false);
-            Go.to(phantomMaxence, 1000000, config2);
+            config = new GoTweenConfig();
+            config.oscillateFloatProp("rotation", 180f, 10.5f, false);
+            Go.to(phantomMaxence, 1000000, config);
 
             maxence.shader = shader;
         }
