@@ -222,11 +222,11 @@ public class PageTest : Page, FMultiTouchableInterface {
         sprite0.x = 70;
         sprite0.scale = 2;
 
-        GoTweenConfig config2 = new GoTweenConfig();
-        config2.oscillateFloatProp("blurAmount", 5f / 1000f, 0.5f, false);
+        GoTweenConfig config = new GoTweenConfig();
+        config.oscillateFloatProp("blurAmount", 5f / 1000f, 0.5f, false);
 
         // A duration of 1000000 seconds keeps the oscillation running for the life of the page.
-        Go.to(sprite0.shader, 1000000, config2);
+        Go.to(sprite0.shader, 1000000, config);
     }
 
     protected void TestClickContainerTest() {
@@ -533,11 +533,11 @@ public class PageTest : Page, FMultiTouchableInterface {
         animatableSprite0.x = 70;
         animatableSprite0.scale = 1;
 
-        GoTweenConfig config2 = new GoTweenConfig();
-        config2.oscillateFloatProp("glowAmount", 5f / 1000f, 5f, false);
-        config2.oscillateColorProp("glowColor", new Color(1f, 1f, 0f, 0f), 1.5f, false);
+        GoTweenConfig config = new GoTweenConfig();
+        config.oscillateFloatProp("glowAmount", 5f / 1000f, 5f, false);
+        config.oscillateColorProp("glowColor", new Color(1f, 1f, 0f, 0f), 1.5f, false);
 
-        Go.to(animatableSprite0.shader, 1000000, config2);
+        Go.to(animatableSprite0.shader, 1000000, config);
     }
 
     public void TestGoKiOnCompleteBug() {
@@ -576,11 +576,11 @@ public class PageTest : Page, FMultiTouchableInterface {
             AddChild(_goKitSprite); 
         }
 
-        GoTweenConfig config2 = new GoTweenConfig();
-        config2.oscillateColorProp("color", new Color(.5f, .5f, .5f), .3f, true);
-        config2.easeType = GoEaseType.ExpoOut;
+        GoTweenConfig config = new GoTweenConfig();
+        config.oscillateColorProp("color", new Color(.5f, .5f, .5f), .3f, true);
+        config.easeType = GoEaseType.ExpoOut;
 
-        Go.to(_goKitSprite, RXRandom.Range(1f, 5f), config2);
+        Go.to(_goKitSprite, RXRandom.Range(1f, 5f), config);
     }
 
     protected void TestHoleShader() {
@@ -599,10 +599,10 @@ public class PageTest : Page, FMultiTouchableInterface {
             maxence.y = 0;
             maxence.x = -100 + 2 * i;
             AddChild(maxence);
-            GoTweenConfig config2 = new GoTweenConfig();
-            config2.oscillateFloatProp("rotation", 90, 1.5f, false);
+            GoTweenConfig config = new GoTweenConfig();
+            config.oscillateFloatProp("rotation", 90, 1.5f, false);
 
-            Go.to(maxence, 1000000, config2);
+            Go.to(maxence, 1000000, config);
 
             FSprite phantomMaxence = new FSprite("sun");
             phantomMaxence.scaleX = 2;
@@ -619,13 +619,13 @@ public class PageTest : Page, FMultiTouchableInterface {
             shader.SetHole0(phantomMaxence);
             shader.UpdateEveryFrameHole0();
 
-            config2 = new GoTweenConfig();
-            config2.oscillateFloatProp("y", 120f, 5.5f, false);
-            Go.to(phantomMaxence, 1000000, config2);
+            config = new GoTweenConfig();
+            config.oscillateFloatProp("y", 120f, 5.5f, false);
+            Go.to(phantomMaxence, 1000000, config);
 
-            config2 = new GoTweenConfig();
-            config2.oscillateFloatProp("rotation", 180f, 10.5f, false);
-            Go.to(phantomMaxence, 1000000, config2);
+            config = new GoTweenConfig();
+            config.oscillateFloatProp("rotation", 180f, 10.5f, false);
+            Go.to(phantomMaxence, 1000000, config);
 
             maxence.shader = shader;
         }
@@ -800,8 +800,7 @@ public class PageTest : Page, FMultiTouchableInterface {
         if (mi != null) {
             // The touch Vector2 is boxed into object[], so each TestPostProcessingActionN method
             // must take a single object parameter and unbox it as Vector2.
-            object[] array = new object[] { touch };
-            mi.Invoke(this, array);
+            mi.Invoke(this, new object[] { touch });
 
             _actionTestPostProcessingActionIndex++;
         }
@@ -853,8 +852,8 @@ public class PageTest : Page, FMultiTouchableInterface {
 
     /// <summary>
     /// The two bouquets and their endless ping-pong rotations are created only on the first tap.
-    /// Later taps only set new ray lengths, with l between 10 and 200 and l2 as a random fraction
-    /// of l up to half.
+    /// Later taps only set new ray lengths, with length between 10 and 200 and lengthVariation as a
+    /// random fraction of length up to half.
     /// </summary>
     protected void TestSunRaysClickAction(Vector2 pos) {
         if (_bouquet0 == null) {
@@ -874,11 +873,11 @@ public class PageTest : Page, FMultiTouchableInterface {
             Go.to(_bouquet1, 1.3f, config);
         }
 
-        float l = RXRandom.Range(10f, 200f);
-        float l2 = l * RXRandom.Float(0.5f);
+        float length = RXRandom.Range(10f, 200f);
+        float lengthVariation = length * RXRandom.Float(0.5f);
 
-        _bouquet0.SetLength(l, l2, 0.6f, 0.5f);
-        _bouquet1.SetLength(l, l2, 0.6f, 0.5f);
+        _bouquet0.SetLength(length, lengthVariation, 0.6f, 0.5f);
+        _bouquet1.SetLength(length, lengthVariation, 0.6f, 0.5f);
     }
 
     protected void TestThreeBandsSprite() {
