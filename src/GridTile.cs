@@ -327,30 +327,30 @@ public class GridTile : FContainer, IBye
 			GoTweenConfig goTweenConfig = new GoTweenConfig();
 			// The travel distance is 1.8 times the larger screen side, so the bg always leaves the
 			// screen, e.g. 1.8 × 1024 = 1843 units.
-			float num = Mathf.Max(new float[]
+			float travelDistance = Mathf.Max(new float[]
 			{
 				Futile.screen.width,
 				Futile.screen.height
 			}) * 1.8f;
 			dir.x += RXRandom.Range(-0.05f, 0.05f);
 			dir.y += RXRandom.Range(-0.05f, 0.05f);
-			goTweenConfig.floatProp("x", this._bg.x + dir.x * num, false);
-			goTweenConfig.floatProp("y", this._bg.y + dir.y * num, false);
+			goTweenConfig.floatProp("x", this._bg.x + dir.x * travelDistance, false);
+			goTweenConfig.floatProp("y", this._bg.y + dir.y * travelDistance, false);
 			// Spin is relative, 260 to 360 degrees, and its sign follows the horizontal direction.
 			goTweenConfig.floatProp("rotation", RXRandom.Range(260f, 360f) * (float)((dir.x <= 0f) ? -1 : 1), true);
 			goTweenConfig.onComplete(new Action<AbstractGoTween>(this.HandleEjectBgAnimDone));
 			Go.to(this._bg, (!highSpeed) ? 0.9f : 0.6f, goTweenConfig);
-			FSpriteTrail<SpriteCursor2D> fspriteTrail = new FSpriteTrail<SpriteCursor2D>(this._bg, new List<int>
+			FSpriteTrail<SpriteCursor2D> trail = new FSpriteTrail<SpriteCursor2D>(this._bg, new List<int>
 			{
 				1,
 				2,
 				3,
 				4
 			}, true);
-			fspriteTrail.FadeIn(0.05f);
+			trail.FadeIn(0.05f);
 			// The trail is parked in bg.data so that HandleEjectBgAnimDone can fade it out when
 			// the flight ends.
-			this._bg.data = fspriteTrail;
+			this._bg.data = trail;
 			this._bg = null;
 			CharacterTile characterTile = this as CharacterTile;
 			if (characterTile != null)
@@ -362,9 +362,9 @@ public class GridTile : FContainer, IBye
 
 	public virtual void Fall(int r, int c, Vector2 dir, bool force = false, int limitDir = -1)
 	{
-		Vector2 vector = this._grid.TileFallingStartCoords(r, c, dir);
-		this.x = vector.x;
-		this.y = vector.y;
+		Vector2 startCoords = this._grid.TileFallingStartCoords(r, c, dir);
+		this.x = startCoords.x;
+		this.y = startCoords.y;
 		this.GoTo(r, c, force, limitDir);
 		this.SynchronizeNodes();
 	}
@@ -373,11 +373,11 @@ public class GridTile : FContainer, IBye
 	{
 		if (this._bg != null)
 		{
-			FSprite fsprite = new FSprite("flashbg");
-			fsprite.SetPosition(this._bg.GetPosition());
+			FSprite flash = new FSprite("flashbg");
+			flash.SetPosition(this._bg.GetPosition());
 			// Average bg scale × 1.05 makes the flash slightly larger than the bg.
-			fsprite.scale = (this._bg.scaleX + this._bg.scaleY) * 0.525f;
-			FxGameUtils.FlashOver(fsprite, this._bg.container, 0.5f);
+			flash.scale = (this._bg.scaleX + this._bg.scaleY) * 0.525f;
+			FxGameUtils.FlashOver(flash, this._bg.container, 0.5f);
 		}
 	}
 
@@ -385,11 +385,11 @@ public class GridTile : FContainer, IBye
 	{
 		if (this._bg != null)
 		{
-			FSprite fsprite = new FSprite("flashbg");
-			fsprite.color = Color.red;
-			fsprite.SetPosition(this._bg.GetPosition());
-			fsprite.scale = (this._bg.scaleX + this._bg.scaleY) * 0.525f;
-			FxGameUtils.FlashOver(fsprite, this._bg.container, 0.5f);
+			FSprite flash = new FSprite("flashbg");
+			flash.color = Color.red;
+			flash.SetPosition(this._bg.GetPosition());
+			flash.scale = (this._bg.scaleX + this._bg.scaleY) * 0.525f;
+			FxGameUtils.FlashOver(flash, this._bg.container, 0.5f);
 		}
 	}
 
@@ -474,9 +474,9 @@ public class GridTile : FContainer, IBye
 			this._alreadyFelt = true;
 			this._r = r;
 			this._c = c;
-			Vector2 vector = this._grid.TileGoalCoords(this._r, this._c);
-			this._xGoal = vector.x;
-			this._yGoal = vector.y;
+			Vector2 goalCoords = this._grid.TileGoalCoords(this._r, this._c);
+			this._xGoal = goalCoords.x;
+			this._yGoal = goalCoords.y;
 			this.movedInTurn = true;
 			// Speed is kept, but the limit is reset here; the limit is then re-armed just below.
 			this.SmallMoveAddSpeed(0f, 0f, true);
@@ -486,11 +486,10 @@ public class GridTile : FContainer, IBye
 			// travel.
 			if (this._limitDir == -2)
 			{
-				Vector2 vector2 = new Vector2(this._xGoal - this._x, this._yGoal - this._y);
-				float num = Mathf.Abs(vector2.x);
-				if (num < Mathf.Abs(vector2.y))
+				Vector2 travel = new Vector2(this._xGoal - this._x, this._yGoal - this._y);
+				if (Mathf.Abs(travel.x) < Mathf.Abs(travel.y))
 				{
-					if (vector2.y > 0f)
+					if (travel.y > 0f)
 					{
 						this._limitDir = Grid.BOTTOM_TOP;
 					}
@@ -499,7 +498,7 @@ public class GridTile : FContainer, IBye
 						this._limitDir = Grid.TOP_BOTTOM;
 					}
 				}
-				else if (vector2.x > 0f)
+				else if (travel.x > 0f)
 				{
 					this._limitDir = Grid.LEFT_RIGHT;
 				}
@@ -512,24 +511,24 @@ public class GridTile : FContainer, IBye
 			{
 				// The limit sits 7 units past the goal along the travel direction. Crossing it
 				// snaps the tile back and signals a hit.
-				float num2 = 7f;
+				float limitOffset = 7f;
 				if (this._limitDir == Grid.LEFT_RIGHT)
 				{
-					this._limitVal = this._xGoal + num2;
+					this._limitVal = this._xGoal + limitOffset;
 					return;
 				}
 				if (this._limitDir == Grid.RIGHT_LEFT)
 				{
-					this._limitVal = this._xGoal - num2;
+					this._limitVal = this._xGoal - limitOffset;
 					return;
 				}
 				if (this._limitDir == Grid.TOP_BOTTOM)
 				{
-					this._limitVal = this._yGoal - num2;
+					this._limitVal = this._yGoal - limitOffset;
 					return;
 				}
 				// This is the BOTTOM_TOP case, the only direction left.
-				this._limitVal = this._yGoal + num2;
+				this._limitVal = this._yGoal + limitOffset;
 			}
 		}
 	}
@@ -548,16 +547,16 @@ public class GridTile : FContainer, IBye
 
 	protected void HandleEjectBgAnimDone(AbstractGoTween tween)
 	{
-		FNode fnode = ((GoTween)tween).target as FNode;
-		if (fnode != null)
+		FNode bgNode = ((GoTween)tween).target as FNode;
+		if (bgNode != null)
 		{
-			FSpriteTrail<SpriteCursor2D> fspriteTrail = fnode.data as FSpriteTrail<SpriteCursor2D>;
-			if (fspriteTrail != null)
+			FSpriteTrail<SpriteCursor2D> trail = bgNode.data as FSpriteTrail<SpriteCursor2D>;
+			if (trail != null)
 			{
-				fspriteTrail.FadeOut(0.05f);
+				trail.FadeOut(0.05f);
 			}
-			fnode.data = null;
-			fnode.RemoveFromContainer();
+			bgNode.data = null;
+			bgNode.RemoveFromContainer();
 		}
 	}
 
@@ -744,7 +743,7 @@ public class GridTile : FContainer, IBye
 		// is already placed keeps its scale.
 		if (this._bg.container == null)
 		{
-			this._bg.scale = (float)Config.tileSize / this._bg.textureRect.width;
+			this._bg.scale = Config.tileSize / this._bg.textureRect.width;
 			this._grid.AddInTilesBgs(this._bg);
 		}
 		if (!this._enabled)
@@ -795,21 +794,21 @@ public class GridTile : FContainer, IBye
 				this._glowAlphaCenter = (this._glowAlphaRadius = 0f);
 			}
 			this._glowSprite.isVisible = true;
-			float num = (float)c / 20f;
-			if (num > 0.5f)
+			float strength = (float)c / 20f;
+			if (strength > 0.5f)
 			{
-				num = 0.5f;
+				strength = 0.5f;
 			}
-			float num2 = (float)this._grid.width * 0.66f;
+			float rippleRange = this._grid.width * 0.66f;
 			// The phase follows distance from the grid centre, so the glow pulse ripples outward.
-			this._glowAlphaAngleOffset = 6.28318548f * this._centerToTileDist / num2;
+			this._glowAlphaAngleOffset = 6.28318548f * this._centerToTileDist / rippleRange;
 			// Bigger groups pulse faster: strength 0.5 gives π/0.4 rad/s, and strength 0 gives
 			// π/0.6.
-			this._glowAlphaAngleSpeed = 3.14159274f / (0.4f + (0.5f - num) * 2f / 5f);
-			float num3 = num * this._glowAlphaMaxRatio;
-			this._glowAlphaCenterGoal = (num + num3) / 2f;
+			this._glowAlphaAngleSpeed = 3.14159274f / (0.4f + (0.5f - strength) * 2f / 5f);
+			float maxAlpha = strength * this._glowAlphaMaxRatio;
+			this._glowAlphaCenterGoal = (strength + maxAlpha) / 2f;
 			// Alpha swings between strength and strength × 1.75, e.g. 0.3 to 0.525.
-			this._glowAlphaRadiusGoal = (num3 - num) / 2f;
+			this._glowAlphaRadiusGoal = (maxAlpha - strength) / 2f;
 			if (!this._oscilateTransitionOn)
 			{
 				this._oscilateTransitionOn = true;
@@ -834,7 +833,7 @@ public class GridTile : FContainer, IBye
 
 	protected void SetHitRect()
 	{
-		this._hitRect = new Rect(this._xGoal - this._grid.tileSize * 0.5f, this._yGoal - this._grid.tileSize * 0.5f, (float)this._grid.tileSize, (float)this._grid.tileSize);
+		this._hitRect = new Rect(this._xGoal - this._grid.tileSize * 0.5f, this._yGoal - this._grid.tileSize * 0.5f, this._grid.tileSize, this._grid.tileSize);
 	}
 
 	protected virtual void SetNode(FNode node, float nodeWidth)
@@ -843,7 +842,7 @@ public class GridTile : FContainer, IBye
 		this._node = node;
 		this._nodeWidth = nodeWidth;
 		// The scale is set before the null check, so node must be non-null here.
-		this._node.scale = (float)Config.tileSize / this._nodeWidth;
+		this._node.scale = Config.tileSize / this._nodeWidth;
 		if (this._node != null)
 		{
 			if (this._node.container != null)
@@ -901,16 +900,16 @@ public class GridTile : FContainer, IBye
 
 	public bool SmallMove()
 	{
-		Vector2 vector = new Vector2(this._xGoal - this._x, this._yGoal - this._y);
-		float num = vector.magnitude;
+		Vector2 toGoal = new Vector2(this._xGoal - this._x, this._yGoal - this._y);
+		float distance = toGoal.magnitude;
 		// Pull grows with the square root of the distance, and speed is damped by 0.8 per step.
 		// SlowMotion scales the step down to 5%.
-		float num2 = GridTile.SPEED * Mathf.Sqrt(num);
-		vector.Normalize();
-		this._xSpeed += num2 * vector.x;
+		float pull = GridTile.SPEED * Mathf.Sqrt(distance);
+		toGoal.Normalize();
+		this._xSpeed += pull * toGoal.x;
 		this._xSpeed *= GridTile.SPEED_DECREASE;
 		this.x += this._xSpeed * Time.deltaTime * this._motionRatio;
-		this._ySpeed += num2 * vector.y;
+		this._ySpeed += pull * toGoal.y;
 		this._ySpeed *= GridTile.SPEED_DECREASE;
 		this.y += this._ySpeed * Time.deltaTime * this._motionRatio;
 		if (this._limitDir != -1)
@@ -922,12 +921,12 @@ public class GridTile : FContainer, IBye
 			}
 			else
 			{
-				Vector2 vector2 = Grid.DIRECTIONS[this._limitDir];
-				if (vector2.x == 0f)
+				Vector2 limitDirection = Grid.DIRECTIONS[this._limitDir];
+				if (limitDirection.x == 0f)
 				{
 					// A sign product tests whether the tile has passed the limit along the axis of
 					// its direction, whichever way it points.
-					if (vector2.y * this._y > vector2.y * this._limitVal)
+					if (limitDirection.y * this._y > limitDirection.y * this._limitVal)
 					{
 						this.TileHitSound(this._xSpeed, this._ySpeed);
 						this.y = this._limitVal;
@@ -936,7 +935,7 @@ public class GridTile : FContainer, IBye
 						this._grid.LimitReached(this, this._limitDir);
 					}
 				}
-				else if (vector2.x * this._x > vector2.x * this._limitVal)
+				else if (limitDirection.x * this._x > limitDirection.x * this._limitVal)
 				{
 					this.TileHitSound(this._xSpeed, this._ySpeed);
 					this.x = this._limitVal;
@@ -948,7 +947,7 @@ public class GridTile : FContainer, IBye
 		}
 		// The tile counts as settled after 10 consecutive steps within 1 unit of its goal; then it
 		// snaps onto the goal.
-		if (num < 1f)
+		if (distance < 1f)
 		{
 			this._smallStableCountdown--;
 		}
@@ -1001,9 +1000,9 @@ public class GridTile : FContainer, IBye
 	{
 		if (this.shadowSource != null)
 		{
-			Vector2 vector = base.LocalToGlobal(Vector2.zero);
-			this.shadowSource.x = vector.x;
-			this.shadowSource.y = vector.y;
+			Vector2 globalPos = base.LocalToGlobal(Vector2.zero);
+			this.shadowSource.x = globalPos.x;
+			this.shadowSource.y = globalPos.y;
 		}
 		if (this._overlay != null)
 		{
@@ -1027,12 +1026,12 @@ public class GridTile : FContainer, IBye
 	{
 		// Loudness is speed squared over 2,500,000, capped at 1 (a speed of 1581 or more is full
 		// volume). This uses the fields, not the arguments.
-		float num = this._xSpeed * this._xSpeed + this._ySpeed * this._ySpeed;
-		if (num > 2500000f)
+		float speedSquared = this._xSpeed * this._xSpeed + this._ySpeed * this._ySpeed;
+		if (speedSquared > GridTile.HIT_SOUND_MAX_SPEED)
 		{
-			num = 2500000f;
+			speedSquared = GridTile.HIT_SOUND_MAX_SPEED;
 		}
-		FSoundManager.PlaySound("tilehit1", num / 2500000f, false, false);
+		FSoundManager.PlaySound("tilehit1", speedSquared / GridTile.HIT_SOUND_MAX_SPEED, false, false);
 	}
 
 	public override string ToString()
@@ -1048,21 +1047,21 @@ public class GridTile : FContainer, IBye
 
 	protected virtual void UpdateAfterChangeInGrid()
 	{
-		Vector2 vector = new Vector2(this._xGoal, this._yGoal);
-		float num = (float)this._grid.width * 0.66f;
-		this._centerToTileDist = vector.magnitude;
+		Vector2 goalPos = new Vector2(this._xGoal, this._yGoal);
+		float breathRange = this._grid.width * 0.66f;
+		this._centerToTileDist = goalPos.magnitude;
 		// Breath scale is 2.5% at the centre and falls to 0 at 0.66 × grid width. Tiles farther
 		// out get a negative value.
-		this._breathScaleRadius = 0.025f * (num - this._centerToTileDist) / num;
+		this._breathScaleRadius = 0.025f * (breathRange - this._centerToTileDist) / breathRange;
 		// Tiles within about 3 units of the centre get no direction, which avoids normalizing a
 		// near-zero vector.
-		if (vector.sqrMagnitude < 10f)
+		if (goalPos.sqrMagnitude < 10f)
 		{
 			this._breathDir = Vector2.zero;
 			return;
 		}
-		vector.Normalize();
-		this._breathDir = vector;
+		goalPos.Normalize();
+		this._breathDir = goalPos;
 	}
 
 	protected bool _alreadyFelt;
