@@ -81,40 +81,40 @@ public class DynamicBackground : FContainer {
 		_endlessScrollBgs = new System.Collections.Generic.List<FEndlessScroll>();
 		// Planes are built and kept in the list even when showDecor is false, so Resize and
 		// scrolling can index them; they are just not added to the display.
-		FEndlessScroll flag2 = new FEndlessScroll(0.15f, w, new System.Collections.Generic.List<string> {
+		FEndlessScroll plane = new FEndlessScroll(0.15f, w, new System.Collections.Generic.List<string> {
 			"plan3_1",
 			"plan3_2"
 		}, -20f, 200f, 0.8f, 1f);
 		if (showDecor) {
-			AddChild(flag2);
+			AddChild(plane);
 		}
-		_endlessScrollBgs.Add(flag2);
-		flag2 = new FEndlessScroll(0.3f, w, new System.Collections.Generic.List<string> {
+		_endlessScrollBgs.Add(plane);
+		plane = new FEndlessScroll(0.3f, w, new System.Collections.Generic.List<string> {
 			"plan2_1",
 			"plan2_2"
 		}, -20f, 100f, 0.8f, 1f);
 		if (showDecor) {
-			AddChild(flag2);
+			AddChild(plane);
 		}
-		_endlessScrollBgs.Add(flag2);
-		flag2 = new FEndlessScroll(0.5f, w, new System.Collections.Generic.List<string> {
+		_endlessScrollBgs.Add(plane);
+		plane = new FEndlessScroll(0.5f, w, new System.Collections.Generic.List<string> {
 			"donjon1",
 			"donjon2",
 			"donjon3"
 		}, 200f, 5000f, 0.5f, 0.9f);
 		if (showDecor) {
-			AddChild(flag2);
+			AddChild(plane);
 		}
-		_endlessScrollBgs.Add(flag2);
-		flag2 = new FEndlessScroll(0.85f, w, new System.Collections.Generic.List<string> {
+		_endlessScrollBgs.Add(plane);
+		plane = new FEndlessScroll(0.85f, w, new System.Collections.Generic.List<string> {
 			"arbres1",
 			"arbres2",
 			"arbres3"
 		}, -20f, 80f, 0.8f, 1f);
 		if (showDecor) {
-			AddChild(flag2);
+			AddChild(plane);
 		}
-		_endlessScrollBgs.Add(flag2);
+		_endlessScrollBgs.Add(plane);
 		_ground = new FRepeatSprite("Images/sol", 512f, 49f);
 		if (showDecor) {
 			AddChild(_ground);
@@ -128,11 +128,11 @@ public class DynamicBackground : FContainer {
 	public void BadCloudsIn() {
 		// If a tween was already running, the clouds keep their current x and move with no delay;
 		// otherwise they start fully off screen and slide in after 1 s.
-		bool flag = CancelBadCloudsAnims();
-		bool flag2 = true;
-		_badCloudRight.isVisible = flag2;
-		_badCloudLeft.isVisible = flag2;
-		if (!flag) {
+		bool wasAnimating = CancelBadCloudsAnims();
+		bool visible = true;
+		_badCloudRight.isVisible = visible;
+		_badCloudLeft.isVisible = visible;
+		if (!wasAnimating) {
 			// Off-screen start: the cloud's centre is half its width beyond the screen edge, so it
 			// is just out of view.
 			_badCloudLeft.x = (-_w - _badCloudLeftSize.x) * 0.5f;
@@ -142,13 +142,13 @@ public class DynamicBackground : FContainer {
 		// 200 the target is x=-300.
 		GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("x", (-_w + _badCloudLeftSize.x) * 0.5f);
 		goTweenConfig.setEaseType(GoEaseType.ExpoOut);
-		if (!flag) {
+		if (!wasAnimating) {
 			goTweenConfig.setDelay(1f);
 		}
 		_badCloudLeftAnim = Go.to(_badCloudLeft, 1.2f, goTweenConfig);
 		GoTweenConfig goTweenConfig2 = new GoTweenConfig().floatProp("x", (_w - _badCloudRightSize.x) * 0.5f);
 		goTweenConfig2.setEaseType(GoEaseType.ExpoOut);
-		if (!flag) {
+		if (!wasAnimating) {
 			goTweenConfig2.setDelay(1f);
 		}
 		_badCloudRightAnim = Go.to(_badCloudRight, 1.2f, goTweenConfig2);
@@ -174,16 +174,16 @@ public class DynamicBackground : FContainer {
 	/// on screen.
 	/// </summary>
 	protected bool CancelBadCloudsAnims() {
-		bool flag = false;
+		bool cancelled = false;
 		if (_badCloudLeftAnim != null) {
 			_badCloudLeftAnim.destroy();
-			flag = true;
+			cancelled = true;
 		}
 		if (_badCloudRightAnim != null) {
 			_badCloudRightAnim.destroy();
-			flag = true;
+			cancelled = true;
 		}
-		return flag;
+		return cancelled;
 	}
 
 	public virtual void Flash(float duration, Color startBottomColor, Color startTopColor) {
@@ -258,37 +258,37 @@ public class DynamicBackground : FContainer {
 			StopUpdating();
 		}
 		// Every plane gets the same delta; each one applies its own speed factor (0.15 to 0.85).
-		float num = (_groundScrollX - _ground.scrollX) * 0.1f;
-		_ground.scrollX += num;
+		float scrollStep = (_groundScrollX - _ground.scrollX) * 0.1f;
+		_ground.scrollX += scrollStep;
 		foreach (FEndlessScroll endlessScrollBg in _endlessScrollBgs) {
-			endlessScrollBg.Scroll(num);
+			endlessScrollBg.Scroll(scrollStep);
 		}
 	}
 
 	public void Resize(float w, float h) {
 		_w = w;
 		_h = h;
-		bool flag = false;
+		bool wallWasShown = false;
 		// The wall is rebuilt for the new aspect ratio, and re-attached only if it was on display
 		// before.
 		if (_dungeonWall != null && _dungeonWall.container != null) {
-			flag = true;
+			wallWasShown = true;
 			_dungeonWall.RemoveFromContainer();
 		}
-		float num = 512f;
-		float num2 = 384f;
-		float num3 = num / num2;
+		float wallWidth = 512f;
+		float wallHeight = 384f;
+		float wallAspect = wallWidth / wallHeight;
 		// The wall texture is 512x384 (4:3). On a narrower screen it is cropped in width and
 		// scaled to height; otherwise it is cropped in height, for example a 1024x1536 screen
 		// gives scale 2 and shows the top 2/3... of the rows that fit.
-		if (num3 > w / h) {
-			_dungeonWall = new FSubSprite("Images/mur", new Rect(0f, 0f, w / h / num3, 1f));
-			_dungeonWall.scale = h / num2;
+		if (wallAspect > w / h) {
+			_dungeonWall = new FSubSprite("Images/mur", new Rect(0f, 0f, w / h / wallAspect, 1f));
+			_dungeonWall.scale = h / wallHeight;
 		} else {
-			_dungeonWall = new FSubSprite("Images/mur", new Rect(0f, 0f, 1f, num3 * h / w));
-			_dungeonWall.scale = w / num;
+			_dungeonWall = new FSubSprite("Images/mur", new Rect(0f, 0f, 1f, wallAspect * h / w));
+			_dungeonWall.scale = w / wallWidth;
 		}
-		if (flag) {
+		if (wallWasShown) {
 			AddChild(_dungeonWall);
 		}
 		foreach (FEndlessScroll endlessScrollBg in _endlessScrollBgs) {
@@ -309,17 +309,17 @@ public class DynamicBackground : FContainer {
 		_clouds.Resize(_w, _h);
 		// The cloud scale fits half the screen height and is capped at 1, so clouds never scale
 		// up; the right cloud uses the left cloud's scale.
-		float num4 = _h * 0.5f / _badCloudLeft.textureRect.height;
-		if (num4 > 1f) {
-			num4 = 1f;
+		float cloudScale = _h * 0.5f / _badCloudLeft.textureRect.height;
+		if (cloudScale > 1f) {
+			cloudScale = 1f;
 		}
-		float num5 = num4;
+		float num5 = cloudScale;
 		_badCloudRight.scale = num5;
 		_badCloudLeft.scale = num5;
-		_badCloudLeftSize.x = _badCloudLeft.textureRect.width * num4;
-		_badCloudLeftSize.y = _badCloudLeft.textureRect.height * num4;
-		_badCloudRightSize.x = _badCloudRight.textureRect.width * num4;
-		_badCloudRightSize.y = _badCloudRight.textureRect.height * num4;
+		_badCloudLeftSize.x = _badCloudLeft.textureRect.width * cloudScale;
+		_badCloudLeftSize.y = _badCloudLeft.textureRect.height * cloudScale;
+		_badCloudRightSize.x = _badCloudRight.textureRect.width * cloudScale;
+		_badCloudRightSize.y = _badCloudRight.textureRect.height * cloudScale;
 		// The top edge of each cloud is aligned with the top of the screen.
 		num5 = (_h - _badCloudLeftSize.y) * 0.5f;
 		_badCloudRight.y = num5;
@@ -410,8 +410,8 @@ public class DynamicBackground : FContainer {
 		if (_modeDungeon) {
 			return;
 		}
-		FSpriteWithAura fSpriteWithAura = null;
-		float num = -1f;
+		FSpriteWithAura body = null;
+		float arcProgress = -1f;
 		// Sun or moon sprites are created lazily, and creating one forces a snap instead of an
 		// animation, so it does not tween in from the origin.
 		if (_dayProgress < SUN_PROGRESS_LIMIT) {
@@ -428,18 +428,18 @@ public class DynamicBackground : FContainer {
 				_spriteMoon.RemoveFromContainer();
 				_spriteMoon = null;
 			}
-			fSpriteWithAura = _spriteSun;
-			// Maps progress 0..0.45 onto 0..1 across the arc; num2 peaks at 1 at mid arc, for
-			// example progress 0.225 gives num=0.5 and num2=1, which makes the sun white with full
-			// rays. At the ends it is orange.
-			num = 1f - (SUN_PROGRESS_LIMIT - _dayProgress) / SUN_PROGRESS_LIMIT;
-			float num2;
-			if (num < 0.5f) {
-				num2 = num * 2f;
+			body = _spriteSun;
+			// Maps progress 0..0.45 onto 0..1 across the arc; brightness peaks at 1 at mid arc, for
+			// example progress 0.225 gives arcProgress=0.5 and brightness=1, which makes the sun
+			// white with full rays. At the ends it is orange.
+			arcProgress = 1f - (SUN_PROGRESS_LIMIT - _dayProgress) / SUN_PROGRESS_LIMIT;
+			float brightness;
+			if (arcProgress < 0.5f) {
+				brightness = arcProgress * 2f;
 			} else {
-				num2 = (1f - num) * 2f;
+				brightness = (1f - arcProgress) * 2f;
 			}
-			Color value = ColorUtils.InterpolateRGBAColor(new Color(1f, 0.7f, 0.3f), Color.white, num2);
+			Color value = ColorUtils.InterpolateRGBAColor(new Color(1f, 0.7f, 0.3f), Color.white, brightness);
 			_spriteSun.sprite.color = value;
 			_spriteSun.auraSprite.color = value;
 			if (init) {
@@ -452,8 +452,8 @@ public class DynamicBackground : FContainer {
 				minTime = -1f;
 				maxTimeVariation = 0f;
 			}
-			_spriteSun.bouquet0.SetColor(new Color(1f, 1f, 0.5f, 0.25f * num2), new Color(0.2f, 0.2f, 0.2f, 0f), minTime, maxTimeVariation);
-			_spriteSun.bouquet1.SetColor(new Color(1f, 1f, 0.5f, 0.25f * num2), new Color(0.2f, 0.2f, 0.2f, 0f), minTime, maxTimeVariation);
+			_spriteSun.bouquet0.SetColor(new Color(1f, 1f, 0.5f, 0.25f * brightness), new Color(0.2f, 0.2f, 0.2f, 0f), minTime, maxTimeVariation);
+			_spriteSun.bouquet1.SetColor(new Color(1f, 1f, 0.5f, 0.25f * brightness), new Color(0.2f, 0.2f, 0.2f, 0f), minTime, maxTimeVariation);
 		} else if (_dayProgress >= MOON_PROGRESS_LIMIT) {
 			_overSky.isVisible = true;
 			_overClouds.isVisible = true;
@@ -474,21 +474,21 @@ public class DynamicBackground : FContainer {
 				_spriteSun.RemoveFromContainer();
 				_spriteSun = null;
 			}
-			fSpriteWithAura = _spriteMoon;
+			body = _spriteMoon;
 			// Maps progress 0.55..1 onto 0..1 across the arc.
-			num = (_dayProgress - MOON_PROGRESS_LIMIT) / (1f - MOON_PROGRESS_LIMIT);
+			arcProgress = (_dayProgress - MOON_PROGRESS_LIMIT) / (1f - MOON_PROGRESS_LIMIT);
 		} else {
 			_overSky.isVisible = false;
 			_overClouds.isVisible = false;
 		}
-		// num stays at -1 in the gap between sun and moon, so nothing is positioned there.
-		if (!(num >= 0f)) {
+		// arcProgress stays at -1 in the gap between sun and moon, so nothing is positioned there.
+		if (!(arcProgress >= 0f)) {
 			return;
 		}
 		if (_spriteSunMoonOver == null) {
 			// The blur overlay is built from the current body's element name plus "_blur", so each
 			// body needs a matching "_blur" element in the atlas.
-			_spriteSunMoonOver = new FSprite(fSpriteWithAura.sprite.element.name + "_blur");
+			_spriteSunMoonOver = new FSprite(body.sprite.element.name + "_blur");
 			if (_weather == WeatherType.Bad) {
 				_spriteSunMoonOver.alpha = 0.2f;
 			} else {
@@ -496,26 +496,26 @@ public class DynamicBackground : FContainer {
 			}
 			_overClouds.AddChild(_spriteSunMoonOver);
 		} else {
-			_spriteSunMoonOver.element = Futile.atlasManager.GetElementWithName(fSpriteWithAura.sprite.element.name + "_blur");
+			_spriteSunMoonOver.element = Futile.atlasManager.GetElementWithName(body.sprite.element.name + "_blur");
 		}
 		// Half-ellipse path: angle 0 puts the body at the left edge, π/2 at the top centre, and π
 		// at the right edge, with the baseline 10 units below the ground top.
-		float f = (float)Mathf.PI * num;
-		float num3 = _ground.y + _ground.height * 0.5f;
-		float y = num3 - fSpriteWithAura.sprite.textureRect.height * 0.5f;
-		Vector2 vector = new Vector2(0f, y - 10f);
-		float num4 = Futile.screen.halfWidth - fSpriteWithAura.sprite.textureRect.width * 0.5f - vector.x;
-		float num5 = Futile.screen.halfHeight - fSpriteWithAura.sprite.textureRect.height * 0.5f - vector.y;
-		Vector2 vector2 = new Vector2(vector.x - Mathf.Cos(f) * num4, vector.y + Mathf.Sin(f) * num5);
-		_spriteSunMoonOver.rotation = fSpriteWithAura.rotation;
+		float angle = Mathf.PI * arcProgress;
+		float groundTop = _ground.y + _ground.height * 0.5f;
+		float y = groundTop - body.sprite.textureRect.height * 0.5f;
+		Vector2 arcBase = new Vector2(0f, y - 10f);
+		float radiusX = Futile.screen.halfWidth - body.sprite.textureRect.width * 0.5f - arcBase.x;
+		float radiusY = Futile.screen.halfHeight - body.sprite.textureRect.height * 0.5f - arcBase.y;
+		Vector2 bodyPos = new Vector2(arcBase.x - Mathf.Cos(angle) * radiusX, arcBase.y + Mathf.Sin(angle) * radiusY);
+		_spriteSunMoonOver.rotation = body.rotation;
 		if (animated) {
-			_spriteSunMoonOver.SetPosition(fSpriteWithAura.GetPosition());
-			GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("x", vector2.x).floatProp("y", vector2.y);
-			Go.to(fSpriteWithAura, 0.2f, goTweenConfig);
+			_spriteSunMoonOver.SetPosition(body.GetPosition());
+			GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("x", bodyPos.x).floatProp("y", bodyPos.y);
+			Go.to(body, 0.2f, goTweenConfig);
 			Go.to(_spriteSunMoonOver, 0.2f, goTweenConfig);
 		} else {
-			fSpriteWithAura.SetPosition(vector2);
-			_spriteSunMoonOver.SetPosition(vector2);
+			body.SetPosition(bodyPos);
+			_spriteSunMoonOver.SetPosition(bodyPos);
 		}
 	}
 
@@ -525,12 +525,12 @@ public class DynamicBackground : FContainer {
 
 	protected void UpdateSunRaysLength(float duration, float durationVariation) {
 		if (_spriteSun != null) {
-			float num = 0f;
+			float rayLength = 0f;
 			// With the default weather, the rays span the longest screen side; Medium weather
 			// gives 60 and other values give 20.
-			num = (_weather == default(WeatherType)) ? Mathf.Max(Futile.screen.width, Futile.screen.height) : ((_weather != WeatherType.Medium) ? 20f : 60f);
-			_spriteSun.bouquet0.SetLength(num, num * 0.5f, duration, durationVariation);
-			_spriteSun.bouquet1.SetLength(num, num * 0.5f, duration, durationVariation);
+			rayLength = (_weather == default(WeatherType)) ? Mathf.Max(Futile.screen.width, Futile.screen.height) : ((_weather != WeatherType.Medium) ? 20f : 60f);
+			_spriteSun.bouquet0.SetLength(rayLength, rayLength * 0.5f, duration, durationVariation);
+			_spriteSun.bouquet1.SetLength(rayLength, rayLength * 0.5f, duration, durationVariation);
 		}
 		if (_spriteSunMoonOver != null) {
 			if (_weather == WeatherType.Bad) {
