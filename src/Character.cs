@@ -325,8 +325,8 @@ public class Character : FLayoutContainer, IBye
         else
         {
             _currentDamageLabelCount = count;
-            Vector2 vector = LocalToGlobal(Vector2.zero);
-            _damageLabel = FxGameUtils.TextNote("-" + _currentDamageLabelCount, vector, DAMAGE_COLOR);
+            Vector2 globalPos = LocalToGlobal(Vector2.zero);
+            _damageLabel = FxGameUtils.TextNote("-" + _currentDamageLabelCount, globalPos, DAMAGE_COLOR);
 
             // A one-shot delayed call on the game thread. When it fires it forgets the label and
             // the count, so the next hit creates a new label.
@@ -355,8 +355,7 @@ public class Character : FLayoutContainer, IBye
             if (tile.type1 >= 19)
             {
 
-                var ran = RXRandom.Range(0, 2);
-                FSoundManager.PlaySound(deasound[ran]);
+                FSoundManager.PlaySound(deasound[RXRandom.Range(0, 2)]);
             }
 
 
@@ -377,8 +376,7 @@ public class Character : FLayoutContainer, IBye
 
 
             // The index must stay within sound's four entries.
-            int num = RXRandom.Range(0, 4);
-            FSoundManager.PlaySound(sound[num]);
+            FSoundManager.PlaySound(sound[RXRandom.Range(0, 4)]);
         }
     }
 
@@ -392,7 +390,7 @@ public class Character : FLayoutContainer, IBye
         _healthElements.Clear();
 
         FAtlasElement element;
-        int num = 0;
+        int pictureIndex = 0;
         _healthElements.Clear();
 
         // Pictures are looked up in order until the first missing name. A FutileException counts
@@ -400,70 +398,70 @@ public class Character : FLayoutContainer, IBye
         while (true)
         {
             string elementName = string.Empty;
-            int num2 = characterData.ID;
+            int rangeBase = characterData.ID;
 
             if (characterData.ID >= 1 && characterData.ID <= 18)
             {
-                // The string is joined left to right, so num and 1 are appended as text. num 0
-                // gives "_health01" and num 1 gives "_health11".
-                elementName = _elementName + "_health" + num + 1;
+                // The string is joined left to right, so pictureIndex and 1 are appended as text.
+                // pictureIndex 0 gives "_health01" and pictureIndex 1 gives "_health11".
+                elementName = _elementName + "_health" + pictureIndex + 1;
             }
             else if (characterData.ID >= 24 && characterData.ID <= 28)
             {
-                num2 = 24;
+                rangeBase = 24;
                 characterData.ID = 24;
 
-                // With the range base appended, num 0 for ID 24 gives "_health024".
-                elementName = (_elementName + "_health" + num + num2);
+                // With the range base appended, pictureIndex 0 for ID 24 gives "_health024".
+                elementName = (_elementName + "_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 29 && characterData.ID <= 33)
             {
-                num2 = 29;
+                rangeBase = 29;
                 characterData.ID = 29;
-                elementName = (_elementName + "_health" + num + num2);
+                elementName = (_elementName + "_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 34 && characterData.ID <= 38)
             {
-                num2 = 34;
+                rangeBase = 34;
                 characterData.ID = 34;
-                elementName = (_elementName + "_health" + num + num2);
+                elementName = (_elementName + "_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 44 && characterData.ID <= 48)
             {
-                num2 = 44;
+                rangeBase = 44;
                 characterData.ID = 44;
-                elementName = (_elementName + "_health" + num + num2);
+                elementName = (_elementName + "_health" + pictureIndex + rangeBase);
             }
 
             else if (characterData.ID >= 69 && characterData.ID <= 73)
             {
-                num2 = 69;
-                characterData.ID = num2;
-                elementName = (_elementName + "_health" + num + num2);
+                rangeBase = 69;
+                characterData.ID = rangeBase;
+                elementName = (_elementName + "_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 74 && characterData.ID <= 78)
             {
-                num2 = 74;
-                characterData.ID = num2;
-                elementName = (_elementName + "_health" + num + num2);
+                rangeBase = 74;
+                characterData.ID = rangeBase;
+                elementName = (_elementName + "_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 84 && characterData.ID <= 88)
             {
-                num2 = 84;
-                characterData.ID = num2;
-                elementName = (_elementName + "_health" + num + num2);
+                rangeBase = 84;
+                characterData.ID = rangeBase;
+                elementName = (_elementName + "_health" + pictureIndex + rangeBase);
                 Debug.Log("==============" + elementName);
             }
             else if (characterData.ID >= 89 && characterData.ID <= 93)
             {
-                num2 = 89;
+                rangeBase = 89;
                 characterData.ID = 89;
-                elementName = (_elementName + "_health" + num + num2);
+                elementName = (_elementName + "_health" + pictureIndex + rangeBase);
             }
             try { element = Futile.atlasManager.GetElementWithName(elementName); } catch (FutileException) { element = null; }
             if (element == null) break;
             _healthElements.Add(element);
-            num++;
+            pictureIndex++;
         }
 
         // With no numbered health pictures, the plain element name is the single picture.
@@ -485,78 +483,78 @@ public class Character : FLayoutContainer, IBye
             }
         }
 
-        num = 0;
+        pictureIndex = 0;
         _sleepHealthElements.Clear();
 
         // Sleep pictures use "_sleep_health" plus index plus range base. IDs 1 to 18 use base 1,
-        // so num 0 gives "_sleep_health01".
+        // so pictureIndex 0 gives "_sleep_health01".
         while (true)
         {
             string elementName = string.Empty;
-            int num2 = characterData.ID;
+            int rangeBase = characterData.ID;
 
             if (characterData.ID > 0 && characterData.ID < 19)
             {
-                num2 = 1;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                rangeBase = 1;
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 19 && characterData.ID <= 23)
             {
-                num2 = 19;
+                rangeBase = 19;
                 characterData.ID = 19;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 24 && characterData.ID <= 28)
             {
-                num2 = 24;
+                rangeBase = 24;
                 characterData.ID = 24;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 29 && characterData.ID <= 33)
             {
-                num2 = 29;
+                rangeBase = 29;
                 characterData.ID = 29;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 34 && characterData.ID <= 38)
             {
-                num2 = 34;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                rangeBase = 34;
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 44 && characterData.ID <= 48)
             {
-                num2 = 44;
+                rangeBase = 44;
                 characterData.ID = 44;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 69 && characterData.ID <= 73)
             {
-                num2 = 69;
-                characterData.ID = num2;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                rangeBase = 69;
+                characterData.ID = rangeBase;
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 74 && characterData.ID <= 78)
             {
-                num2 = 74;
-                characterData.ID = num2;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                rangeBase = 74;
+                characterData.ID = rangeBase;
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 84 && characterData.ID <= 88)
             {
-                num2 = 84;
+                rangeBase = 84;
                 characterData.ID = 84;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             else if (characterData.ID >= 89 && characterData.ID <= 93)
             {
-                num2 = 89;
+                rangeBase = 89;
                 characterData.ID = 89;
-                elementName = (_elementName + "_sleep_health" + num + num2);
+                elementName = (_elementName + "_sleep_health" + pictureIndex + rangeBase);
             }
             try { element = Futile.atlasManager.GetElementWithName(elementName); } catch (FutileException) { element = null; }
             if (element == null) break;
             _sleepHealthElements.Add(element);
-            num++;
+            pictureIndex++;
         }
 
         // With no numbered sleep pictures, one "_sleep" plus base picture is tried. A missing
@@ -566,78 +564,78 @@ public class Character : FLayoutContainer, IBye
         {
             try
             {
-                int num2 = 0;
+                int rangeBase = 0;
                 if (characterData.ID > 0 && characterData.ID < 19)
                 {
-                    num2 = 1;
+                    rangeBase = 1;
                     element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + 1);
                 }
                 else if (characterData.ID >= 19 && characterData.ID <= 23)
                 {
-                    num2 = 19;
+                    rangeBase = 19;
                     characterData.ID = 19;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 24 && characterData.ID <= 28)
                 {
-                    num2 = 24;
+                    rangeBase = 24;
                     characterData.ID = 24;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 29 && characterData.ID <= 33)
                 {
-                    num2 = 29;
+                    rangeBase = 29;
                     characterData.ID = 29;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 34 && characterData.ID <= 38)
                 {
-                    num2 = 34;
+                    rangeBase = 34;
                     characterData.ID = 34;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 39 && characterData.ID <= 43)
                 {
-                    num2 = 39;
+                    rangeBase = 39;
                     characterData.ID = 39;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 44 && characterData.ID <= 48)
                 {
-                    num2 = 44;
+                    rangeBase = 44;
                     characterData.ID = 44;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
 
                 else if (characterData.ID >= 69 && characterData.ID <= 73)
                 {
-                    num2 = 69;
+                    rangeBase = 69;
                     characterData.ID = 69;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 74 && characterData.ID <= 78)
                 {
-                    num2 = 74;
+                    rangeBase = 74;
                     characterData.ID = 74;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 79 && characterData.ID <= 83)
                 {
-                    num2 = 79;
+                    rangeBase = 79;
                     characterData.ID = 79;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 84 && characterData.ID <= 88)
                 {
-                    num2 = 84;
+                    rangeBase = 84;
                     characterData.ID = 84;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
                 else if (characterData.ID >= 89 && characterData.ID <= 93)
                 {
-                    num2 = 89;
+                    rangeBase = 89;
                     characterData.ID = 89;
-                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + num2);
+                    element = Futile.atlasManager.GetElementWithName(_elementName + "_sleep" + rangeBase);
                 }
             }
             catch (FutileException)
@@ -655,79 +653,79 @@ public class Character : FLayoutContainer, IBye
         _fightElement = null;
         try
         {
-            int num2 = 0;
+            int rangeBase = 0;
 
             if (characterData.ID > 0 && characterData.ID < 19)
             {
-                num2 = 1;
+                rangeBase = 1;
                 _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + 1);
             }
             else if (characterData.ID >= 19 && characterData.ID <= 23)
             {
-                num2 = 19;
+                rangeBase = 19;
                 characterData.ID = 19;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 24 && characterData.ID <= 28)
             {
-                num2 = 24;
+                rangeBase = 24;
                 characterData.ID = 24;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 29 && characterData.ID <= 33)
             {
-                num2 = 29;
+                rangeBase = 29;
                 characterData.ID = 29;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 34 && characterData.ID <= 38)
             {
-                num2 = 34;
-                characterData.ID = num2;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                rangeBase = 34;
+                characterData.ID = rangeBase;
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 39 && characterData.ID <= 43)
             {
-                num2 = 39;
+                rangeBase = 39;
                 characterData.ID = 39;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 44 && characterData.ID <= 48)
             {
-                num2 = 44;
-                characterData.ID = num2;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                rangeBase = 44;
+                characterData.ID = rangeBase;
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
 
             else if (characterData.ID >= 69 && characterData.ID <= 73)
             {
-                num2 = 69;
+                rangeBase = 69;
                 characterData.ID = 69;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 74 && characterData.ID <= 78)
             {
-                num2 = 74;
-                characterData.ID = num2;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                rangeBase = 74;
+                characterData.ID = rangeBase;
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 79 && characterData.ID <= 83)
             {
-                num2 = 79;
+                rangeBase = 79;
                 characterData.ID = 79;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 84 && characterData.ID <= 88)
             {
-                num2 = 84;
+                rangeBase = 84;
                 characterData.ID = 84;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
             else if (characterData.ID >= 89 && characterData.ID <= 93)
             {
-                num2 = 89;
+                rangeBase = 89;
                 characterData.ID = 89;
-                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + num2);
+                _fightElement = Futile.atlasManager.GetElementWithName(_elementName + "_fight" + rangeBase);
             }
         }
         catch (FutileException)
