@@ -54,7 +54,7 @@ public class UiGame : MonoBehaviour
     public GameObject ProgressbarPanel;
     public GameObject ImageText;
     public float time;
-    private int r;
+    private int slideState;
     public int t;
     public void TextJin( )
     {
@@ -188,13 +188,12 @@ public class UiGame : MonoBehaviour
         }
         // The reference resolution tracks the current screen size every frame, so the canvas scale
         // stays at 1:1 after rotation or resize.
-        CanvasScaler a = transform.GetComponent<CanvasScaler>();
-        a.referenceResolution = new Vector2(Screen.width, Screen.height);
-        // r is a one-way state machine. In state 0 it waits for the progress panel to show and
-        // locks sliding. In state 1 it waits until ProgressbarPanel compares equal to null, which
+        transform.GetComponent<CanvasScaler>().referenceResolution = new Vector2(Screen.width, Screen.height);
+        // slideState is a one-way state machine. In state 0 it waits for the progress panel to show
+        // and locks sliding. In state 1 it waits until ProgressbarPanel compares equal to null, which
         // for a Unity object also covers a destroyed object, and then re-enables sliding. In state
         // 2 it does nothing.
-        if (r == 0)
+        if (slideState == 0)
         {
             if (ProgressbarPanel.activeSelf)
             {
@@ -202,11 +201,11 @@ public class UiGame : MonoBehaviour
                 {
                     Main.instance.Notslide();
                     Main.instance.NotCanSlide();
-                    r++;
+                    slideState++;
                 }
             }
         }
-        else if (r == 1)
+        else if (slideState == 1)
         {
             if (ProgressbarPanel == null)
             {
@@ -215,7 +214,7 @@ public class UiGame : MonoBehaviour
                     Main.instance.slide();
                     Main.instance.CanSlide();
                     Main.instance.Te = true;
-                    r++;
+                    slideState++;
                 }
             }
 
@@ -396,9 +395,9 @@ public class UiGame : MonoBehaviour
     {
         // One prefab instance is created per positive entry in listCode. Zero and negative entries
         // add nothing.
-        foreach (int num in GenericProgressData.Instance.listCode)
+        foreach (int code in GenericProgressData.Instance.listCode)
         {
-            if (num > 0)
+            if (code > 0)
             {
                 GameObject prefabs = Resources.Load("prefads/Image") as GameObject;
                 GameObject go = GameObject.Instantiate(prefabs, this.transform.position, this.transform.rotation);
@@ -419,13 +418,13 @@ public class UiGame : MonoBehaviour
             Main.instance.NotCanSlide();
             Main.instance.Notslide();
             NoTouch = true;
-            GameObject go = Resources.Load("prefads/PanelAdloading") as GameObject;
-            GameObject pb = GameObject.Instantiate(go) as GameObject;
-            pb.transform.SetParent(this.transform, false);
-            pb.transform.localPosition = Vector3.zero;
-            pb.transform.localScale = Vector3.one;
-            pb.transform.localRotation = Quaternion.identity;
-            Destroy(pb, 7f);//7秒后销毁
+            GameObject prefab = Resources.Load("prefads/PanelAdloading") as GameObject;
+            GameObject panel = GameObject.Instantiate(prefab);
+            panel.transform.SetParent(this.transform, false);
+            panel.transform.localPosition = Vector3.zero;
+            panel.transform.localScale = Vector3.one;
+            panel.transform.localRotation = Quaternion.identity;
+            Destroy(panel, 7f);//7秒后销毁
             Main.instance.CanSlide();
             Main.instance.slide();
             NoTouch = false;
@@ -487,12 +486,12 @@ public class UiGame : MonoBehaviour
     /// </summary>
 	public  void Parents1Children()
 	{
-		UnityEngine.UI.Button[] ss =this.Parents1.content.GetComponentsInChildren<Button>();
-		if(ss.Length>0)
+		UnityEngine.UI.Button[] buttons =this.Parents1.content.GetComponentsInChildren<Button>();
+		if(buttons.Length>0)
 		{
-			for(int i=0;i<ss.Length;i++)
+			for(int i=0;i<buttons.Length;i++)
 			{
-				Destroy(ss[i].gameObject);
+				Destroy(buttons[i].gameObject);
 			}
 		}
 	}
@@ -501,12 +500,12 @@ public class UiGame : MonoBehaviour
     /// </summary>
     public void Parents2Children()
     {
-        Button[] ss = this.Parents2.content.GetComponentsInChildren<Button>();
-        if (ss.Length > 0)
+        Button[] buttons = this.Parents2.content.GetComponentsInChildren<Button>();
+        if (buttons.Length > 0)
         {
-            for (int i = 0; i < ss.Length; i++)
+            for (int i = 0; i < buttons.Length; i++)
             {
-                Destroy(ss[i].gameObject);
+                Destroy(buttons[i].gameObject);
             }
         }
     }
