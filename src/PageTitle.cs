@@ -26,7 +26,7 @@ public class PageTitle : Page {
     protected void DelayedAnimationSound() { }
 
     protected void DelayedFadeInAnimation() {
-      FxUtils.FadeIn((FNode) this._titleSprite, 0.5f);
+      FxUtils.FadeIn(this._titleSprite, 0.5f);
       // The idle animation starts as the 0.5 s fade-in ends; the sound callback fires at 0.99 s.
       Futile.instance.StartDelayedCallback(new Action(this.DelayedRunAnimation), 0.5f);
       Futile.instance.StartDelayedCallback(new Action(this.DelayedAnimationSound), 0.99f);
@@ -35,7 +35,7 @@ public class PageTitle : Page {
       GoTweenConfig config = new GoTweenConfig().floatProp("scale", this._titleSprite.scale, false).floatProp("y", this._titleSprite.y, false);
       this._titleSprite.scale *= 0.93f;
       this._titleSprite.y -= 5f;
-      Go.to((object) this._titleSprite, 7f, config);
+      Go.to(this._titleSprite, 7f, config);
     }
 
     protected void DelayedRunAnimation() {
@@ -44,7 +44,7 @@ public class PageTitle : Page {
       // title before the logo is animating.
       this._screenButton = new FEmptyButton(Futile.screen.width, Futile.screen.height, "menu0");
       this._screenButton.SignalRelease += new FButton.ButtonSignalDelegate(this.HandleScreenTap);
-      this.AddChild((FNode) this._screenButton);
+      this.AddChild(this._screenButton);
       // The auto-proceed fires 3.5 s plus 1.25 s after this point, about 5.75 s after the idle
       // animation starts.
       Futile.instance.StartDelayedCallback(new Action(this.ShowTapToProceed), 3.5f);
@@ -86,7 +86,7 @@ public class PageTitle : Page {
       // ratio.
       this._bg.scaleX = Futile.screen.width / this._bg.textureRect.width;
       this._bg.scaleY = Futile.screen.height / this._bg.textureRect.height;
-      SpriteUtils.Fit((FNode) this._titleSprite, new Rect(-Futile.screen.halfWidth, -Futile.screen.halfHeight, Futile.screen.width, Futile.screen.height));
+      SpriteUtils.Fit(this._titleSprite, new Rect(-Futile.screen.halfWidth, -Futile.screen.halfHeight, Futile.screen.width, Futile.screen.height));
       if (this._screenButton != null) {
         // The button is created lazily, so layout may run before it exists.
         this._screenButton.scaleX = Futile.screen.width / this._screenButton.hitRect.width;
@@ -104,17 +104,17 @@ public class PageTitle : Page {
 
     public override void Start() {
       this._bg = new FSprite("Futile_White");
-      this.AddChild((FNode) this._bg);
+      this.AddChild(this._bg);
       this._innerContainer = new FSizedContainer();
-      this.AddChild((FNode) this._innerContainer);
+      this.AddChild(this._innerContainer);
       this._titleSprite = new FAnimatableSprite("Anim-logo_0024_Image-12", "Animations/title");
-      this._innerContainer.AddChild((FNode) this._titleSprite);
+      this._innerContainer.AddChild(this._titleSprite);
       this._titleSprite.alpha = 0.0f;
       this._proceedLabel = new FLabel("trajan", "Tap to proceed", Config.bigTextParams);
       this._proceedLabel.alpha = 0.0f;
       this._proceedLabel.color = Color.black;
       this._proceedLabel.scale = 0.6f;
-      this.AddChild((FNode) this._proceedLabel);
+      this.AddChild(this._proceedLabel);
       // Leaving 0.75 s before the fade-in, with the logo and label starting fully transparent,
       // keeps the first frame blank.
       Futile.instance.StartDelayedCallback(new Action(this.DelayedFadeInAnimation), 0.75f);
