@@ -94,9 +94,9 @@ public class Clouds : FContainer
 	{
 		_in = go;
 		Show(true);
-		bool flag = CancelAnims();
+		bool wasAnimating = CancelAnims();
 		_cloudAnims = new List<GoTween>();
-		if (!flag)
+		if (!wasAnimating)
 		{
 			if (_cloudPositions != null)
 			{
@@ -108,13 +108,13 @@ public class Clouds : FContainer
 			}
 			// Up to 10 tries to place each cloud without overlapping earlier ones; after that the
 			// overlap is kept.
-			int num = 10;
+			int triesLeft = 10;
 			for (int i = 0; i < _count; i++)
 			{
 				Cloud cloud = _clouds[i];
 				cloud.x = RXRandom.Range((0f - _w) * 0.5f, _w * 0.5f);
 				cloud.y = RXRandom.Range(0f, _h * 0.5f);
-				bool flag2 = false;
+				bool overlaps = false;
 				Rect rect = cloud.textureRect;
 				rect.x += cloud.x;
 				rect.y += cloud.y;
@@ -126,25 +126,25 @@ public class Clouds : FContainer
 					rect2.y += cloud2.y;
 					if (RXRectExtensions.CheckIntersect(rect, rect2))
 					{
-						flag2 = true;
+						overlaps = true;
 						break;
 					}
 				}
-				if (flag2)
+				if (overlaps)
 				{
-					num--;
-					if (num > 0)
+					triesLeft--;
+					if (triesLeft > 0)
 					{
 						i--;
 					}
 					else
 					{
-						num = 10;
+						triesLeft = 10;
 					}
 				}
 				else
 				{
-					num = 10;
+					triesLeft = 10;
 				}
 			}
 			for (int k = 0; k < _count; k++)
@@ -168,10 +168,10 @@ public class Clouds : FContainer
 			for (int l = 0; l < _count; l++)
 			{
 				Cloud target = _clouds[l];
-				Vector2 vector = _cloudPositions[l];
-				GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("x", vector.x, false);
+				Vector2 goalPos = _cloudPositions[l];
+				GoTweenConfig goTweenConfig = new GoTweenConfig().floatProp("x", goalPos.x, false);
 				goTweenConfig.setEaseType(GoEaseType.ExpoOut);
-				if (!flag)
+				if (!wasAnimating)
 				{
 					goTweenConfig.setDelay(1f);
 				}
@@ -255,8 +255,7 @@ public class Clouds : FContainer
 
 	protected void UpdateColors()
 	{
-		Color color = _colorPath.SetProgress(_dayProgress);
-		SetColor(color);
+		SetColor(_colorPath.SetProgress(_dayProgress));
 	}
 
 	public virtual float dayProgress
