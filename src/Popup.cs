@@ -257,7 +257,7 @@ public class Popup : FLayoutContainer
     {
         // Disabled buttons are dimmed to 0.2 alpha rather than hidden. Only buttons whose state
         // changes are touched.
-        float a = (b ? 1.0f : 0.2f);
+        float targetAlpha = (b ? 1.0f : 0.2f);
 
         foreach (var button in _fButtons)
         {
@@ -265,11 +265,11 @@ public class Popup : FLayoutContainer
             {
                 if (animated)
                 {
-                    FxUtils.FadeTo(button, a, 0.15f, false);
+                    FxUtils.FadeTo(button, targetAlpha, 0.15f, false);
                 }
                 else
                 {
-                    button.alpha = a;
+                    button.alpha = targetAlpha;
                 }
 
                 button.isEnabled = b;
@@ -310,14 +310,14 @@ public class Popup : FLayoutContainer
 
             // Total width of the button row. It uses the first button's size for all buttons,
             // which holds because every button is scaled to width 80.
-            float w = _fButtons.Count * firstButton.width * firstButton.scaleX + buttonsMargin * (_fButtons.Count - 1);
+            float rowWidth = _fButtons.Count * firstButton.width * firstButton.scaleX + buttonsMargin * (_fButtons.Count - 1);
             int i = 0;
             float y = (float)Math.Round(yOffset);
 
             foreach (var button in _fButtons)
             {
                 button.y = y;
-                button.x = (float)Math.Round(-w * 0.5f + button.width * button.scaleX * 0.5f + (button.width * button.scaleX + buttonsMargin) * i);
+                button.x = (float)Math.Round(-rowWidth * 0.5f + button.width * button.scaleX * 0.5f + (button.width * button.scaleX + buttonsMargin) * i);
                 ++i;
             }
 
