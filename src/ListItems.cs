@@ -20,19 +20,19 @@ public class ListItems : MonoBehaviour {
     /// Strips one leading zero from each '/' part: "07" becomes "7" and "00" becomes "0". More than
     /// three parts, or an empty part, throws. Fewer than three parts leave empty slots.
     /// </summary>
-    private string SetDate(string da)
+    private string SetDate(string date)
     {
-        string[] temp = da.Split('/');
-        string[] temp1 = new string[3];
-        for (int i = 0; i < temp.Length; i++)
+        string[] parts = date.Split('/');
+        string[] trimmed = new string[3];
+        for (int i = 0; i < parts.Length; i++)
         {
-            if (temp[i][0] == '0')
+            if (parts[i][0] == '0')
             {
-                temp[i] = temp[i].Substring(1, temp[i].Length - 1);
+                parts[i] = parts[i].Substring(1, parts[i].Length - 1);
             }
-            temp1[i] = temp[i];
+            trimmed[i] = parts[i];
         }
-        return  temp1[0] + "/" + temp1[1] + "/" + temp1[2];
+        return  trimmed[0] + "/" + trimmed[1] + "/" + trimmed[2];
     }
 
     public void RefreshData(int position,string name,string playfabId,string gradeName, int Contribution, int Silver,int maxKills)
