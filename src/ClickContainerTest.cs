@@ -20,8 +20,8 @@ public class ClickContainerTest : FContainer
 		// A throwaway tile with no grid, used only as the start point of the attack path.
 		GridTile tile = new GridTile(null, -1, -1);
 		tile.SetPosition(pos);
-		Vector2 vector = RandomUtils.RandomDirection();
-		Main.instance.currentPage.AddChild(new AttackPath(AttackPath.Line(tile, vector * 60f), 2, AttackMotionStreakType.BloodParticles, null, null, 1f, vector));
+		Vector2 direction = RandomUtils.RandomDirection();
+		Main.instance.currentPage.AddChild(new AttackPath(AttackPath.Line(tile, direction * 60f), 2, AttackMotionStreakType.BloodParticles, null, null, 1f, direction));
 	}
 
 	public void TestDynamicSky()
