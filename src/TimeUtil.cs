@@ -12,8 +12,8 @@ public class TimeUtil : MonoBehaviour {
 	{
 		_serverTS = sts;
 		DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0);
-		TimeSpan time_sp = DateTime.UtcNow - startTime;
-		double now = time_sp.TotalSeconds;
+		TimeSpan sinceEpoch = DateTime.UtcNow - startTime;
+		double now = sinceEpoch.TotalSeconds;
 		// Offset is device UTC seconds minus server seconds: device 1000 and server 990 give 10,
 		// and later reads subtract 10.
 		_serverOffset = (int)now - _serverTS;
@@ -78,9 +78,8 @@ public class TimeUtil : MonoBehaviour {
 
 	public static TimeSpan GetTimeSpanUtcNow(int since1970SecUtc)
 	{
-		DateTime nowDt = GetServerTS(since1970SecUtc);
-		TimeSpan ts = GetUtcTimeNow() - nowDt;
-		return ts;
+		DateTime startDt = GetServerTS(since1970SecUtc);
+		return GetUtcTimeNow() - startDt;
 	}
 
 	/// <summary>
@@ -89,8 +88,8 @@ public class TimeUtil : MonoBehaviour {
 	/// </summary>
 	public static double GetRemainTimeWithSince1970SecUtc(int since1970SecUtc, int expireSec)
 	{
-		DateTime nowDt = GetServerTS(since1970SecUtc);
-		TimeSpan ts = GetUtcTimeNow() - nowDt;
+		DateTime startDt = GetServerTS(since1970SecUtc);
+		TimeSpan ts = GetUtcTimeNow() - startDt;
 		if(ts.TotalSeconds <= 0){
 			return expireSec;
 		}
