@@ -105,9 +105,9 @@ public class GridBg : FSizedContainer
 		_losangeDayNight.SetDayNight(day, ratio, animated);
 	}
 	
-	public void SetKills(int k)
+	public void SetKills(int kills)
 	{
-		_losangeKills.SetKills(k);
+		_losangeKills.SetKills(kills);
 	}
 	
 	public void LookAdvertisement(int str)
@@ -396,9 +396,9 @@ public class GridBgLosangeKills : GridBgLosange
 	{
 		_splitRatioAnim = null;
 	}
-	public void SetKills(int k)
+	public void SetKills(int kills)
 	{
-		_kills.text = "" + k;
+		_kills.text = "" + kills;
 	}
 
 	public void LookAdvertisement(int str)
