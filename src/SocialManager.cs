@@ -104,17 +104,17 @@ public class SocialManager
 		TextAsset	tAssetLevelJson = (TextAsset)Resources.Load("Levels/Social", typeof(TextAsset));
 		// The resource must exist and hold "leaderboards" and "achievements" lists. A duplicate id
 		// makes Dictionary.Add throw.
-		Dictionary<string,object> Dico = tAssetLevelJson.text.dictionaryFromJson();
+		Dictionary<string,object> definitions = tAssetLevelJson.text.dictionaryFromJson();
 		Resources.UnloadAsset( tAssetLevelJson );
 
-		foreach ( Dictionary<string, object> def in (List<object>)Dico["leaderboards"] )
+		foreach ( Dictionary<string, object> def in (List<object>)definitions["leaderboards"] )
 		{
 			SocialItem sitem = new SocialItem( def );
 			
 			_leaderboards.Add( sitem.id, sitem );
 		}
 		
-		foreach ( Dictionary<string, object> def in (List<object>)Dico["achievements"] )
+		foreach ( Dictionary<string, object> def in (List<object>)definitions["achievements"] )
 		{
 			SocialItem sitem = new SocialItem( def );
 			
@@ -180,15 +180,15 @@ public class SocialManager
 
 		// Iterates a copy, so reporting may change _scorestoretport without breaking the
 		// enumerator.
-		Dictionary<string, double> tport = new Dictionary<string, double>( _scorestoretport );
-		foreach ( var entry in tport )
+		Dictionary<string, double> pending = new Dictionary<string, double>( _scorestoretport );
+		foreach ( var entry in pending )
 		{
 			// The cast to long drops any fractional part of the stored score.
 			ReportScore( (long)entry.Value, entry.Key );
 		}
 
-		tport = new Dictionary<string, double>( _achievementstoretport );
-		foreach ( var entry in tport )
+		pending = new Dictionary<string, double>( _achievementstoretport );
+		foreach ( var entry in pending )
 		{
 			ReportAchievement( entry.Value, entry.Key );
 		}
@@ -198,7 +198,7 @@ public class SocialManager
 	{
 		// Header version. Raise it when a block is added, and gate the new read in
 		// DeserializeSuite.
-		bw.Write((int)1);
+		bw.Write(1);
 		BinaryUtils.Write(_bestScores, bw);
 		BinaryUtils.Write(_scorestoretport, bw);
 		BinaryUtils.Write(_bestAchievements, bw);
