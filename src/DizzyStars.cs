@@ -150,12 +150,12 @@ public class DizzyStars : FSizedContainer {
 			if (_fading != null) {
 				_fading.destroy();
 			}
-			GoTweenConfig fadingIn = new GoTweenConfig()
+			GoTweenConfig fadingOut = new GoTweenConfig()
 					.floatProp("alpha", 0)
 					.onComplete(StopHandleUpdate);
 			// The update handler is removed only when this fade completes, so the stars keep
 			// orbiting while they fade out.
-			_fading = Go.to(this, _fadeDuration, fadingIn);
+			_fading = Go.to(this, _fadeDuration, fadingOut);
 		}
 	}
 
