@@ -11,7 +11,7 @@ public class GenerateQRCode : MonoBehaviour
     public Texture2D _texture;
     public string content;
 
-    Color32[] webCameraTextureData;
+    Color32[] qrPixels;
     BarcodeReader barcodeReader;
     // Use this for initialization
     void Start()
@@ -27,11 +27,11 @@ public class GenerateQRCode : MonoBehaviour
         var textForEncoding = content;
         if (textForEncoding != null)
         {
-            var color32 = Encode(textForEncoding, _texture.width, _texture.height);
-            _texture.SetPixels32(color32);
+            var pixels = Encode(textForEncoding, _texture.width, _texture.height);
+            _texture.SetPixels32(pixels);
             _texture.Apply();
             // The encoded pixels are kept so Recognition can decode them without a camera.
-            webCameraTextureData = color32;
+            qrPixels = pixels;
         }
     }
 
@@ -58,7 +58,7 @@ public class GenerateQRCode : MonoBehaviour
     public void Recognition()
     {
         // Decodes using the texture size, so the pixel array must be exactly width by height.
-        Result result = barcodeReader.Decode(webCameraTextureData, _texture.width, _texture.height);
+        Result result = barcodeReader.Decode(qrPixels, _texture.width, _texture.height);
         Debug.Log(result);
     }
 
