@@ -71,9 +71,9 @@ public class DynamicBackground : FContainer {
 		_badCloudLeft = new FSprite("nuages/nuage5");
 		_badCloudRight = new FSprite("nuages/nuage6");
 		// Bad clouds start hidden; BadCloudsIn shows them.
-		bool flag = false;
-		_badCloudRight.isVisible = flag;
-		_badCloudLeft.isVisible = flag;
+		bool visible = false;
+		_badCloudRight.isVisible = visible;
+		_badCloudLeft.isVisible = visible;
 		AddChild(_badCloudRight);
 		AddChild(_badCloudLeft);
 		_overClouds = new FContainer();
@@ -229,9 +229,9 @@ public class DynamicBackground : FContainer {
 	}
 
 	public void HandleBadCloudOut(AbstractGoTween tween) {
-		bool flag = false;
-		_badCloudRight.isVisible = flag;
-		_badCloudLeft.isVisible = flag;
+		bool visible = false;
+		_badCloudRight.isVisible = visible;
+		_badCloudLeft.isVisible = visible;
 		_badCloudLeftAnim = _badCloudRightAnim = null;
 	}
 
