@@ -24,8 +24,8 @@ public class Character : FLayoutContainer, IBye
     protected List<FAtlasElement> _sleepHealthElements = new List<FAtlasElement>();
     protected FSprite _sprite;
     protected CharacterStatus _status;
-    public string[] sound = new string[] { "attack0", "attack1", "attack2", "attack3" };
-    public string[] deasound = new string[] { "death0", "death1" };
+    public string[] attackSounds = new string[] { "attack0", "attack1", "attack2", "attack3" };
+    public string[] deathSounds = new string[] { "death0", "death1" };
     public CharacterTile _tile;
     public bool willBeAbandonned;
 
@@ -351,11 +351,11 @@ public class Character : FLayoutContainer, IBye
         if (count > 0)
         {
             // The death sound plays only for tiles whose type1 is 19 or more. The index must stay
-            // within deasound's two entries.
+            // within deathSounds' two entries.
             if (tile.type1 >= 19)
             {
 
-                FSoundManager.PlaySound(deasound[RXRandom.Range(0, 2)]);
+                FSoundManager.PlaySound(deathSounds[RXRandom.Range(0, 2)]);
             }
 
 
@@ -375,8 +375,8 @@ public class Character : FLayoutContainer, IBye
         {
 
 
-            // The index must stay within sound's four entries.
-            FSoundManager.PlaySound(sound[RXRandom.Range(0, 4)]);
+            // The index must stay within attackSounds' four entries.
+            FSoundManager.PlaySound(attackSounds[RXRandom.Range(0, 4)]);
         }
     }
 

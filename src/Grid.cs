@@ -80,9 +80,9 @@ public class Grid : FSizedContainer, IBye
     public int NextContribution;
     public bool ResurrectionSign;
     public float PubilcTime;
-    public float TimePiece;
-    public int N;
-    public int t;
+    public float SessionTime;
+    public int LastReportedSeconds;
+    public int SessionSeconds;
     static Grid()
     {
         BOTTOM_TOP = 2;
@@ -112,8 +112,8 @@ public class Grid : FSizedContainer, IBye
     protected float _breathSpeed = 1f;
     protected List<FightTiles> _fightingTiles = new List<FightTiles>();
     protected List<GridTile> _swipingTiles = new List<GridTile>();
-    public List<int> list = new List<int>();
-    public string[] deasound = new string[] { "death0", "death1" };
+    public List<int> DeadHeroTypes = new List<int>();
+    public string[] DeathSounds = new string[] { "death0", "death1" };
 
     /// <summary>
     /// Width and height include padding only between tiles. For example, 4 columns of 100 with 10
@@ -634,14 +634,14 @@ public class Grid : FSizedContainer, IBye
 
             SaveData();
             PlayfabManager.shouldSave = true;
-            list.Add(tile.type1);
+            DeadHeroTypes.Add(tile.type1);
         }
         SaveData();
         tile.bg.MoveToFront();
         DeathAnim(tile, dir, highSpeed);
         if (tile.characterData.IsGoodGuy())
         {
-            FSoundManager.PlaySound(deasound[RXRandom.Range(0, 2)]);
+            FSoundManager.PlaySound(DeathSounds[RXRandom.Range(0, 2)]);
             ResurrectionSign = false;
             // Guards against reporting the score and scheduling GameOver twice when several heroes
             // die in one turn.
@@ -661,7 +661,7 @@ public class Grid : FSizedContainer, IBye
              {"maxKills",1},
          };
             PlayfabManager.SendUserStatistics(stats);
-            FSoundManager.PlaySound(deasound[RXRandom.Range(0, 2)]);
+            FSoundManager.PlaySound(DeathSounds[RXRandom.Range(0, 2)]);
             GenericProgressData.Instance.currentGameSession.KillEnemy(tile.maxType1);
             UiGame.Instances.player.Kills++;
             UiGame.Instances.player.KillsSum++;
@@ -1695,25 +1695,25 @@ public class Grid : FSizedContainer, IBye
     /// </summary>
     protected void HandleUpdate()
     {
-        // Tracks the session for up to an hour. IsTime lets each 300 s mark report once, because t
-        // stays on that value for many frames.
-        if (TimePiece <= 3600)
+        // Tracks the session for up to an hour. CanReportMark lets each 300 s mark report once,
+        // because SessionSeconds stays on that value for many frames.
+        if (SessionTime <= 3600)
         {
-            TimePiece += Time.deltaTime;
-            t = (int)TimePiece;
+            SessionTime += Time.deltaTime;
+            SessionSeconds = (int)SessionTime;
 
-            if (!IsTime && t > N)
+            if (!CanReportMark && SessionSeconds > LastReportedSeconds)
             {
-                IsTime = true;
+                CanReportMark = true;
             }
 
 
-            if ((t > 0 && t % 300 == 0) && IsTime)
+            if ((SessionSeconds > 0 && SessionSeconds % 300 == 0) && CanReportMark)
             {           
-                N = t;
-                IsTime = false;
-                // Reports elapsed whole minutes. For example, t = 600 gives "10".
-                TapDaqManager.inst.updateEveryDayTask((t / 60).ToString());
+                LastReportedSeconds = SessionSeconds;
+                CanReportMark = false;
+                // Reports elapsed whole minutes. For example, SessionSeconds = 600 gives "10".
+                TapDaqManager.inst.updateEveryDayTask((SessionSeconds / 60).ToString());
 
             }
         }
@@ -2979,7 +2979,7 @@ public class Grid : FSizedContainer, IBye
     System.Collections.Generic.List<int> _candidateIds = new System.Collections.Generic.List<int>();
     System.Collections.Generic.List<int> _candidateWeights = new System.Collections.Generic.List<int>();
     public System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
-    public bool IsTime = true;
+    public bool CanReportMark = true;
 
     public void IDMonster(int t)
     {
