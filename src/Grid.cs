@@ -1186,7 +1186,7 @@ public class Grid : FSizedContainer, IBye
         CharacterTile tile = new CharacterTile(this, -1, -1);
         if (!this.UpgradeState)
         {
-            if (Main.instance.isfuhuo)
+            if (Main.instance.startAtSavedGrade)
             {
                 tile.InitType(UiGame.Instances.player.Grade);
             }
@@ -1784,7 +1784,7 @@ public class Grid : FSizedContainer, IBye
         // A granted ad reward opens resurrection and skips the tile simulation for this frame.
         if (TapDaqManager.inst != null && TapDaqManager.inst.shouldGiveRewardCapped && !TapDaqManager.inst.shouldGiveRewardMerchantItem)
         {
-            Main.instance.Notslide();
+            Main.instance.NotCanOnClick();
             UiGame.Instance.Resurrections.SetActive(true);
             UiGame.Instance.Resurrection();
             TapDaqManager.inst.Isfu = false;

@@ -46,7 +46,7 @@ public class Main : MonoBehaviour
     public List<int> AddAttack = new List<int>();
     public List<int> LowestAttack = new List<int>();
     public bool IsUpgradeState;
-    public bool isfuhuo;
+    public bool startAtSavedGrade;
     public bool hasObtainSessionData;
     public bool hasObtainPlayerData;
     public int recordProp;
@@ -551,16 +551,16 @@ public class Main : MonoBehaviour
     public void StartNewGame()
     {
         GenericProgressData.Instance.Restart();
-        // isfuhuo is set from isUpgradeState as it is when this runs, before OnClick sets the new
-        // mode.
+        // startAtSavedGrade is set from isUpgradeState as it is when this runs, before OnClick sets
+        // the new mode.
         instance.FadeToPage(PageType.PageGame, true);
         if (UiGame.Instances.isUpgradeState == true)
         {
-            isfuhuo = false;
+            startAtSavedGrade = false;
         }
         else
         {
-            isfuhuo = true;
+            startAtSavedGrade = true;
         }
     }
 
@@ -630,13 +630,13 @@ public class Main : MonoBehaviour
         game.CanSlide = true;
     }
 
-    public void Notslide()
+    public void NotCanOnClick()
     {
         PageGame game = _currentPage as PageGame;
         game.CanOnClick = false;
     }
 
-    public void slide()
+    public void CanOnClick()
     {
         PageGame game = _currentPage as PageGame;
         game.CanOnClick = true;
@@ -699,13 +699,13 @@ public class Main : MonoBehaviour
                 game.BloodDefense();
                 game.UpdateSilver();
                 string Strs = "成功购买" + Num + "个辎重道具";
-                prefadsText(Strs);
+                ShowShopTip(Strs);
                 // Marks progress for the next server save.
                 PlayfabManager.shouldSave = true;
             }
             else
             {
-                prefadsText("您的银两不够");
+                ShowShopTip("您的银两不够");
             }
         }
         else if (go == "AttackBtn")
@@ -732,12 +732,12 @@ public class Main : MonoBehaviour
                 game.Attack();
                 game.UpdateSilver();
                 string Strs = "成功购买" + Num + "个援兵道具";
-                prefadsText(Strs);
+                ShowShopTip(Strs);
                 PlayfabManager.shouldSave = true;
             }
             else
             {
-                prefadsText("您的银两不够");
+                ShowShopTip("您的银两不够");
             }
         }
         else if (go == "RumorBtn")
@@ -764,12 +764,12 @@ public class Main : MonoBehaviour
                 game.Rumor();
                 game.UpdateSilver();
                 string Strs = "成功购买" + Num + "个谣言道具";
-                prefadsText(Strs);
+                ShowShopTip(Strs);
                 PlayfabManager.shouldSave = true;
             }
             else
             {
-                prefadsText("您的银两不够");
+                ShowShopTip("您的银两不够");
             }
         }
         else if (go == "NightAttackBtn")
@@ -796,12 +796,12 @@ public class Main : MonoBehaviour
                 game.NightAttack();
                 game.UpdateSilver();
                 string Strs = "成功购买" + Num + "个夜袭道具";
-                prefadsText(Strs);
+                ShowShopTip(Strs);
                 PlayfabManager.shouldSave = true;
             }
             else
             {
-                prefadsText("您的银两不够");
+                ShowShopTip("您的银两不够");
             }
         }
         else if (go == "ExperienceBtn")
@@ -827,17 +827,17 @@ public class Main : MonoBehaviour
                 game.PayTribute();
                 game.UpdateSilver();
                 string Strs = "成功购买" + Num + "个上贡道具";
-                prefadsText(Strs);
+                ShowShopTip(Strs);
                 PlayfabManager.shouldSave = true;
             }
             else
             {
-                prefadsText("您的银两不够");
+                ShowShopTip("您的银两不够");
             }
         }
     }
 
-    public void prefadsText(string message)
+    public void ShowShopTip(string message)
     {
         ShopPanel.Instance.tipsText.SetActive(true);
 
@@ -960,7 +960,7 @@ public class Main : MonoBehaviour
             UiGame.Instances.player.PropNumber = 0;
             UiGame.Instances.player.Kills = 0;
             CanSlide();
-            slide();
+            CanOnClick();
         }
         else if (name == "升级模式")
         {
@@ -981,12 +981,12 @@ public class Main : MonoBehaviour
             UiGame.Instance.Parents2Children();
             UiGame.Instances.player.Kills = 0;
             UiGame.Instances.player.PropNumber = 0;
-            slide();
+            CanOnClick();
             CanSlide();
         }
         else if (name == "复活")
         {
-            slide();
+            CanOnClick();
             CanSlide();
             // Swiping and clicking are enabled before the grid revives the player.
             game._grid.ResurrectionBtn();
@@ -1000,7 +1000,7 @@ public class Main : MonoBehaviour
             UiGame.Instance.losange_menu.SetActive(false);
             UiGame.Instance.Parents1Children();
             UiGame.Instance.Parents2Children();
-            slide();
+            CanOnClick();
             CanSlide();
         }
         else if (name == "退出游戏")
@@ -1010,7 +1010,7 @@ public class Main : MonoBehaviour
             UiGame.Instance.losange_menu.SetActive(false);
             UiGame.Instance.Parents1Children();
             UiGame.Instance.Parents2Children();
-            slide();
+            CanOnClick();
             CanSlide();
         }
     }

@@ -317,7 +317,7 @@ public class PageGame : Page, FSingleTouchableInterface
         {
 		if (TapDaqManager.inst == null|| TapDaqManager.inst.CanWatchVideoForFreeCredits()==false)
 		{
-			Main.instance.Notslide();
+			Main.instance.NotCanOnClick();
 			UiGame.Instance.Resurrections.SetActive(true);
 			UiGame.Instance.Resurrection();
 			_grid.PubilcTime = 0;
@@ -502,7 +502,7 @@ public class PageGame : Page, FSingleTouchableInterface
 		if (CanOnClick)
 		{
 			Main.instance.NotCanSlide();
-			Main.instance.Notslide();
+			Main.instance.NotCanOnClick();
 			UiGame.Instance.losange_menu.SetActive(true);
 			UiGame.Instance.PlayFadLasnge();
 			UiGame.Instance.t=1;
@@ -526,7 +526,7 @@ public class PageGame : Page, FSingleTouchableInterface
 		{
 			UiGame.Instances.GameInstructions.SetActive(true);
 			Main.instance.NotCanSlide();
-			Main.instance.Notslide();
+			Main.instance.NotCanOnClick();
 			
 		}
 	}
@@ -1689,7 +1689,7 @@ public class PageGame : Page, FSingleTouchableInterface
 				UiGame.Instance.text.GetComponent<Text>().text = "锦囊已用完，请稍后操作！";
 				UiGame.Instance.text.SetActive(true);
 				UiGame.Instance.TextJin(); //文本渐现
-				Main.instance.slide();
+				Main.instance.CanOnClick();
 				Main.instance.CanSlide();
 			}
 		}

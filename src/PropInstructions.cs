@@ -14,7 +14,7 @@ public class PropInstructions : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        Main.instance.Notslide();
+        Main.instance.NotCanOnClick();
         Main.instance.NotCanSlide();
 
         Main.instance.Te = false;
@@ -26,7 +26,7 @@ public class PropInstructions : MonoBehaviour
         {
             CloseProp();
             Main.instance.CanSlide();
-            Main.instance.slide();
+            Main.instance.CanOnClick();
         }
     }
     public void ShowProp()
@@ -36,7 +36,7 @@ public class PropInstructions : MonoBehaviour
     public void CloseProp()
     {
         Main.instance.CanSlide();
-        Main.instance.slide();
+        Main.instance.CanOnClick();
         PropParent.SetActive(false);
     }
 }

@@ -16,7 +16,7 @@ public class SetPanel : MonoBehaviour
         {
             True = false;
             Main.instance.NotCanSlide();
-            Main.instance.Notslide();
+            Main.instance.NotCanOnClick();
         }
     }
 
@@ -30,7 +30,7 @@ public class SetPanel : MonoBehaviour
         {
             gameObject.SetActive(false);
             Main.instance.CanSlide();
-            Main.instance.slide();
+            Main.instance.CanOnClick();
             Main.instance.Sil();
         }
     }

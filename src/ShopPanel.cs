@@ -14,7 +14,7 @@ public class ShopPanel : MonoBehaviour
     public Text glodtext;
     // The coupon balance, "畅享券:" + Quan.
     public Text CouText;
-    // Purchase tip shown by Main.prefadsText (carries a Text).
+    // Purchase tip shown by Main.ShowShopTip (carries a Text).
     public GameObject tipsText;
     // Coupon purchase tip shown by Grid.HandleUpdate and hidden by Colses.
     public Text TipsText;
@@ -34,7 +34,7 @@ public class ShopPanel : MonoBehaviour
 
     private void Update()
     {
-        Main.instance.Notslide();
+        Main.instance.NotCanOnClick();
         Main.instance.NotCanSlide();
         glodtext.text = UiGame.Instance.player.SilverSum.ToString();
         CouText.text = "畅享券:" + Quan.ToString("f2");
@@ -58,7 +58,7 @@ public class ShopPanel : MonoBehaviour
         {
             gameObject.SetActive(false);
             Main.instance.CanSlide();
-            Main.instance.slide();
+            Main.instance.CanOnClick();
         }
         else
         {

@@ -157,7 +157,7 @@ public class UiGame : MonoBehaviour
         if (Rule2)
         {
             Main.instance.NotCanSlide();
-            Main.instance.Notslide();
+            Main.instance.NotCanOnClick();
             Debug.Log("================");
             GameInstructions1.SetActive(true);
             Rule2 = false;
@@ -199,7 +199,7 @@ public class UiGame : MonoBehaviour
             {
                 if (this.obj != null)
                 {
-                    Main.instance.Notslide();
+                    Main.instance.NotCanOnClick();
                     Main.instance.NotCanSlide();
                     slideState++;
                 }
@@ -211,7 +211,7 @@ public class UiGame : MonoBehaviour
             {
                 if (this.obj != null)
                 {
-                    Main.instance.slide();
+                    Main.instance.CanOnClick();
                     Main.instance.CanSlide();
                     Main.instance.Te = true;
                     slideState++;
@@ -225,7 +225,7 @@ public class UiGame : MonoBehaviour
         {
             if (!losange_menu.activeSelf)
             {
-                Main.instance.slide();
+                Main.instance.CanOnClick();
                 t = 0;
             }
         }
@@ -281,7 +281,7 @@ public class UiGame : MonoBehaviour
             GameInstructions1.SetActive(false); 
             GameInstructions.SetActive(false);
             Main.instance.CanSlide();
-            Main.instance.slide();
+            Main.instance.CanOnClick();
         }
         else if (btn.gameObject.name == "Sheng")
         {
@@ -306,14 +306,14 @@ public class UiGame : MonoBehaviour
         else if (btn.gameObject.name == "losange_menu" || btn.gameObject.name == "Canvas")
         {
             Main.instance.CanSlide();
-            Main.instance.slide();
+            Main.instance.CanOnClick();
             this.losange_menu.SetActive(false);
             Parents1Children();
         }
         else if (btn.gameObject.name == "CloseBtn")
         {
             Resurrections.SetActive(false);
-            Main.instance.slide();
+            Main.instance.CanOnClick();
         }
         else if (btn.gameObject.name == "OkBtn")
         {
@@ -416,7 +416,7 @@ public class UiGame : MonoBehaviour
         if (!TapDaqManager.inst.CanWatchVideoForFreeCredits())
         {
             Main.instance.NotCanSlide();
-            Main.instance.Notslide();
+            Main.instance.NotCanOnClick();
             NoTouch = true;
             GameObject prefab = Resources.Load("prefads/PanelAdloading") as GameObject;
             GameObject panel = GameObject.Instantiate(prefab);
@@ -426,13 +426,13 @@ public class UiGame : MonoBehaviour
             panel.transform.localRotation = Quaternion.identity;
             Destroy(panel, 7f);//7秒后销毁
             Main.instance.CanSlide();
-            Main.instance.slide();
+            Main.instance.CanOnClick();
             NoTouch = false;
         }
         else
         {
             Main.instance.CanSlide();
-            Main.instance.slide();
+            Main.instance.CanOnClick();
             TapDaqManager.inst.PrepareToShowRewardedVideoMerchantItem();
         }
     }

@@ -29,7 +29,7 @@ namespace Ui
             {
                 True = false;
                 Main.instance.NotCanSlide();
-                Main.instance.Notslide();
+                Main.instance.NotCanOnClick();
                 foreach (GameObject row in _rows)
                 {
                     Destroy(row);
@@ -57,7 +57,7 @@ namespace Ui
             {
                 gameObject.SetActive(false);
                 Main.instance.CanSlide();
-                Main.instance.slide();
+                Main.instance.CanOnClick();
             }
         }
     }
