@@ -708,7 +708,7 @@ public class Grid : FSizedContainer, IBye
                     }
                 }
                 SaveData();
-                _page.show();
+                _page.RefreshContributionAndSilverLabels();
 
             }
             // Stat bonuses are added on every kill while the hero's type1 matches a Grade entry,
@@ -1732,13 +1732,13 @@ public class Grid : FSizedContainer, IBye
                 _page.PropTimeText = PropTime.ToString();
                
             }
-            _page.RemoveBlack();
-            _page.Black();
+            _page.RemovePropTime();
+            _page.ShowPropTime();
             if (UiGame.Instances.PropTime < 0)
             {
                 _page.PropTimeText = string.Empty;
-                _page.RemoveBlack();
-                _page.Black();
+                _page.RemovePropTime();
+                _page.ShowPropTime();
                 UiGame.Instances.PropTrue = false;
             }
         }
@@ -1795,7 +1795,7 @@ public class Grid : FSizedContainer, IBye
         {
             if (UiGame.Instance.ishhh)
             {
-                _page.tt();
+                _page.UseNightAttack();
                 UiGame.Instance.ishhh = false;
             }
             else

@@ -877,8 +877,8 @@ public class Main : MonoBehaviour
         // The prop timer and its label both start at 60.
         UiGame.Instances.PropTime = 60f;
         game.PropTimeText = "60";
-        game.RemoveBlack();
-        game.Black();
+        game.RemovePropTime();
+        game.ShowPropTime();
         TapDaqManager.inst.wasTheVideoMerchantItem = false;
         PlayfabManager.shouldSave = true;
         if (num == 1)

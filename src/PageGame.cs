@@ -104,7 +104,7 @@ public class PageGame : Page, FSingleTouchableInterface
 	
 	public bool  CanOnClick= true;
 	
-	public bool IsFuHuo;
+	public bool IsRestarted;
 	
 	private int LableScale;
 
@@ -278,7 +278,7 @@ public class PageGame : Page, FSingleTouchableInterface
         
 		List<FNode> upgradeButtons = new List<FNode>() { GetMenuButton(upgradeText, Upgrade) };
         
-		List<FNode> resurrectButtons = new List<FNode>() { GetMenuButton("复活", isResurrection) };
+		List<FNode> resurrectButtons = new List<FNode>() { GetMenuButton("复活", Resurrect) };
         if (GenericProgressData.Instance.currentGameSession.is2PMode())
         {
             string text;
@@ -330,7 +330,7 @@ public class PageGame : Page, FSingleTouchableInterface
 		}
     }
     
-	public void isResurrection(FSliceButton button)
+	public void Resurrect(FSliceButton button)
 	{
 		if (TapDaqManager.inst == null)
 		{
@@ -390,11 +390,11 @@ public class PageGame : Page, FSingleTouchableInterface
     }
 
     /// <summary>
-    /// Sets IsFuHuo before restarting, then resets the kill count after the new game has started.
+    /// Sets IsRestarted before restarting, then resets the kill count after the new game has started.
     /// </summary>
     protected void HandleConfirmRestart1P(FSliceButton button)
     {
-        IsFuHuo =true;
+        IsRestarted =true;
         HideLosange();
 		Main.instance.StartNewGame();
 		UiGame.Instances.player.Kills=0;
@@ -410,7 +410,7 @@ public class PageGame : Page, FSingleTouchableInterface
 	
     protected void HandleConfirmRestart2P(FSliceButton button)
     {
-        IsFuHuo =true;
+        IsRestarted =true;
         HideLosange();
 		Main.instance.StartNewGame();
 		GenericProgressData.Instance.currentGameSession.playMode = 1;
@@ -1357,14 +1357,14 @@ public class PageGame : Page, FSingleTouchableInterface
 		
 		if (UiGame.Instances.player.Mode==true)
 		{
-			tt();
+			UseNightAttack();
 			
 		}
 		else
 		{
 			if (UiGame.Instances.player.PropNumber<3)
 			{
-				tt();
+				UseNightAttack();
 			}else
 			{
 				UiGame.Instances.ShowPropNumberTips();
@@ -1375,7 +1375,7 @@ public class PageGame : Page, FSingleTouchableInterface
 	/// Night raid only works while _grid._dayCountdown is negative. Otherwise the charge is kept
 	/// and nothing happens.
 	/// </summary>
-	public void tt()
+	public void UseNightAttack()
 	{
 	if(CanOnClick && UiGame.Instances.player.PropInNightAttackNum > 0 )
 		{
@@ -1479,7 +1479,7 @@ public class PageGame : Page, FSingleTouchableInterface
         AddChild(button);
         button.SetColors(Color.white, Color.gray);
         _interfaceButtons.Add(button);
-        button.SignalRelease += Up;
+        button.SignalRelease += ClickPayTribute;
 		//向我进贡
 		
 		button = new FPageGameButton(this, "silkbag", "silkbag","silkbag", "silkbag");
@@ -1564,7 +1564,7 @@ public class PageGame : Page, FSingleTouchableInterface
 		silkbagLable.x=Futile.screen.width * 0.43f;
 		silkbagLable.y=Futile.screen.height * 0.45f;
 		AddChild(silkbagLable);
-		Black();
+		ShowPropTime();
 		
 		BloodDefenseLable = new FLabel("Newfonts", string.Empty, Config.gridTextParams);
 		BloodDefenseLable.x= -Futile.screen.width * 0.43f;
@@ -1572,7 +1572,7 @@ public class PageGame : Page, FSingleTouchableInterface
 		AddChild(BloodDefenseLable);
 		
 		PayTribute();
-		AssLable();
+		AddContributionAndSilverLabels();
 		AddBtn();
 		
 		
@@ -1643,7 +1643,7 @@ public class PageGame : Page, FSingleTouchableInterface
 	/**
 	 * 进位贡献
 	 */
-	public void Up(FButton button)
+	public void ClickPayTribute(FButton button)
 	{
 		if(CanOnClick && UiGame.Instances.player.PayTributeNum > 0)
         {
@@ -1738,14 +1738,14 @@ public class PageGame : Page, FSingleTouchableInterface
 	/**
 	 *清空道具持续时间标签
 	 */
-	public void RemoveBlack()
+	public void RemovePropTime()
 	{
 		RemoveChild(PropTime);
 	}
 	/**
 	 *初始化道具持续时间
 	 */
-	public void Black()
+	public void ShowPropTime()
 	{
 		PropTime = new FLabel("gridfont96", PropTimeText, Config.gridTextParams);
 		PropTime.x= Futile.screen.width * 0.42f;
@@ -1873,14 +1873,14 @@ public class PageGame : Page, FSingleTouchableInterface
 	}
 	
 	
-	public void show()
+	public void RefreshContributionAndSilverLabels()
 	{
 		
 		
 		RemoveChild(ContributionLable); //清除当前贡献数量标签
 		RemoveChild(SilverLable); //当前银币数量标签
 		
-		AssLable();
+		AddContributionAndSilverLabels();
 	}
 	
 	
@@ -1917,7 +1917,7 @@ public class PageGame : Page, FSingleTouchableInterface
 		AddChild(ContributionLable);
 	}
 	
-	public void AssLable()
+	public void AddContributionAndSilverLabels()
 	{
 		ContributionLable = new FLabel("gridfont96", ContributionText, Config.gridTextParams);
 		ContributionLable.x= Futile.screen.width * 0.42f;

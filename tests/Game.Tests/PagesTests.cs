@@ -304,7 +304,7 @@ public class PagesTests : IDisposable
         Assert.NotNull(Label("挑战模式"));
         Assert.NotNull(Label("重新开始"));
 
-        page.isResurrection(null);
+        page.Resurrect(null);
         Assert.True(TapDaqManager.inst.isWatchingAdCapped);
     }
 
@@ -466,14 +466,14 @@ public class PagesTests : IDisposable
     public void ReviveMarksTheVideoAsAResurrectionAndWithoutTheAdManagerOpensThePanel()
     {
         PageGame page = Start();
-        page.isResurrection(null);
+        page.Resurrect(null);
         Assert.True(TapDaqManager.inst.Isfu);
 
         TapDaqManager ads = TapDaqManager.inst;
         TapDaqManager.inst = null;
         try
         {
-            page.isResurrection(null);
+            page.Resurrect(null);
         }
         finally
         {
