@@ -614,7 +614,7 @@ public class PageGame : Page, FSingleTouchableInterface
 		if (CanOnClick)
 		{
 			UiGame.Instances.PanelRanking();
-			UiGame.Instances.rangking.GetComponent<Ui.panelRanking>().True=true;
+			UiGame.Instances.rangking.GetComponent<Ui.panelRanking>().justShown=true;
 		}
 	}
 
@@ -1636,7 +1636,7 @@ public class PageGame : Page, FSingleTouchableInterface
 		if (CanOnClick)
 		{
 			UiGame.Instances.SetPanel();
-			UiGame.Instances.set.GetComponent<SetPanel>().True =true;
+			UiGame.Instances.set.GetComponent<SetPanel>().justShown =true;
 			
 		}
 	}

@@ -2,19 +2,19 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Settings panel (on UiGame.set). PageGame sets True when it shows the panel; the game then
+/// Settings panel (on UiGame.set). PageGame sets justShown when it shows the panel; the game then
 /// stops sliding until CloseBtn hides the panel and redraws the silver and contribution labels
 /// (Main.Sil). MusicBtn turns the sound on or off (Main.CloseOpenMusic).
 /// </summary>
 public class SetPanel : MonoBehaviour
 {
-    public bool True;
+    public bool justShown;
 
     private void Update()
     {
-        if (True)
+        if (justShown)
         {
-            True = false;
+            justShown = false;
             Main.instance.NotCanSlide();
             Main.instance.NotCanOnClick();
         }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Ui
 {
     /// <summary>
-    /// Ranking panel (on UiGame.rangking). PageGame sets True when it shows the panel; the game
+    /// Ranking panel (on UiGame.rangking). PageGame sets justShown when it shows the panel; the game
     /// then stops sliding and the list starts again from the first place. TopTenRefresh adds the
     /// next ten places (Refresh calls it as the list scrolls down), one ListItems row each, made
     /// from itemPrefab under scrollRect.content. CloseBtn hides the panel.
@@ -13,7 +13,7 @@ namespace Ui
     public class panelRanking : MonoBehaviour
     {
         public static panelRanking Instance;
-        public bool True;
+        public bool justShown;
         public ScrollRect scrollRect;
         public GameObject itemPrefab;
         private List<GameObject> _rows = new List<GameObject>();
@@ -25,9 +25,9 @@ namespace Ui
 
         private void Update()
         {
-            if (True)
+            if (justShown)
             {
-                True = false;
+                justShown = false;
                 Main.instance.NotCanSlide();
                 Main.instance.NotCanOnClick();
                 foreach (GameObject row in _rows)
