@@ -504,8 +504,8 @@ public class PageGame : Page, FSingleTouchableInterface
 			Main.instance.NotCanSlide();
 			Main.instance.NotCanOnClick();
 			UiGame.Instance.losange_menu.SetActive(true);
-			UiGame.Instance.PlayFadLasnge();
-			UiGame.Instance.t=1;
+			UiGame.Instance.ShowMenuButtons();
+			UiGame.Instance.restoreClickOnMenuClose=1;
 		}
 		
     }

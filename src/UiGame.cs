@@ -55,7 +55,7 @@ public class UiGame : MonoBehaviour
     public GameObject ImageText;
     public float time;
     private int slideState;
-    public int t;
+    public int restoreClickOnMenuClose;
     public void TextJin( )
     {
         text.SetActive( true );
@@ -219,14 +219,14 @@ public class UiGame : MonoBehaviour
             }
 
         }
-        // t == 1 marks that sliding must be restored once the level menu closes. It is reset so
-        // the restore happens once.
-        if (t == 1)
+        // restoreClickOnMenuClose == 1 marks that clicks must be restored once the level menu
+        // closes. It is reset so the restore happens once.
+        if (restoreClickOnMenuClose == 1)
         {
             if (!losange_menu.activeSelf)
             {
                 Main.instance.CanOnClick();
-                t = 0;
+                restoreClickOnMenuClose = 0;
             }
         }
     }
@@ -457,7 +457,7 @@ public class UiGame : MonoBehaviour
     public bool Rule2 = false;
     public void ShowLoad()
     {
-        Playfad();
+        ShowProgressbar();
     }
     /// <summary>
     /// 返回功能設置
@@ -477,7 +477,7 @@ public class UiGame : MonoBehaviour
     /// <summary>
     /// 播放加载仿真图。1到100%仿真图
     /// </summary>
-    public void Playfad()
+    public void ShowProgressbar()
     {
         this.ProgressbarPanel.SetActive(true);
     }
@@ -512,7 +512,7 @@ public class UiGame : MonoBehaviour
     /// <summary>
     /// 菜单显示的按钮
     /// </summary>
-    public void PlayFadLasnge()
+    public void ShowMenuButtons()
     {
         // Old buttons are detached before new ones are added, so earlier entries do not stay in
         // the layout.
