@@ -1787,7 +1787,7 @@ public class Grid : FSizedContainer, IBye
             Main.instance.NotCanOnClick();
             UiGame.Instance.Resurrections.SetActive(true);
             UiGame.Instance.Resurrection();
-            TapDaqManager.inst.Isfu = false;
+            TapDaqManager.inst.IsResurrectionVideo = false;
             PubilcTime = 0;
             TapDaqManager.inst.shouldGiveRewardCapped = false;
         }

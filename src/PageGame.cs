@@ -303,8 +303,8 @@ public class PageGame : Page, FSingleTouchableInterface
     
 	/// <summary>
 	/// When no rewarded video is available, the resurrection panel opens straight away. Otherwise
-	/// the video is prepared and TapDaqManager.Isfu marks it as a resurrection. Nothing happens
-	/// while clicks or slides are disabled.
+	/// the video is prepared and TapDaqManager.IsResurrectionVideo marks it as a resurrection.
+	/// Nothing happens while clicks or slides are disabled.
 	/// </summary>
 	public void GameOver()
     {  
@@ -323,7 +323,7 @@ public class PageGame : Page, FSingleTouchableInterface
 			_grid.PubilcTime = 0;
 		}else
 		{
-			TapDaqManager.inst.Isfu=true;
+			TapDaqManager.inst.IsResurrectionVideo=true;
 			TapDaqManager.inst.PrepareToShowRewardedVideoCapped();
 			
 		}
@@ -337,7 +337,7 @@ public class PageGame : Page, FSingleTouchableInterface
 			GameOver();
 			return;
 		}
-		TapDaqManager.inst.Isfu=true;
+		TapDaqManager.inst.IsResurrectionVideo=true;
 		TapDaqManager.inst.PrepareToShowRewardedVideoCapped();
 	}
 	

@@ -45,7 +45,7 @@ public class TapDaqManager : MonoBehaviour
 
 
     public bool hasJudgeArea;  //是否已经判断过广告区域
-	public bool Isfu;     //是否已经弹出了负面反馈框
+	public bool IsResurrectionVideo;     // the rewarded video being prepared is a resurrection
 	public string playerArea = string.Empty;   //玩家区域
 
     public class EnjoyData

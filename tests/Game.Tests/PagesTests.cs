@@ -467,7 +467,7 @@ public class PagesTests : IDisposable
     {
         PageGame page = Start();
         page.Resurrect(null);
-        Assert.True(TapDaqManager.inst.Isfu);
+        Assert.True(TapDaqManager.inst.IsResurrectionVideo);
 
         TapDaqManager ads = TapDaqManager.inst;
         TapDaqManager.inst = null;
