@@ -1793,10 +1793,10 @@ public class Grid : FSizedContainer, IBye
         }
         else
         {
-            if (UiGame.Instance.ishhh)
+            if (UiGame.Instance.nightAttackRequested)
             {
                 _page.UseNightAttack();
-                UiGame.Instance.ishhh = false;
+                UiGame.Instance.nightAttackRequested = false;
             }
             else
             {

@@ -20,7 +20,7 @@ public class UiGame : MonoBehaviour
     public bool NoTouch;
     public GameObject PanelReceive;
     public bool isUpgradeState = true;
-    public bool ishhh;
+    public bool nightAttackRequested;
     private readonly int width;
     private readonly int height;
     public static MonoBehaviour coroutineObject;
@@ -294,7 +294,7 @@ public class UiGame : MonoBehaviour
         }
         else if (btn.gameObject.name == "11")
         {
-            this.ishhh = true;
+            this.nightAttackRequested = true;
         }
         else if (btn.gameObject.name == "ReceiveBtn")
         {
