@@ -338,36 +338,36 @@ public class CharacterTile : GridTile
 
 	/// <summary>
 	/// Life bonus per level: 1, 6, 15, 32, 65, then doubled plus one per level past 4, e.g. level 5
-	/// gives 131, level 6 gives 263; the second value is the effect strength.
+	/// gives 131, level 6 gives 263; the second value is the effect's duration in seconds.
 	/// </summary>
 	public void ImproveMaxLife(int level)
 	{
 		int lifeBonus = 0;
-		float fxStrength = 0f;
+		float fxDuration = 0f;
 		if (level == 0)
 		{
 			lifeBonus = 1;
-			fxStrength = 0.25f;
+			fxDuration = 0.25f;
 		}
 		else if (level == 1)
 		{
 			lifeBonus = 6;
-			fxStrength = 0.5f;
+			fxDuration = 0.5f;
 		}
 		else if (level == 2)
 		{
 			lifeBonus = 15;
-			fxStrength = 0.8f;
+			fxDuration = 0.8f;
 		}
 		else if (level == 3)
 		{
 			lifeBonus = 32;
-			fxStrength = 1f;
+			fxDuration = 1f;
 		}
 		else if (level == 4)
 		{
 			lifeBonus = 65;
-			fxStrength = 1f;
+			fxDuration = 1f;
 		}
 		else if (level >= 5)
 		{
@@ -377,11 +377,11 @@ public class CharacterTile : GridTile
 				lifeBonus *= 2;
 				lifeBonus++;
 			}
-			fxStrength = 1f;
+			fxDuration = 1f;
 		}
 		characterData.life += lifeBonus;
 		_character.UpdateStatus();
-		_character.status.MaxLifeImprovedFx(fxStrength);
+		_character.status.MaxLifeImprovedFx(fxDuration);
 	}
 
 	/// <summary>

@@ -1027,11 +1027,11 @@ public class GridTile : FContainer, IBye
 		// Loudness is speed squared over 2,500,000, capped at 1 (a speed of 1581 or more is full
 		// volume). This uses the fields, not the arguments.
 		float speedSquared = this._xSpeed * this._xSpeed + this._ySpeed * this._ySpeed;
-		if (speedSquared > GridTile.HIT_SOUND_MAX_SPEED)
+		if (speedSquared > GridTile.HIT_SOUND_MAX_SPEED_SQUARED)
 		{
-			speedSquared = GridTile.HIT_SOUND_MAX_SPEED;
+			speedSquared = GridTile.HIT_SOUND_MAX_SPEED_SQUARED;
 		}
-		FSoundManager.PlaySound("tilehit1", speedSquared / GridTile.HIT_SOUND_MAX_SPEED, false, false);
+		FSoundManager.PlaySound("tilehit1", speedSquared / GridTile.HIT_SOUND_MAX_SPEED_SQUARED, false, false);
 	}
 
 	public override string ToString()
@@ -1192,7 +1192,7 @@ public class GridTile : FContainer, IBye
 
 	public static float fallingPosAverageRatio = 0.75f;
 
-	private const float HIT_SOUND_MAX_SPEED = 2500000f;
+	private const float HIT_SOUND_MAX_SPEED_SQUARED = 2500000f;
 
 	public static float OVERLAY_TEXT_ALPHA = 1f;
 

@@ -24,14 +24,14 @@ public class TilesGroupWaveAction : GridTilesWaveAction
 	{
 		// The third argument grows with tile count, capped at 8: 5 tiles give 0.5*5/10 = 0.25, and
 		// 20 tiles give 0.4.
-		float timeFactor 		= _list.Count;
-		if ( timeFactor > 8f )
-			timeFactor		= 8f;
+		float bumpFactor 		= _list.Count;
+		if ( bumpFactor > 8f )
+			bumpFactor		= 8f;
 
 		// With no centre given, a random tile is picked. An empty list then fails on the index.
 		if ( centerTile == null )
 		   centerTile			= _list[ RXRandom.Range( 0, _list.Count)];
-		Start( centerTile, 0.5f, 0.5f * timeFactor / 10.0f );
+		Start( centerTile, 0.5f, 0.5f * bumpFactor / 10.0f );
 	}
 
 	protected void TileAction( GridTile tile, Vector2 diff )
